@@ -1,0 +1,856 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Board helpers for PlayWindow: swapping pieces, selection rules, shake and shuffle scene changes,
+/// slot bonus effects and sounds.
+/// </summary>
+public abstract class PlayWindowParts : PlayWindowDeclaration
+{
+    // Constractor
+    public PlayWindowParts()
+	{
+    }
+	
+    // 選んだピースを解除する
+    protected void resetSelectPeace()
+	{
+		for (int i = 0; i < lSelectPeace.Count; i++)
+		{
+			lSelectPeace[i].cancelPeace();
+		}
+	}
+
+    // 座標変更
+	protected void changePeace(int x, int y, int nCheckDel)
+	{
+		changePeace(x, y, x, nCheckDel);
+	}
+
+    // 座標変更
+	protected void changePeace(int x, int y, int nCheckDelX, int nCheckDelY)
+	{
+		PeaceObj cPeace = aryPiece[y][x];
+		aryPiece[y][x] = aryPiece[nCheckDelY][nCheckDelX];
+		aryPiece[nCheckDelY][nCheckDelX] = cPeace;		
+		aryPiece[nCheckDelY][nCheckDelX].changeVecter(new Vector2(nCheckDelX, nCheckDelY));
+		Vector2 v = new Vector2( nCheckDelX, nCheckDelY );
+		aryPiece[nCheckDelY][nCheckDelX].setFallPeace( v );
+		// The name is the row-major index for a 12-wide grid, for example cell (3,2) becomes "27".
+		aryPiece[nCheckDelY][nCheckDelX].changeName( (nCheckDelY * 12 + nCheckDelX).ToString() );
+		aryFallPieace.Add( aryPiece[nCheckDelY][nCheckDelX] );
+		aryPiece[y][x].changeVecter(new Vector2(x, y));
+	}
+
+    // 座標変更(Warp)
+	protected void changePeaceWarp(int x, int y, int nChangeX, int nChangeY)
+	{
+		PeaceObj cPeace = aryPiece[y][x];
+		aryPiece[y][x] = aryPiece[nChangeY][nChangeX];
+		aryPiece[nChangeY][nChangeX] = cPeace;		
+		aryPiece[nChangeY][nChangeX].changeVecter(new Vector2(nChangeX, nChangeY));
+		aryPiece[nChangeY][nChangeX].setPosition(new Vector2(nChangeX, nChangeY - 1));
+		Vector2 v = new Vector2( nChangeX, nChangeY );
+		aryPiece[nChangeY][nChangeX].setFallPeace( v );
+		// The name here uses a width of 9, not the 12 used in changePeace, so the same cell gets a
+		// different name on this path.
+		aryPiece[nChangeY][nChangeX].changeName( (nChangeY * 9 + nChangeX).ToString() );
+		aryFallPieace.Add( aryPiece[nChangeY][nChangeX] );
+		aryPiece[y][x].changeVecter(new Vector2(x, y));
+	}
+
+    // 座標変更(通常)
+	protected void changePeaceNormal(int x, int y, int nChangeX, int nChangeY)
+	{
+		Vector2 cVec = new Vector2(x, y);
+		aryPiece[y][x].changeVecter( aryPiece[nChangeY][nChangeX].vec2Peace );
+		aryPiece[y][x].setPosition();
+		aryPiece[nChangeY][nChangeX].changeVecter(cVec);
+		aryPiece[nChangeY][nChangeX].setPosition();
+
+		PeaceObj cPeace = aryPiece[y][x];
+		aryPiece[y][x] = aryPiece[nChangeY][nChangeX];
+		aryPiece[nChangeY][nChangeX] = cPeace;
+	}
+
+    // 次に選択されたピースが前に選択されたどの方向にあるかを判定
+    // 判定方向フラグを取得
+	protected int checkSelectDirection(PeaceObj selectPeace)
+	{
+		PeaceObj baseObj = lSelectPeace[lSelectPeace.Count - 1];
+		PeaceObj nextObj = selectPeace;
+
+		int nDirectionX = (int)(nextObj.vec2Peace.x - baseObj.vec2Peace.x);
+		int nDirectionY = (int)(nextObj.vec2Peace.y - baseObj.vec2Peace.y);
+		
+		int nAbsDirectionX = System.Math.Abs( nDirectionX );
+		int nAbsDirectionY = System.Math.Abs( nDirectionY );
+		
+		int nDirectionFlag = DIRECTION_FLAG_NONE;
+		if (nAbsDirectionX <= 1 && nAbsDirectionY <= 1)
+    	{
+    		if (nDirectionX != 0)
+    		{
+    			if (nDirectionX < 0)
+    			{
+    				nDirectionFlag |= DIRECTION_FLAG_LEFT;
+    			}
+    			else {
+    				nDirectionFlag |= DIRECTION_FLAG_RIGHT;
+    			}
+    		}
+    		
+    		if (nDirectionY != 0)
+    		{
+    			if (nDirectionY < 0)
+    			{
+    				nDirectionFlag |= DIRECTION_FLAG_UP;
+    			}
+    			else {
+    				nDirectionFlag |= DIRECTION_FLAG_DOWN;
+    			}
+    		}
+    	}
+    	
+		return nDirectionFlag;
+	}
+	
+    // 周辺ピースを取得
+	protected List<PeaceObj> getAroundPeace(PeaceObj checkPeace)
+	{
+		List<PeaceObj> aroundPeace = new List<PeaceObj>();
+		int nX = (int)checkPeace.vec2Peace.x;
+		int nY = (int)checkPeace.vec2Peace.y;
+
+		// 1段目
+		if (nX > 0)
+        {
+            if (aryPiece[nY][nX - 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY][nX - 1].bFrozonPiece)
+            {
+				aroundPeace.Add( aryPiece[nY][nX - 1] );
+    		}
+    		if ((nY > 0) && (aryPiece[nY - 1][nX - 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY - 1][nX - 1].bFrozonPiece))
+    		{
+				aroundPeace.Add( aryPiece[nY - 1][nX - 1] );
+    		}
+    		if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && (aryPiece[nY + 1][nX - 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY + 1][nX - 1].bFrozonPiece))
+    		{
+				aroundPeace.Add( aryPiece[nY + 1][nX - 1] );
+    		}
+        }
+
+		if (nX < PuzzleData.PIECE_WIDTH_NUM - 1)
+        {
+			if (aryPiece[nY][nX + 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY][nX + 1].bFrozonPiece)
+			{
+				aroundPeace.Add( aryPiece[nY][nX + 1] );
+    		}
+    		if ((nY > 0) && (aryPiece[nY - 1][nX + 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY - 1][nX + 1].bFrozonPiece))
+    		{
+				aroundPeace.Add( aryPiece[nY - 1][nX + 1] );
+    		}
+    		if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && (aryPiece[nY + 1][nX + 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY + 1][nX + 1].bFrozonPiece))
+    		{
+				aroundPeace.Add( aryPiece[nY + 1][nX + 1] );
+    		}
+        }
+		// 2段目
+		if ((nY > 0) && aryPiece[nY - 1][nX].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY - 1][nX].bFrozonPiece )
+		{
+			aroundPeace.Add( aryPiece[nY - 1][nX] );
+		}
+    	if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && aryPiece[nY + 1][nX].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY + 1][nX].bFrozonPiece )
+    	{
+			aroundPeace.Add( aryPiece[nY + 1][nX] );
+    	}
+		
+		return aroundPeace;
+	}
+
+    // 操作不可にしたピースを元に戻す
+	public void removalNoActive()
+	{
+		if (noActivePeace != null)
+		{
+			foreach (PeaceObj item in noActivePeace)
+			{
+				item.activePeace();
+			}
+			noActivePeace.Clear();
+		}
+	}
+
+    // ノーアクティブのピースをセットする
+	protected void setNoActivePeace(PeaceObj obj)
+	{
+        for (int y = 0; y < aryPiece.Count; y++)
+        {
+            for (int x = 0; x < aryPiece[y].Count; x++)
+            {
+                if (obj.nPieceRarity == PeaceObj.PIECE_RARITY_NORMAL)
+                {
+                    // 通常はスペシャルの上に乗っている通常ピース以外を操作不可
+                    if (aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE && aryPiece[y][x].nPieceTypeNum != obj.nPieceTypeNum)
+                    {
+                        aryPiece[y][x].noActivePeace();
+                        noActivePeace.Add(aryPiece[y][x]);
+                    }
+                }
+                else if (obj.nPieceRarity > PeaceObj.PIECE_RARITY_NORMAL)
+                {
+                    // スペシャルは、そのすべての通常ピース以外を操作不可(すでに操作不可ならそのまま)
+                    if (aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE && aryPiece[y][x].nPieceRarity == PeaceObj.PIECE_RARITY_NORMAL &&
+                        aryPiece[y][x].nPieceTypeNum != obj.nPieceTypeNum)
+                    {
+                        aryPiece[y][x].noActivePeace();
+                        noActivePeace.Add(aryPiece[y][x]);
+                    }
+                }
+            }
+        }
+	}
+
+    // すべてのピースを操作不能する
+	protected void setAllNoActivePeace()
+	{
+        // Only outside tutorials; a tutorial level keeps its own lock set.
+        if (nTutorialLevel <= 0)
+        {
+            noActivePeace.Clear();
+            for (int y = 0; y < aryPiece.Count; y++)
+            {
+                for (int x = 0; x < aryPiece[y].Count; x++)
+                {
+                    // 通常はスペシャルの上に乗っている通常ピース以外を操作不可
+                    if (aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE && aryPiece[y][x].nSelectPeaceType == PeaceObj.SPECIAL_TYPE_NONE)
+                    {
+                        aryPiece[y][x].noActivePeace();
+                        noActivePeace.Add(aryPiece[y][x]);
+                    }
+                }
+            }
+        }
+    }
+
+    // Slotのカウント数チェック
+    public void setSlotDrow()
+    {
+    	if (nPeaceDrowNum > nSlotSetCount + 1)
+    	{
+    		nSlotSetCount++;
+    	}
+    	else
+    	{
+    		// Tutorial level 7 forces a big bonus so the tutorial can show the slot payout.
+    		if (nTutorialLevel == 7)
+    		{
+				cParent.setDrawNum( (uint)nPeaceDrowNum, SlotBonusData.E_BonusType.BONUS_BIG );
+			}
+			else
+			{
+				cParent.setDrawNum( (uint)nPeaceDrowNum, SlotBonusData.E_BonusType.BONUS_NONE );
+			}
+			nSlotSetCount = 0;
+			nPeaceDrowNum = 0;
+			bPieceMove = false;
+    	}
+	}
+
+    // Bonus発動以外で入れ替わったピースをチェック
+    public void checkSlotBonusMoveEnd( int nSlotBonus )
+    {
+    	// The bonus scene starts only after every changed piece reports the same bonus value. One
+    	// piece still moving keeps the scene where it is.
+    	bool bEnd = true;
+    	foreach (PeaceObj obj in arySlotChangePeace)
+    	{
+    		if (obj.nPiaceChange != nSlotBonus)
+    		{
+    			bEnd = false;
+    		}
+    	}
+
+    	if (bEnd)
+    	{
+			if (nTutorialLevel == 7)
+			{
+				// In tutorial scenes 3 and 4 the tutorial step takes over and the scene does not
+				// change.
+				if ((filter.getTutorialSean() == 3) || (filter.getTutorialSean() == 4))
+				{
+			   		setTutorial();
+			   		return;
+				}
+			}
+    		nSceanOld = nScean;
+    		if (nSlotBonus == 1)
+    		{
+    			nScean = (int)GameScean.SLOT_BONUS_FEVER;
+    		}
+    		else if (nSlotBonus == 2)
+    		{
+    			nScean = (int)GameScean.SLOT_BONUS_SPECIAL;
+    		}
+    	}
+    }
+
+    // スコア表示終了
+    public void delSquarePeace(PeaceObj obj)
+    {
+    	if ((gameData.nLevelID > 6) || VersionData.IsVersion(VersionData.E_VER.TGS))
+    	{
+    		obj.moveCountSlot();
+    	}
+    	else
+    	{
+    		bPieceMove = false;
+    	}
+    	obj.delObj();
+    }
+
+    // Frozenの消去
+    public bool delFrozenPeace(PeaceObj obj, SquareObj sObj)
+    {
+		bool bDel = false;
+		if (sObj.nSquareState == SquareObj.SQUARE_STATE_FROZEN)
+		{
+			// DEL
+			sObj.destroyFrozen();
+			aryScore[SCORE_POS_FROZEN].Add( sObj.vec2Peace );
+			// スペシャルクッキーならクッキー処理に回す
+			if (obj.nPieceRarity > PeaceObj.PIECE_RARITY_NORMAL)
+			{
+				aryClearBonusSpecial.Add(obj);
+			}
+			bDel = true;
+		}
+		return bDel;
+    }
+
+    // ドラゴンクッキーを消すリストを取得
+    public List<PeaceObj> getChangePiece()
+    {
+    	List<PeaceObj> aryGetPeace = new List<PeaceObj>();
+        for (int y = 0; y < aryPiece.Count; y++)
+        {
+            for (int x = 0; x < aryPiece[y].Count; x++)
+            {
+            	if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+            	{
+            		aryGetPeace.Add( aryPiece[y][x] );
+            	} 
+            }
+        }
+        return aryGetPeace;
+    }
+
+    // スターラインで指定色のクッキーを取得
+    public List<PeaceObj> getColorPiece(int nColor)
+    {
+    	List<PeaceObj> aryGetPeace = new List<PeaceObj>();
+        for (int y = 0; y < aryPiece.Count; y++)
+        {
+            for (int x = 0; x < aryPiece[y].Count; x++)
+            {
+				if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (aryPiece[y][x].nPieceTypeNum == nColor))
+				{
+            		aryGetPeace.Add( aryPiece[y][x] );
+				}
+            }
+        }
+        return aryGetPeace;
+    }
+
+    // スペシャルピースを取得
+    public List<PeaceObj> getSpecialPiece()
+    {
+    	List<PeaceObj> aryGetPeace = new List<PeaceObj>();
+        for (int y = 0; y < aryPiece.Count; y++)
+        {
+            for (int x = 0; x < aryPiece[y].Count; x++)
+            {
+            	if ((aryPiece[y][x].nPieceRarity > PeaceObj.PIECE_RARITY_NORMAL) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+            	{
+            		aryGetPeace.Add( aryPiece[y][x] );
+            	}
+            }
+        }
+        return aryGetPeace;
+    }
+
+    // 通常ピースのクッキー種別を指定しない状態で取得
+    public void setNormalPiece()
+    {
+    	nCount = 0;
+    	aryNormalPiece.Clear();
+    	for (int y = 0; y < aryPiece.Count; y++)
+		{
+		    for (int x = 0; x < aryPiece[y].Count; x++)
+		    {
+		    	if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+		    	{
+		    		aryNormalPiece.Add( aryPiece[y][x] );
+		    	}
+		    }
+		}
+    }
+
+    // 通常ピースのクッキー種別別リストの作成
+    public void setNormalPieceType()
+    {
+       	aryPeaceTypeNum.Clear();
+    	for (int i = 0; i < MAX_PIECE_TYPE_NUM; i++)
+		{
+			aryPeaceTypeNum.Add( new List<PeaceObj>() );
+		}
+    	for (int y = 0; y < aryPiece.Count; y++)
+		{
+		    for (int x = 0; x < aryPiece[y].Count; x++)
+		    {
+		    	if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+		    	{
+		    		aryPeaceTypeNum[aryPiece[y][x].nPieceTypeNum].Add( aryPiece[y][x] );
+		    	}
+		    }
+		}
+    }
+
+    // 通常ピースかチェック
+    protected bool checkNormalPiece(PeaceObj obj)
+    {
+    	bool bCheck = false;
+    	if ((obj.nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[(int)obj.vec2Peace.y][(int)obj.vec2Peace.x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+    	{
+    		bCheck = true;
+    	}
+    	return bCheck;
+    }
+
+    // シェイク開始のチェック
+    public void checkSetShake()
+    {
+    	if (nCount + 1 < aryNormalPiece.Count)
+    	{
+    		nCount++;
+    	}
+    	else
+    	{
+    		nCount = 0;
+    		nCountOld = 0;
+
+    		if (nSceanNext == (int)GameScean.SHAKE)
+    		{
+    			setShake();
+		    	gmPopShake = Singleton<GUIManager>.getInstance().createPrefabForNGUI( "UI/Common/04_Game/KN_04PrfPopShake", gmMovePanel.transform, null );
+		    	// 位置調整用
+		    	Transform spScreen = gmPopShake.transform.Find( "ShakeIcon" );
+		    	// The popup position comes from puzzle parameters, not from the prefab.
+		    	PuzzleData.Data sData = PuzzleData.PRF_PARAM.aDataList[ (int)PUZZLE_PARAM.PUZZLE_SHAKE_ICON_POSITION ];
+		    	Vector3 v3 = new Vector3( sData.positionX, sData.positionY, 0 );
+		    	spScreen.localPosition = v3;
+
+		    	playWindow.playShake();
+
+		    	nSceanOld = nScean;
+		    	nScean = (int)GameScean.SHAKE;
+    		}
+    		else if (nSceanNext == (int)GameScean.SHUFFLE)
+    		{
+    			gmPopShuffle = Singleton<GUIManager>.getInstance().createPrefabForNGUI( "UI/Common/04_Game/KN_04PrfPopShuffle", gmMovePanel.transform, null );
+		    	// 位置調整用
+		    	Transform spScreen = gmPopShuffle.transform.Find( "PopBase" );
+		    	PuzzleData.Data sData = PuzzleData.PRF_PARAM.aDataList[ (int)PUZZLE_PARAM.PUZZLE_SHUFFLE_ICON_POSITION ];
+		    	Vector3 v3 = new Vector3( sData.positionX, sData.positionY, 0 );
+		    	spScreen.localPosition = v3;
+
+		    	playWindow.playShuffle();
+		    	
+		    	nSceanOld = nScean;
+		    	nScean = (int)GameScean.SHUFFLE;
+    		}
+    	}
+    }
+
+    // シェイク終了チェック
+    public void checkEndShake()
+    {
+    	if (nCount + 1 < aryNormalPiece.Count)
+    	{
+    		nCount++;
+    	}
+    	else
+    	{
+    		if (nSceanNext == (int)GameScean.SHAKE)
+    		{
+			     if (nTutorialLevel == 8 && filter.getTutorialSean() == 1)
+			     {
+			     	setTutorial();
+			     }
+		 
+    			nCount = 0;
+    	
+			    initActionPlay();
+			    
+			    nSceanOld = nScean;
+	     		nScean = (int)GameScean.ACTION;
+    		}
+    		else if (nSceanNext == (int)GameScean.SHUFFLE)
+    		{
+    			nCount = 0;
+
+			    initActionPlay();
+			    
+			    nSceanOld = nScean;
+			    nScean = (int)GameScean.ACTION_RE_START;
+
+				if ( playWindow.checkDraw() != 0 )
+				{
+					nGameState = GAME_STATE_LOCK_GAME;
+					bGameEnd = true;
+				}
+    		}
+    	}
+	}
+	
+	// シェイク開始
+    protected void setShake()
+    {
+    	Singleton<InputDeviceManager>.getInstance().OnShake = playShake;
+    }
+
+    // シェイク終了
+    protected void endShake()
+    {
+    	//開始と終了のアニメーション削除
+    	for (int i = 0; i < aryNormalPiece.Count; i++)
+    	{
+    		aryNormalPiece[i].onWindow();
+    	}
+
+    	// サウンド停止開始
+		Singleton<SoundManager>.getInstance().stopSe(SOUND_INDEX.VOICE_SHUFFLE);
+		Singleton<SoundManager>.getInstance().playSe(SOUND_INDEX.VOICE_SHUFFLE_END, false, 1f, 1f, 0f );
+		
+    	nScean = (int)GameScean.SHAKE_END;
+    	nCount = 0;
+    	Destroy(gmPopShake);
+    }
+
+    // シェイク
+    void playShake(Vector3 vec3)
+    {
+    	nCountOld = nCount;
+    }
+
+    // シャッフル終了
+    protected void endShuffle()
+    {
+    	//開始と終了のアニメーション削除
+    	for (int i = 0; i < aryNormalPiece.Count; i++)
+    	{
+    		aryNormalPiece[i].onWindow();
+    	}
+
+    	// サウンド停止開始
+		Singleton<SoundManager>.getInstance().stopSe(SOUND_INDEX.VOICE_SHUFFLE);
+		Singleton<SoundManager>.getInstance().playSe(SOUND_INDEX.VOICE_SHUFFLE_END, false, 1f, 1f, 0f );
+		
+    	nScean = (int)GameScean.SHAKE_END;
+    	nCount = 0;
+    	nCountOld = 0;
+    	Destroy(gmPopShuffle);
+    }
+
+    // ゼリー変更演出終了
+    public void endChangeJelly()
+    {
+		nSceanOld = nScean;
+		nScean = (int)GameScean.ACTION_RE_START;
+    }
+
+    // 大型変更演出終了
+    protected void checkDestBigObstacle()
+    {
+    	// 破壊演出対象のチェック
+    	for (int i = 0; i < aryBigObstacle.Count; i++)
+    	{
+    		if (aryBigObstacle[i].checkDestroy())
+    		{
+    			// 破壊開始
+	           	List<PeaceObj> lSetPieace = aryBigObstacle[i].getSetPiece();
+		        for (int j = 0; j < lSetPieace.Count; j++)
+		        {
+		            lSetPieace[j].nDestroyPeace = PeaceObj.DESTROY_PEACE_EFFECT_NORMAL;
+		        }
+    		}
+    		
+    		// 大型のダメージは一周したら０になっているはずだが、一応ここでリセット
+    		aryBigObstacle[i].resetDamage();
+		}
+    }
+
+    // 大型変更演出終了
+    protected void checkDamageBigObstacle()
+    {
+    	// ダメージチェック
+    	for (int i = 0; i < aryBigObstacle.Count; i++)
+    	{
+    		int nDamage = aryBigObstacle[i].getDamage();
+    		if (nDamage > 0)
+    		{
+    			// ダメージを受けた場合はスコア記録
+    			aryScore[SCORE_POS_KETTLE_DAMAGE].Add( aryBigObstacle[i].vec2Pieace );
+    			// 大型のダメージが０でないってことはまだ消えていないので大鍋か鍋なはず
+    			aryMissionKettle[MissionWindow.MISSION_KETTLE_TYPE_NORMAL] += nDamage;
+    			
+    			// 大型のダメージを更新して、０になったらダメージ演出開始
+    			if (aryBigObstacle[i].updateDamege())
+    			{
+		            // スコア記録
+		            aryScore[SCORE_POS_KETTLE_DELETE].Add( aryBigObstacle[i].vec2Pieace );
+
+		           	// All cells of the obstacle are destroyed together under one effect, so each
+		           	// cell does not get its own.
+		           	List<PeaceObj> lSetPieace = aryBigObstacle[i].getSetPiece();
+		           	
+    				// ダメージを受ける演出開始
+		            // 鍋の大型の場合、破壊に対しても演出などが発生してしまうので、まとめて破壊演出を行って見た目に極力違和感を感じさせない
+				    setKettleEffect( lSetPieace[0].obj, EFFECT_TYPE_PUCHI_WARIKOMI, lSetPieace, 0f );
+
+			        for (int j = 0; j < lSetPieace.Count; j++)
+			        {
+			           	lSetPieace[j].delObj();
+		    			lSetPieace[j].nPieceType = PeaceObj.PIECE_TYPE_NONE;
+		    			lSetPieace[j].bDrowPeace = false;
+		    			
+		    			// Fever用
+			            lSetPieace[j].vec2DestroyPiece = lSetPieace[j].vec2Peace;
+		            
+		            	// The freed cells must accept falling pieces before the next fall starts.
+		            	arySquare[(int)lSetPieace[j].vec2Peace.y][(int)lSetPieace[j].vec2Peace.x].bPass = true;
+		             	arySquare[(int)lSetPieace[j].vec2Peace.y][(int)lSetPieace[j].vec2Peace.x].bMove = true;
+		    		}
+		            
+    			
+		            // Going back one step keeps the loop from skipping the next obstacle after the
+		            // removal.
+		            aryBigObstacle.RemoveAt(i);
+		            i--;
+    			}
+    		}
+		}
+    }
+
+    // Item交換演出終了
+    public void endItemTrade()
+    {
+    	nCount++;
+    	if (nCount == 2)
+    	{
+		    nSceanOld = nScean;
+		    nScean = (int)GameScean.ACTION_RE_START;
+    		playWindow.endUseItem();
+    		pCheckTrade = null;
+    		nCount = 0;
+    	}
+    }
+
+    // 名前の違うオブジェクトをチェック
+    protected bool checkSelectPeace( PeaceObj obj )
+    {
+    	bool bCheckPeace = true;
+    	if ((nTutorialLevel == PuzzleData.LIST_TUTORIAL_LEVEL[0]) || (nTutorialLevel == PuzzleData.LIST_TUTORIAL_LEVEL[1]) || (nTutorialLevel == PuzzleData.LIST_TUTORIAL_LEVEL[2]) || (nTutorialLevel == PuzzleData.LIST_TUTORIAL_LEVEL[3]) || (nTutorialLevel == PuzzleData.LIST_TUTORIAL_LEVEL[6]) || (nTutorialLevel == PuzzleData.LIST_TUTORIAL_LEVEL[8]))
+    	{
+    		// In guided tutorial levels the pieces must be picked in the scripted order;
+    		// aryTutorialCheck.Count is the current step.
+    		if (aryTutorial[aryTutorialCheck.Count] == obj)
+			{
+				aryTutorialCheck.Add(obj);
+			}
+    		else
+    		{
+	    		bCheckPeace = false;
+    		}
+    	}
+    	else if (nTutorialLevel == 0 && obj.nPieceType == PeaceObj.PIECE_TYPE_KITCHEN_TIMER)
+    	{
+    		// A kitchen timer only counts once the chain is at least as long as its timer number.
+    		PeaceObjDeclaration.KitchenTimer kitchenTimer = obj.getGimmickParam() as PeaceObjDeclaration.KitchenTimer;
+    		// 必要な数に足りない場合はpiont判定を行わない
+    		if (lSelectPeace.Count < kitchenTimer.nTimerNum)
+    		{
+    			bCheckPeace = false;
+    		}
+    	}
+    	return bCheckPeace;
+    }
+
+    // 名前の違うオブジェクトをチェック
+    protected bool checkMultipleSelectPeace( PeaceObj obj )
+    {
+    	bool bCheckPeace = true;
+    	// 通常
+		if (nSelectType == obj.nPieceTypeNum || obj.nPieceType == PeaceObj.PIECE_TYPE_KITCHEN_TIMER)
+		{
+			bCheckPeace = checkSelectPeace( obj );
+		}
+		else
+		{
+    		bCheckPeace = false;
+		}
+    	return bCheckPeace;
+    }
+
+	// スロットのシェイク
+	protected void setSlotBonusShake()
+	{
+		string spriteName = "eff_Shake_Charge";
+		Vector3 moveFromVec3 = GUIManager.getAbsolutePosForNGUI( GameObject.Find( "Slot" ) );
+
+		// GameObject(UISprite)作成し、Parent設定
+		UISprite uiSprite = Singleton<GUIManager>.getInstance().createUISprite<UISprite>( "Common/04_Game/KN_04AtsPuzzle", spriteName, moveFromVec3, gmMovePanel.transform , UIWidget.Pivot.Center );
+		
+		// Layer設定
+		uiSprite.gameObject.layer = CommonDefine.getUILayerIndex();
+		
+		BezieObj bezieObj =  uiSprite.gameObject.AddComponent<BezieObj>();
+		// The parent reaches endSlotBonusShake only through this callback, so without it the scene
+		// would stay stuck.
+		bezieObj.OnArrival = endSlotBonusShake; // シェイクが完了したと通知するために必要となる。
+
+		// 作成したObjectを良いように見せるために前面に
+		uiSprite.depth = 5003;
+
+		// 計算
+		Vector3 moveToVec3 = GUIManager.getAbsolutePosForNGUI( GameObject.Find( "shakeButton" ) );
+		
+		// モーション用の計算
+		Vector3 scalingVec3 = new Vector3( moveFromVec3.x - 60f, moveFromVec3.y + 10f, 0);
+		Vector3 moveToClearVec3 = new Vector3( moveToVec3.x, moveToVec3.y - 30f, 0);
+		bezieObj.setup(moveFromVec3, moveToVec3, scalingVec3 , moveToClearVec3, 0.3f, 0.0f);
+	}
+	private void endSlotBonusShake(GameObject go,object param){
+		// 動作終了後にBE削除
+		Destroy( go );
+		if ( !VersionData.IsVersion(VersionData.E_VER.TGS) )
+        {
+            // シェイク追加
+            cParent.addShakeNum( dataSlotBonus.nShakeTimeNum );
+        }
+        // Cleared even on TGS, where no shakes are awarded.
+        dataSlotBonus.nShakeTimeNum = 0;
+
+	    nSceanOld = nScean;
+        nScean = (int)GameScean.ACTION_RE_START;
+	}
+	
+	protected void setPieceFall()
+	{
+        nCount = 0;
+
+        nSceanOld = nScean;
+        nScean = (int)GameScean.ACTION_RE_START;
+
+        playWindow.updateParam();
+        playSe( SOUND_INDEX.SE_FALL );
+    }
+
+    protected void playSe( int nSoundId )
+    {
+        if ( sndManeger != null )
+        {
+            sndManeger.playSe( nSoundId, false, 1f, 1f, 0f );
+        }
+    }
+    
+    protected void playSeDrow( int nDrowCount )
+    {
+    	// Counts 1 to 13 get their own sound; anything else, including 0, plays the over sound.
+    	switch (nDrowCount)
+    	{
+    	case 1:
+		    playSe( SOUND_INDEX.SE_DROW_001 );
+    		break;
+    	case 2:
+		    playSe( SOUND_INDEX.SE_DROW_002 );
+    		break;
+    	case 3:
+		    playSe( SOUND_INDEX.SE_DROW_003 );
+    		break;
+    	case 4:
+		    playSe( SOUND_INDEX.SE_DROW_004 );
+    		break;
+    	case 5:
+		    playSe( SOUND_INDEX.SE_DROW_005 );
+    		break;
+    	case 6:
+		    playSe( SOUND_INDEX.SE_DROW_006 );
+    		break;
+    	case 7:
+		    playSe( SOUND_INDEX.SE_DROW_007 );
+    		break;
+    	case 8:
+		    playSe( SOUND_INDEX.SE_DROW_008 );
+    		break;
+    	case 9:
+		    playSe( SOUND_INDEX.SE_DROW_009 );
+    		break;
+    	case 10:
+		    playSe( SOUND_INDEX.SE_DROW_010 );
+    		break;
+    	case 11:
+		    playSe( SOUND_INDEX.SE_DROW_011 );
+    		break;
+    	case 12:
+		    playSe( SOUND_INDEX.SE_DROW_012 );
+    		break;
+    	case 13:
+		    playSe( SOUND_INDEX.SE_DROW_013 );
+    		break;
+		    
+    	default:
+		    playSe( SOUND_INDEX.SE_DROW_OVER );
+    		break;
+    	}
+    }
+
+    protected void playSeDestroy( int nRearityType )
+    {
+		switch (nRearityType)
+		{
+			case PeaceObj.PIECE_RARITY_NORMAL:
+			    playSe( SOUND_INDEX.SE_DELETE );
+				break;
+			case PeaceObj.PIECE_RARITY_STAR_LINE_H:
+			case PeaceObj.PIECE_RARITY_STAR_LINE_H_FREEZE:
+			case PeaceObj.PIECE_RARITY_STAR_LINE_V:
+			case PeaceObj.PIECE_RARITY_STAR_LINE_V_FREEZE:
+			    playSe( SOUND_INDEX.SE_DELETE );
+			    playSe( SOUND_INDEX.SE_SPECIAL1 );
+				break;
+			default:
+			    playSe( SOUND_INDEX.SE_DELETE );
+			    playSe( SOUND_INDEX.VOICE_SPECIAL1 );
+				break;
+		}
+    }
+    
+    public void playSeMakeSpecial()
+    {
+	    playSe( SOUND_INDEX.SE_SPECIAL2 );
+    }
+
+    // エフェクト終了
+    public void endEffect( GameObject obj, int nEffectType )
+    {
+    	Destroy(obj);
+    	
+	    // 鍋エフェクトだった場合
+	    if (nEffectType == PeaceObj.EFFECT_TYPE_PUCHI_WARIKOMI && nScean == (int)GameScean.SHAKE_END)
+	    {
+	    	// 破壊演出が終わったらピースの落下開始
+	        setPieceFall();
+	    }
+    }
+}
