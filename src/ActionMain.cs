@@ -173,14 +173,14 @@ public class ActionMain : ActionProcess {
             }
             break;
 
-        // Stays in this phase until the ad manager leaves HIDE or reports NULL; a NULL state means
+        // Stays in this phase until the ad manager leaves HIDE or reports NONE; a NONE state means
         // no ad can be shown, so the scene exits at once instead of waiting for a close event.
         case E_Phase.ADMOB:
             if (AdmobManager.eState == AdmobManager.E_STATE.HIDE) {
                 SndMng.stopBGM(false);
                 AdmobManager.interstitialCompletionHandler += onInterstitialCompletion;
                 AdmobManager.prepareInterstitialAd();
-            } else if (AdmobManager.eState == AdmobManager.E_STATE.NULL) {
+            } else if (AdmobManager.eState == AdmobManager.E_STATE.NONE) {
                 ePhase = E_Phase.EXIT;
             }
             break;

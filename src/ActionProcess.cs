@@ -400,7 +400,7 @@ public abstract class ActionProcess : SceneBase
 			// is for them.
 			if (nItemType != 100 && nItemType != 10 && nItemType != 5 && nItemType != 6 && nItemType != 7)
 			{
-				if (nItemType == (int)ItemConstants.SUB_ID.SHAKE)
+				if (nItemType == (int)ItemConstants.Item.SHAKE)
 				{
 					if (paramWindow != null)
 					{
@@ -470,11 +470,11 @@ public abstract class ActionProcess : SceneBase
 			{
 				// Continue with a held item: the local count drops by one, 3 moves are added, and
 				// one use goes into the report.
-				SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.DRAW_E].nHave_item_num--;
+				SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.DRAW_THREE].nHave_item_num--;
 				paramWindow.addMoveCount(3);
 				playWindow.continuDrowTherr();
 				setSpeedUpSlot(false);
-				setUseItem(SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.DRAW_E].nItem_type_id, 1);
+				setUseItem(SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.DRAW_THREE].nItem_type_id, 1);
 				eScean = E_SCEAN.SCEAN_PLAY;
 			}
 		}
@@ -754,7 +754,7 @@ public abstract class ActionProcess : SceneBase
 		winParam.nScore = paramWindow.nScoreNew;
 		winParam.data = gameData;
 		winParam.aryMission = paramWindow.getMissionObj();
-		winParam.nDrowThreeNum = SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.DRAW_E].nHave_item_num;
+		winParam.nDrowThreeNum = SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.DRAW_THREE].nHave_item_num;
 		winParam.nCommentType = nCommentType;
 
 		bool bContinu = false;
@@ -781,7 +781,7 @@ public abstract class ActionProcess : SceneBase
 	{
 		slot.pause(true);
 
-		WinMng.generateWindow(WindowManager.E_WindowType.GIVEUP_WINDOW);
+		WinMng.generateWindow(WindowManager.E_WindowType.GIVEUP_WINDOW, null);
 		eScean = E_SCEAN.SCEAN_GIVEUP;
 	}
 
@@ -909,7 +909,7 @@ public abstract class ActionProcess : SceneBase
         //TGS版ではシェイクの所持数を減らさない.
         if ( !VersionData.IsVersion(VersionData.E_VER.TGS) )
         {
-            SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.SHAKE].nHave_item_num--;
+            SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.SHAKE].nHave_item_num--;
         }
         if (paramWindow != null)
         {
@@ -917,7 +917,7 @@ public abstract class ActionProcess : SceneBase
 		}
 
         uint nItemTypeID = 0;
-        nItemTypeID = SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.SHAKE].nItem_type_id;
+        nItemTypeID = SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.SHAKE].nItem_type_id;
         setUseItem(nItemTypeID, 1);
 	}
 
@@ -945,7 +945,7 @@ public abstract class ActionProcess : SceneBase
 	public void addTutorialShake()
 	{
         // One shake is granted only when the player holds none, so the tutorial can always shake.
-        if (SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.SHAKE].nHave_item_num <= 0)
+        if (SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.SHAKE].nHave_item_num <= 0)
         {
             if (paramWindow != null)
             {
@@ -1062,11 +1062,11 @@ public abstract class ActionProcess : SceneBase
 
 	protected void startRequest()
 	{
-		if( nRequestID == (int)REQUEST_TYPE.START_LEVEL)
+		if( nRequestID == (int)ConnectMng.Request.J_REQUEST_GET_START_LEVEL)
 		{
             SceneBase.sys.ConnectMnger.reqGetStartLevel(gameData.nLevelID, new ConnectMng.returnDelegate(endRequest));
 		}
-		else if( nRequestID == (int)REQUEST_TYPE.SET_LEVEL_RESULT)
+		else if( nRequestID == (int)ConnectMng.Request.J_REQUEST_SET_LEVEL_RESULT)
 		{
             int probability;
 			if (slot.IsExMode)
@@ -1079,11 +1079,11 @@ public abstract class ActionProcess : SceneBase
 			}
             SceneBase.sys.ConnectMnger.reqSetLevelResult(gameData.nLevelID, use_item_info.ToArray(), slot_info.ToArray(), nGameId, draw_num, add_item_num.ToArray(), paramWindow.getStars(), paramWindow.getScore(), nGameClear, playWindow.getDeleteRainbowNum(), probability, new ConnectMng.returnDelegate(endRequest));
 		}
-		else if( nRequestID == (int)REQUEST_TYPE.GET_ITEM_LIST)
+		else if( nRequestID == (int)ConnectMng.Request.J_REQUEST_GET_ITEM_LIST)
 		{
             SceneBase.sys.ConnectMnger.reqGetItemList(3, gameData.nLevelID, new ConnectMng.returnDelegate(endRequest));
 		}
-        else if (nRequestID == (int)REQUEST_TYPE.CHECK_LIFE)
+        else if (nRequestID == (int)ConnectMng.Request.J_REQUEST_CHECK_LIFE)
         {
             // The flag is set here for the normal path. The error-36 path in endRequest calls
             // reqCheckLife directly instead, so its NO_LIFE value is not overwritten.
@@ -1098,7 +1098,7 @@ public abstract class ActionProcess : SceneBase
 	/// <param name="returnObj"></param>
 	protected void endRequest( int nRequestID, System.Object returnObj = null )
     {
-        if (nRequestID == (int)REQUEST_TYPE.START_LEVEL)
+        if (nRequestID == (int)ConnectMng.Request.J_REQUEST_GET_START_LEVEL)
         {
             DataGetStartLevel backData = returnObj as DataGetStartLevel;
             WinMng.NoLifeError = false;
@@ -1135,7 +1135,7 @@ public abstract class ActionProcess : SceneBase
                 showErrorWin(23, nRequestID);
             }
         }
-        else if (nRequestID == (int)REQUEST_TYPE.SET_LEVEL_RESULT)
+        else if (nRequestID == (int)ConnectMng.Request.J_REQUEST_SET_LEVEL_RESULT)
         {
             DataSetLevelResultInfo backData = returnObj as DataSetLevelResultInfo;
 
@@ -1159,7 +1159,7 @@ public abstract class ActionProcess : SceneBase
                 showErrorWin(23, nRequestID);
             }
         }
-        else if (nRequestID == (int)REQUEST_TYPE.GET_ITEM_LIST)
+        else if (nRequestID == (int)ConnectMng.Request.J_REQUEST_GET_ITEM_LIST)
         {
             DataGetItemList backData = returnObj as DataGetItemList;
 
@@ -1174,7 +1174,7 @@ public abstract class ActionProcess : SceneBase
                 showErrorWin(23, nRequestID);
             }
         }
-        else if (nRequestID == (int)REQUEST_TYPE.CHECK_LIFE)
+        else if (nRequestID == (int)ConnectMng.Request.J_REQUEST_CHECK_LIFE)
         {
             DataCheckLife backData = returnObj as DataCheckLife;
 
@@ -1311,7 +1311,7 @@ public abstract class ActionProcess : SceneBase
 
             if (nCrossFireDebug >= 0)
             {
-                SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.CROSS_ROCK].nHave_item_num = SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.CROSS_ROCK].nHave_item_num + nCrossFireDebug;
+                SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.CROSSFIRE].nHave_item_num = SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.CROSSFIRE].nHave_item_num + nCrossFireDebug;
                 paramWindow.setItem(0, nCrossFireDebug);
                 paramWindow.updateUseItem();
                 uint nItemID = 0;
@@ -1331,7 +1331,7 @@ public abstract class ActionProcess : SceneBase
             }
             if (nDrowThreeDebug >= 0)
             {
-                SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.SUB_ID.DRAW_E].nHave_item_num += nDrowThreeDebug;
+                SceneBase.sys.UserInfo.stage_item[(int)ItemConstants.Item.DRAW_THREE].nHave_item_num += nDrowThreeDebug;
                 nDrowThreeDebug = -1;
             }
 		}

@@ -29,7 +29,7 @@ public class BoughtItemWindow : WindowBase
 	
 	protected override GameObject makeContents(object param = null)
 	{
-		GameObject Contents = guiMng.createPrefabForNGUI(UIPrefabPath.BOUGHT_ITEM_WINDOW, null, "Bought");
+		GameObject Contents = guiMng.createPrefabForNGUI(Resource.PFAB_UI_00_BOUGHT_WINDOW, null, "Bought");
 		return Contents;
 	}
 	
@@ -56,12 +56,12 @@ public class BoughtItemWindow : WindowBase
 		int nMessageId = MessageId.DONE_BUY_STAGE_ITEM;
 		// For RC the name is looked up by the RC type value itself, so nItemId is ignored; any
 		// other type uses nItemId.
-		if (nItemType == ItemType.RC) {
-			topName = ItemData.getItemName((uint)ItemType.RC);
+		if (nItemType == ItemConstants.ITEM_ID_RC) {
+			topName = ItemData.getItemName((uint)ItemConstants.ITEM_ID_RC);
 		} else {
 			topName = ItemData.getItemName(nItemId);
 		}
-		l.text = MessageData.getMessageWithFormat(MessageData.E_KEY.UI, nMessageId, topName);
+		l.text = MessageData.getMessageWithFormat(MessageData.UI_MESSAGE, nMessageId, topName);
 	}
 	
 	public int getIemType()

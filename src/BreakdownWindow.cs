@@ -21,7 +21,7 @@ public class BreakdownWindow : WindowBase
 	{
 		// The four child paths must exist in the prefab, or Find returns null and GetComponent
 		// throws here.
-		GameObject Contents = guiMng.createPrefabForNGUI(UIPrefabPath.BREAKDOWN_WINDOW, null, "Contents");
+		GameObject Contents = guiMng.createPrefabForNGUI(Resource.PFAB_UI_00_BREAKDOWN_WINDOW, null, "Contents");
 		
 		freeNumLabel = Contents.transform.Find("Free/Num").GetComponent<UILabel>();
 		paidNumLabel = Contents.transform.Find("Paid/Num").GetComponent<UILabel>();
@@ -35,8 +35,8 @@ public class BreakdownWindow : WindowBase
 		freeNumLabel.text = "x" + sys.UserInfo.storedFreeRcValue;
 		paidNumLabel.text = "x" + sys.UserInfo.storedPaidRcValue;
 		
-		headerLabel.text = MessageData.getMessage(MessageData.E_KEY.UI, MessageId.BD_WINDOW_HEADER2);
-		cautionLabel.text = MessageData.getMessage(MessageData.E_KEY.UI, MessageId.BD_WINDOW_CAUTION2);
+		headerLabel.text = MessageData.getMessage(MessageData.UI_MESSAGE, MessageId.BD_WINDOW_HEADER2);
+		cautionLabel.text = MessageData.getMessage(MessageData.UI_MESSAGE, MessageId.BD_WINDOW_CAUTION2);
 
 		return Contents;	
 	}

@@ -69,7 +69,7 @@ public class BuyCheckWindow : WindowBase
 	{
 		// The callback can be shared by other requests, so anything other than SET_BUY_RC is
 		// ignored.
-		if(nRequestID != RequestID.SET_BUY_RC) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_BUY_RC) return;
 		
 		DataSetBuyRC data = returnObj as DataSetBuyRC;
         if (data == null)
@@ -81,13 +81,13 @@ public class BuyCheckWindow : WindowBase
         int nResponseCode = data.response_code;
         switch (nResponseCode)
         {
-            case ResponseCode.SUCCESS:
+            case ConnectMng.API_CODE_SUCCESS:
                 // Consume runs only after the server accepted the receipt, so the grant is
                 // recorded before the store forgets the purchase.
                 IABManager.reqConsumeProduct(this.sProductId);
                 break;
 
-            case ResponseCode.PENDING:
+            case ConnectMng.API_CODE_PENDING:
                 // PENDING closes without consuming, so the purchase stays in the inventory to be
                 // settled later.
                 close(EXIT_BY_PENDING);
@@ -130,7 +130,7 @@ public class BuyCheckWindow : WindowBase
         IABManager.onConsumeSuccess     = this.onConsumeSuccess;
         IABManager.onConsumeFaile       = this.onConsumeFaile;
         
-        GameObject Contents = guiMng.createPrefabForNGUI(UIPrefabPath.BUY_CHECK_WINDOW, null, "Check");
+        GameObject Contents = guiMng.createPrefabForNGUI(Resource.PFAB_UI_00_BUY_CHECK_WINDOW, null, "Check");
         
         return Contents;
 	}
@@ -141,7 +141,7 @@ public class BuyCheckWindow : WindowBase
             {
                 // Only RC goes through the store; other items close at once with the param for the
                 // caller to spend.
-                if (param.nItemType == ItemType.RC)
+                if (param.nItemType == ItemConstants.ITEM_ID_RC)
                 {
                     IABManager.reqPurchaseProduct(this.param.sProductId);
                 }

@@ -34,7 +34,7 @@ public class BuyItemWindow : WindowBase
 	protected override GameObject makeContents(object param = null)
 	{
 		this.param = param as Param;
-        GameObject Contents = guiMng.createPrefabForNGUI(UIPrefabPath.BUY_ITEM_WINDOW, null, "BuyItem");
+        GameObject Contents = guiMng.createPrefabForNGUI(Resource.PFAB_UI_00_BUY_ITEM_WINDOW, null, "BuyItem");
         
         Transform t = Contents.transform;
         
@@ -89,7 +89,7 @@ public class BuyItemWindow : WindowBase
     
     protected void getPaymentItemListCallBack(int nRequestID, object returnObj = null)
 	{
-		if(nRequestID != RequestID.GET_PaY_ITEM_LIST) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_GET_PAY_ITEM_LIST) return;
         DataPayItemList retData = returnObj as DataPayItemList;
         if (retData == null)
         {
@@ -100,7 +100,7 @@ public class BuyItemWindow : WindowBase
 		int nResponseCode = retData.response_code;
         switch(nResponseCode)
 		{
-		case ResponseCode.SUCCESS:
+		case ConnectMng.API_CODE_SUCCESS:
             {
                 DataPayItemList.DataPayItemInfo[] list = retData.payment_list.ToArray();
                 
@@ -122,7 +122,7 @@ public class BuyItemWindow : WindowBase
             }
 			break;
 		default:
-            sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+            sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
 			break;
 		}
 
@@ -154,7 +154,7 @@ public class BuyItemWindow : WindowBase
 	// 通信の戻り値を取る
 	protected void _checkPurchaceResult(int nRequestID, object returnObj = null)
 	{
-		if(nRequestID != RequestID.SET_BUY_RC) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_BUY_RC) return;
 		
 		DataSetBuyRC data = returnObj as DataSetBuyRC;
         if (data == null)
@@ -168,14 +168,14 @@ public class BuyItemWindow : WindowBase
         {
             // NOT_ENOUGH_COIN and PENDING also consume here, unlike BuyCheckWindow, so the store
             // item is cleared whatever the server returned besides errors.
-            case ResponseCode.SUCCESS:
-            case ResponseCode.NOT_ENOUGH_COIN:
-            case ResponseCode.PENDING:
+            case ConnectMng.API_CODE_SUCCESS:
+            case ConnectMng.API_CODE_NOT_ENOUGH_COIN:
+            case ConnectMng.API_CODE_PENDING:
                 IABManager.reqConsumeProduct(this.purchaseId);
                 break;
 
             default:
-                sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+                sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
                 break;
         }
 	}
@@ -204,7 +204,7 @@ public class BuyItemWindow : WindowBase
 	// 通信の戻り値を取る
 	protected void getStoredRCCallBack(int nRequestID, object returnObj = null)
 	{
-		if(nRequestID != RequestID.GET_STORED_RC) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_GET_STORED_RC) return;
 		
 		DataGetStoredRC data = returnObj as DataGetStoredRC;
         if (data == null)
@@ -216,7 +216,7 @@ public class BuyItemWindow : WindowBase
 		int nResponseCode = data.response_code;
         switch(nResponseCode)
 		{
-		case ResponseCode.SUCCESS:
+		case ConnectMng.API_CODE_SUCCESS:
 			{
 				uint rcFree = sys.UserInfo.storedFreeRcValue;
                 uint rcPaid = sys.UserInfo.storedPaidRcValue;
@@ -232,7 +232,7 @@ public class BuyItemWindow : WindowBase
             }
 			break;
 		default:
-            sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+            sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
 			break;
 		}
 
@@ -241,7 +241,7 @@ public class BuyItemWindow : WindowBase
     // 通信の戻り値を取る
     protected void checkLifeCallBack(int nRequestID, object returnObj = null)
     {
-        if(nRequestID != RequestID.CHECK_LIFE) return;
+        if(nRequestID != (int)ConnectMng.Request.J_REQUEST_CHECK_LIFE) return;
         
         DataCheckLife data = returnObj as DataCheckLife;
         if (data == null)
@@ -253,11 +253,11 @@ public class BuyItemWindow : WindowBase
         int nResponseCode = data.response_code;
         switch(nResponseCode)
         {
-        case ResponseCode.SUCCESS:
+        case ConnectMng.API_CODE_SUCCESS:
             sys.ConnectMnger.reqGetPayItemList(this.getPaymentItemListCallBack);
             break;
         default:
-            sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+            sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
             break;
         }
     }

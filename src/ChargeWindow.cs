@@ -25,7 +25,7 @@ public class ChargeWindow : WindowBase
 	
 	protected override GameObject makeContents(object param = null)
 	{
-        GameObject Contents = guiMng.createPrefabForNGUI(UIPrefabPath.CHARGE_WINDOW, null, "Charge");
+        GameObject Contents = guiMng.createPrefabForNGUI(Resource.PFAB_UI_00_CHARGE_WINDOW, null, "Charge");
 
 	    Transform t = Contents.transform;
         
@@ -53,7 +53,7 @@ public class ChargeWindow : WindowBase
     
     protected void getPaymentItemListCallBack(int nRequestID, object returnObj = null)
 	{
-		if(nRequestID != RequestID.GET_PaY_ITEM_LIST) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_GET_PAY_ITEM_LIST) return;
 
         DataPayItemList retData = returnObj as DataPayItemList;
         if (retData == null)
@@ -65,7 +65,7 @@ public class ChargeWindow : WindowBase
 		int nResponseCode = retData.response_code;
         switch(nResponseCode)
 		{
-		case ResponseCode.SUCCESS:
+		case ConnectMng.API_CODE_SUCCESS:
             {
                 // The same array is filled with store prices later, so it must be kept in a field,
                 // not a local.
@@ -89,7 +89,7 @@ public class ChargeWindow : WindowBase
 			break;
 		
 		default:
-            sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+            sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
 			break;
 		}
 	}
@@ -134,7 +134,7 @@ public class ChargeWindow : WindowBase
 	// 通信の戻り値を取る
 	protected void _checkPurchaceResult(int nRequestID, object returnObj = null)
 	{
-		if(nRequestID != RequestID.SET_BUY_RC) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_BUY_RC) return;
 		
 		DataSetBuyRC data = returnObj as DataSetBuyRC;
         if (data == null)
@@ -146,16 +146,16 @@ public class ChargeWindow : WindowBase
         int nResponseCode = data.response_code;
         switch (nResponseCode)
         {
-            case ResponseCode.SUCCESS:
-            case ResponseCode.NOT_ENOUGH_COIN:
-            case ResponseCode.PENDING:
+            case ConnectMng.API_CODE_SUCCESS:
+            case ConnectMng.API_CODE_NOT_ENOUGH_COIN:
+            case ConnectMng.API_CODE_PENDING:
                 // purchaseId is the value from the inventory query, so consume targets the same
                 // product sent to the server.
                 IABManager.reqConsumeProduct(this.purchaseId);
                 break;
 
             default:
-                sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+                sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
                 break;
         }
 	}
@@ -179,7 +179,7 @@ public class ChargeWindow : WindowBase
 	// 通信の戻り値を取る
 	protected void getStoredRCCallBack(int nRequestID, object returnObj = null)
 	{
-		if(nRequestID != RequestID.GET_STORED_RC) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_GET_STORED_RC) return;
 		
 		DataGetStoredRC data = returnObj as DataGetStoredRC;
         if (data == null)
@@ -191,7 +191,7 @@ public class ChargeWindow : WindowBase
 		int nResponseCode = data.response_code;
         switch(nResponseCode)
 		{
-		case ResponseCode.SUCCESS:
+		case ConnectMng.API_CODE_SUCCESS:
 			{
 				uint rcFree = sys.UserInfo.storedFreeRcValue;
                 uint rcPaid = sys.UserInfo.storedPaidRcValue;
@@ -201,11 +201,11 @@ public class ChargeWindow : WindowBase
 
 				bListGetFin = true;
 
-				listView.createListItem<ChargeListItem>(UIPrefabPath.CHARGE_LIST_ITEM, this.itemDataList);
+				listView.createListItem<ChargeListItem>(Resource.PFAB_UI_00_CHARGE_LIST_ITEM, this.itemDataList);
 			}
 			break;
 		default:
-            sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+            sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
 			break;
 		}
 
@@ -219,7 +219,7 @@ public class ChargeWindow : WindowBase
 	// Facebookの購入確認
 	protected void checkFBPurchacableCallBack(int nRequestID, object returnObj = null)
 	{
-		if(nRequestID != RequestID.CHECK_FACEBOOK_PURCHASABLE) return;
+		if(nRequestID != (int)ConnectMng.Request.J_REQUEST_CHECK_FB_PAY_AVAIABLE) return;
 
 		DataCheckFBPurchacable data = returnObj as DataCheckFBPurchacable;
         if (data == null)
@@ -231,7 +231,7 @@ public class ChargeWindow : WindowBase
 		int nResponseCode = data.response_code;
         switch(nResponseCode)
 		{
-		case ResponseCode.SUCCESS:
+		case ConnectMng.API_CODE_SUCCESS:
 		{
 			// The caller reads delverParam via getParameter after close, so it must be filled
 			// before this request is sent.
@@ -240,7 +240,7 @@ public class ChargeWindow : WindowBase
 		break;
 		
 		default:
-            sys.ConnectMnger.showErrorWin(ErrorCodeData.GENERAL, nRequestID);
+            sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
 			break;
 		}
 
@@ -277,8 +277,8 @@ public class ChargeWindow : WindowBase
 					this.delverParam = new BuyCheckWindow.Param();
 					
 					this.delverParam.nAmount 		= data.rc_num;
-					this.delverParam.nItemId 		= ItemType.RC;
-					this.delverParam.nItemType	 	= ItemType.RC;
+					this.delverParam.nItemId 		= ItemConstants.ITEM_ID_RC;
+					this.delverParam.nItemType	 	= (int)ItemConstants.ITEM_ID_RC;
 					this.delverParam.productUrl	    = data.url;
 					this.delverParam.nSaleFlg		= data.sale_f;
 					this.delverParam.currency		= data.currency;
@@ -297,8 +297,8 @@ public class ChargeWindow : WindowBase
 				this.delverParam = new BuyCheckWindow.Param();
 				
 				this.delverParam.nAmount 		= data.rc_num;
-				this.delverParam.nItemId 		= ItemType.RC;
-				this.delverParam.nItemType	 	= ItemType.RC;
+				this.delverParam.nItemId 		= ItemConstants.ITEM_ID_RC;
+				this.delverParam.nItemType	 	= (int)ItemConstants.ITEM_ID_RC;
 				this.delverParam.nSaleFlg		= 0;
 				// Store items carry the localized price string from the SKU query, so fPrice stays
 				// zero.
@@ -359,7 +359,7 @@ public class ChargeWindow : WindowBase
 		for (int i = 0; i < num; i++)
 		{
 			itemData = new DataPayItemList.DataPayItemInfo();
-			itemData.product_id		= ItemType.RC.ToString();
+			itemData.product_id		= ItemConstants.ITEM_ID_RC.ToString();
 			itemData.rc_num			= (i + 1) * 10;
 			// Fake price strings step by 100, e.g. i=2 gives "300".
 			itemData.sPrice		    = ((i + 1) * 100).ToString();

@@ -19,7 +19,7 @@ public class ConfigWindow : WindowBase
 
 	protected override GameObject makeContents(object param = null)
 	{
-        GameObject Contents = guiMng.createPrefabForNGUI(UIPrefabPath.CONFIG_WINDOW, null, "Config");
+        GameObject Contents = guiMng.createPrefabForNGUI(Resource.PFAB_UI_00_CONFIG_WINDOW, null, "Config");
 
 		this.param = param as Param;
 		
@@ -62,7 +62,7 @@ public class ConfigWindow : WindowBase
             {
                 if (btn.gameObject.name == "QUITButton")
                 {
-                    btn.setBtnClickSeId(eSeResourceID.SE_UI_COMMON_11);   
+                    btn.setBtnClickSeId((int)SoundManager.E_SeId.QUIT);   
                 }
             }
         }

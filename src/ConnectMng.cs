@@ -76,13 +76,15 @@ public class ConnectMng : BaseConnect
 	public const int API_CODE_COMPLETED = 4101;
 	public const int API_CODE_INVALID_TOKEN = 3001;
 
-	private const string AES_KEY_DEBUG = "<AES_KEY_DEBUG_PLACEHOLDER>";
+	private const string AES_KEY_DEBUG = "cGdsqD2v4AMwPpIx55NEyv7p56lbChjM";
 	private const string AES_KEY = "<AES_KEY_PLACEHOLDER>";
 	private const int INIT_BECTOR_LENGTH = 48;
 	private const int DISUSE_LENGTH_TOP = 9;
 	private const int DISUSE_LENGTH_LAST = 7;
 
 	private const int MAX_FAULT_COUNT = 5;
+	public const int API_CODE_NOT_ENOUGH_COIN = 4201;	// coins short: the nErrorCode of dialog message 32
+	public const int RESPONSE_CODE_ERROR = 23;	// message id of the general error dialog
 
 	//===================================
 	// Public : Function
@@ -234,7 +236,7 @@ public class ConnectMng : BaseConnect
 			|| resultCode == MessageData.getErroCode(21))
 		{
 			//認証エラー
-			if (nPlatForm == (int)Configure.PLATFORM.FACEBOOK)
+			if (nPlatForm == (int)Configure.E_PlatForm.PC)
 			{
 				//FBログイン必要
 				showErrorWin(22, nReqNum);
@@ -254,7 +256,7 @@ public class ConnectMng : BaseConnect
 				|| resultCode == MessageData.getErroCode(26))
 		{
 			//セッションID不正エラー
-			if (nPlatForm == (int)Configure.PLATFORM.FACEBOOK)
+			if (nPlatForm == (int)Configure.E_PlatForm.PC)
 			{
 				//FBログイン必要
 				showErrorWin(26, nReqNum);
@@ -383,7 +385,7 @@ public class ConnectMng : BaseConnect
 			// The count is reset so that the next request after the error window starts with a
 			// full set of retries.
 			nFaultCount = 0;
-			if (nPlatForm == (int)Configure.PLATFORM.FACEBOOK)
+			if (nPlatForm == (int)Configure.E_PlatForm.PC)
 			{
 				showErrorWin(10, nReqNum);
 			}
@@ -404,7 +406,7 @@ public class ConnectMng : BaseConnect
 		// window for the current request.
 		bConnect = false;
 
-		if (nPlatForm == (int)Configure.PLATFORM.FACEBOOK)
+		if (nPlatForm == (int)Configure.E_PlatForm.PC)
 		{
 			showErrorWin(12, nReqNum);
 		}
@@ -690,7 +692,7 @@ public class ConnectMng : BaseConnect
 		Configure config = AccessInstance<Configure>.getComponent();
 		// On the Facebook platform, login waits for access-token validation first. Other platforms
 		// send at once.
-		if (config.getPlatForm() == (int)Configure.PLATFORM.FACEBOOK)
+		if (config.getPlatForm() == (int)Configure.E_PlatForm.PC)
 		{
 			setParamRequestWithValidateAccessToken((int)Request.J_REQUEST_SET_LOGIN_INFO, argumentList, del);	
 		}

@@ -35,8 +35,8 @@ public class DebugActionMain : ActionMain
 	protected override void closeAfterResultWindow(ResultWindow retWin,int code)
 	{
 		//クリア成功画面から戻る場合（タイトルへ戻る or つづける）
-		if(code == ResultWindow.EXIT_SUCCESS_BY_BACKTITLE
-		|| code == ResultWindow.EXIT_SUCCESS_BY_NEXT)
+		if(code == 0
+		|| code == ResultWindow.EXIT_BY_OK)
 		{
 			// The clear is recorded before fading back to DebugScene. Other result codes leave the
 			// scene unchanged.

@@ -98,12 +98,12 @@ public class DebugDrawPiece : MonoBehaviour {
 		switch( this.PieceType ) {
 			
 		// NONE.
-		case GameDefine.PIECE_TYPE_NONE:
+		case (int)PeaceObjDeclaration.E_PeaceType.BLANK:
 			ptf.gameObject.SetActive( false );
 			break;
 		
 		// COLOR.
-		case GameDefine.PIECE_TYPE_COLOR:
+		case (int)PeaceObjDeclaration.E_PeaceType.NORMAL:
 			// -1 marks a random color: the piece sprite is hidden and the random label and sprite
 			// are shown instead.
 			if (this.PieceTypeNum != -1)
@@ -131,7 +131,7 @@ public class DebugDrawPiece : MonoBehaviour {
 			break;
 		
 		// OBSTACLE.
-		case GameDefine.PIECE_TYPE_OBSTACLE:
+		case (int)PeaceObjDeclaration.E_PeaceType.KETTLE:
 			// Only position 0 of a big obstacle draws the sprite; its other cells stay empty so
 			// the large image is drawn once.
 			if ( this.BigObstaclePos == 0 ) {
@@ -143,13 +143,13 @@ public class DebugDrawPiece : MonoBehaviour {
 			break;
 		
 		// CLOCK.
-		case GameDefine.PIECE_TYPE_CLOCK:
+		case (int)PeaceObjDeclaration.E_PeaceType.JELLY:
 			sp.spriteName = "Ats04_Gmk_5";
 			ptf.gameObject.SetActive( true );
 			break;
 		
 		// KITCHIN TIMER.
-		case GameDefine.PIECE_TYPE_KITCHINTIMER:
+		case (int)PeaceObjDeclaration.E_PeaceType.TIMER:
 			sp.spriteName = "Ats04_Gmk_6_1";
 			ptf.gameObject.SetActive( true );
 			setTimer( this.nTimer );
@@ -160,7 +160,7 @@ public class DebugDrawPiece : MonoBehaviour {
 		switch ( this.PieceType ) {
 		// At Normal size the obstacle sprite is shifted half a piece right and down to cover its
 		// larger area; at Small size it keeps its last position.
-		case GameDefine.PIECE_TYPE_OBSTACLE:
+		case (int)PeaceObjDeclaration.E_PeaceType.KETTLE:
 			if ( this.eSize == E_SIZE.Normal ) {
 				ptf.localPosition = new Vector3( PuzzleData.PIESE_SIZE / 2, -( PuzzleData.PIESE_SIZE / 2 ), 0 );
 			}
@@ -183,23 +183,23 @@ public class DebugDrawPiece : MonoBehaviour {
 		switch ( this.SquareBase ) {
 		
 		// NONE.
-		case GameDefine.SQUARE_BASE_NONE:
+		case (int)SquareObjDeclaration.SquareBaseType.BLANK:
 			tf.gameObject.SetActive( false );
 			break;
 		
 		// NORMAL.
-		case GameDefine.SQUARE_BASE_NORMAL:
+		case (int)SquareObjDeclaration.SquareBaseType.NORMAL:
 			sp.spriteName = "Ats04_PBase_0";
 			tf.gameObject.SetActive( true );
 			break;
 		
 		// FROZEN.
-		case GameDefine.SQUARE_BASE_FROZEN:
+		case (int)SquareObjDeclaration.SquareBaseType.MIST1:
 			sp.spriteName = "Ats04_GmkBase_2";
 			tf.gameObject.SetActive( true );
 			break;
 		
-		case GameDefine.SQUARE_BASE_FROZEN_CHAIN:
+		case (int)SquareObjDeclaration.SquareBaseType.MIST2:
 			sp.spriteName = "Ats04_GmkBase_3";
 			tf.gameObject.SetActive( true );
 			break;
@@ -228,30 +228,30 @@ public class DebugDrawPiece : MonoBehaviour {
 		switch( this.SquareState ) {
 			
 		// NONE.
-		case GameDefine.SQUARE_STATE_NONE:
+		case (int)SquareObjDeclaration.SquareType.NORMAL:
 			ptf.gameObject.SetActive( false );
 			break;
 		
 		// MAKE.
-		case GameDefine.SQUARE_STATE_MAKE:
+		case (int)SquareObjDeclaration.SquareType.MAKE_PEACE:
 			ptf.gameObject.SetActive( false );
 			lbl.gameObject.SetActive( true );
 			break;
 		
 		// WARP_OUT.
-		case GameDefine.SQUARE_STATE_WARP_OUT:
+		case (int)SquareObjDeclaration.SquareType.WARP_TOP:
 			sp.spriteName = "Ats04_GmkOver_2";
 			ptf.gameObject.SetActive( true );
 			break;
 		
 		// WARP_IN.
-		case GameDefine.SQUARE_STATE_WARP_IN:
+		case (int)SquareObjDeclaration.SquareType.WARP_UNDER:
 			sp.spriteName = "Ats04_GmkOver_3";
 			ptf.gameObject.SetActive( true );
 			break;
 		
 		// WARP_PIECE.
-		case GameDefine.SQUARE_STATE_WARP_PIECE:
+		case (int)SquareObjDeclaration.SquareType.FROZEN:
 			// 念のため.
 			sp.spriteName = "Ats04_GmkOver_4";
 			ptf.gameObject.SetActive( true );
@@ -260,12 +260,12 @@ public class DebugDrawPiece : MonoBehaviour {
 		
 		// ワープの時は表示位置を上下することで、ワープ中のピースの見せ方を実現.
 		switch ( this.SquareState ) {
-		case GameDefine.SQUARE_STATE_WARP_OUT:
+		case (int)SquareObjDeclaration.SquareType.WARP_TOP:
 			// Warp out is moved up half a piece and warp in moved down, e.g. PIESE_SIZE 80 gives
 			// +40 and −40.
 			ptf.localPosition = new Vector3( 0, (int)PuzzleData.PIESE_SIZE / 2, 0 );
 			break;
-		case GameDefine.SQUARE_STATE_WARP_IN:
+		case (int)SquareObjDeclaration.SquareType.WARP_UNDER:
 			ptf.localPosition = new Vector3( 0, -(int)PuzzleData.PIESE_SIZE / 2, 0 );
 			break;
 		default:

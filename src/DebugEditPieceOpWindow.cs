@@ -34,10 +34,10 @@ public class DebugEditPieceOpWindow : WindowBase {
 		case 3:
 			lbl.text = "コーヒーカップの種類変更";
 			break;
-		case GameDefine.PIECE_TYPE_OBSTACLE:
+		case (int)PeaceObjDeclaration.E_PeaceType.KETTLE:
 			lbl.text = "ケトルのHP変更";
 			break;
-		case GameDefine.PIECE_TYPE_KITCHINTIMER:
+		case (int)PeaceObjDeclaration.E_PeaceType.TIMER:
 			lbl.text = "キッチンタイマーの値変更";
 			break;
 		default:
@@ -53,10 +53,10 @@ public class DebugEditPieceOpWindow : WindowBase {
 		// The square option is enabled only for warp out and warp in.
 		switch (ddp.SquareState)
 		{
-		case GameDefine.SQUARE_STATE_WARP_OUT:
+		case (int)SquareObjDeclaration.SquareType.WARP_TOP:
 			lbl.text = "ワープ出口の番号変更";
 			break;
-		case GameDefine.SQUARE_STATE_WARP_IN:
+		case (int)SquareObjDeclaration.SquareType.WARP_UNDER:
 			lbl.text = "ワープ入口の番号変更";
 			break;
 		default:

@@ -78,7 +78,7 @@ public class DebugScene : SceneBase {
 		case E_Phase.E_NEXTSCENE:
 			// Runs on every update while in this phase; nothing shown here sets E_FADEOUT or
 			// sNextScene.
-			sceneChange( sNextScene, true );
+			sceneChange( sNextScene, true, null );
 			break;
 		}
 	}

@@ -7,14 +7,14 @@ public class FAQWindow : WindowBase
 {
     protected override GameObject makeContents(object param = null)
     {
-        GameObject Contents = guiMng.createPrefabForNGUI(UIPrefabPath.FAQ_WINDOW, null, "Contents");
+        GameObject Contents = guiMng.createPrefabForNGUI(Resource.PFAB_UI_00_FAQ_WINDOW, null, "Contents");
 
         Transform t = Contents.transform;
 
         UILabel explainLabel = t.Find("Explain").GetComponent<UILabel>();
 
         // The text comes from the message table, so the prefab label's own text is replaced.
-        explainLabel.text = MessageData.getMessage(MessageData.E_KEY.UI, MessageId.FAQ_WINDOW_EXPLAIN);
+        explainLabel.text = MessageData.getMessage(MessageData.UI_MESSAGE, MessageId.FAQ_WINDOW_EXPLAIN);
 
         return Contents;
     }

@@ -289,7 +289,7 @@ public class FBConnectWindow : WindowBase
 	}
 	protected void setUserFbInfoCallBack(int nRequestID, object returnObj = null)
 	{
-		if (nRequestID != (int)ConnectMng.REQUEST_TYPE.SET_USER_FB_INFO)
+		if (nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_USER_FB_INFO)
 		{
 			return;
 		}
@@ -308,7 +308,7 @@ public class FBConnectWindow : WindowBase
 			// stays hidden, so the window cannot be closed from here.
 			case 0: break;
 			default:
-				sys.ConnectMnger.showErrorWin((int)ConnectMng.AccountResponseCode.CONTACT_CODE_ERROR, nRequestID);
+				sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
 				ePhase = E_Phase.ERROR;
 				return;
 	    }
@@ -338,7 +338,7 @@ public class FBConnectWindow : WindowBase
 
 	protected void setLoginInfoCallBack(int nRequestID, object returnObj = null)
 	{
-		if (nRequestID != (int)ConnectMng.REQUEST_TYPE.SET_LOGIN_INFO)
+		if (nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_LOGIN_INFO)
 		{
 			return;
 		}
@@ -359,7 +359,7 @@ public class FBConnectWindow : WindowBase
 			case 0: break;
 			default:
 				changeText(MSG_ID_FAIL);
-				sys.ConnectMnger.showErrorWin((int)ConnectMng.AccountResponseCode.CONTACT_CODE_ERROR, nRequestID);
+				sys.ConnectMnger.showErrorWin(ConnectMng.RESPONSE_CODE_ERROR, nRequestID);
 				ePhase = E_Phase.ERROR;
 				return;
 	    }

@@ -56,11 +56,11 @@ public class FailWindow : WindowBase
 		this.param = (param as FailWindow.Param);
 		LevelGameData data = this.param.data;
 		GameObject gameObject = this.guiMng.createPrefabForNGUI("UI/Common/04_Game/KN_04Prf002FailWindow", null, "FailContents");
-		MissionStatusWindow.MissionStatusParam param = new MissionStatusWindow.MissionStatusParam();
+		MissionStatusWindow.MissionStatusParam missionParam = new MissionStatusWindow.MissionStatusParam();
 		MissionStatusWindow component = gameObject.transform.Find("Mission").GetComponent<MissionStatusWindow>();
-		param.aryMission = this.param.aryMission;
-		param.nScore = this.param.nScore;
-		component.setup(param);
+		missionParam.aryMission = this.param.aryMission;
+		missionParam.nScore = this.param.nScore;
+		component.setup(missionParam);
 		UILabel component2 = gameObject.transform.Find("Title").GetComponent<UILabel>();
 		component2.text = Localization.Get("Level") + " " + data.nLevelID;
 		return gameObject;

@@ -51,7 +51,7 @@ public class InboxHelpWindow : WindowBase {
 
 		fbMng = Singleton<FacebookManager>.getInstance();
 
-		GameObject contents = guiMng.createPrefabForNGUI("UI/Mobile/03_Select/KN_03Prf013InboxHelpFriendWindow", (GameObject) null, "Contents");
+		GameObject contents = guiMng.createPrefabForNGUI("UI/Mobile/03_Select/KN_03Prf013InboxHelpFriendWindow", null, "Contents");
 		Transform trans = contents.transform;
 
 		tabWindowBg = trans.Find("RequestWindow/TabBg").GetComponent<UISprite>();
@@ -119,11 +119,11 @@ public class InboxHelpWindow : WindowBase {
 	protected void getInboxListReturnCallBack(int nRequestID, object returnObj = null)
 	{
 		switch (nRequestID) {
-		case (int)ConnectMng.E_RESPONCE.GetFriendInboxList:
+		case (int)ConnectMng.Request.J_REQUEST_GET_FRIEND_INBOX_LIST:
 
 			DataGetFriendInboxList data = returnObj as DataGetFriendInboxList;
 			if (data == null) {
-				if (config.getPlatForm() == ConnectCommon.E_PLATFORM_CLIENT_ID.GooglePlay) {
+				if (config.getPlatForm() == (int)Configure.E_PlatForm.ANDROID) {
 					this.showErrorWin(48);
 				} else {
 					this.showErrorWin(48);
@@ -279,7 +279,7 @@ public class InboxHelpWindow : WindowBase {
 			// Resetting to -1 makes the changeTabMenu call below pass its same-tab early return,
 			// so a successful connect reloads the current tab.
 			nCurrentMenuNo = -1;
-			if (connectResult.fbResultCode == (int)FBConnectWindow.eFBRESULT_CODE.SUCCESS) {
+			if (connectResult.fbResultCode == FBConnectWindow.FB_LOGIN_SUCCESS) {
 
 				switch (currentTab) {
 				case "GameFriend":
@@ -352,11 +352,11 @@ public class InboxHelpWindow : WindowBase {
 	protected void setInboxItemReturnCallBack(int nRequestID, object returnObj = null)
 	{
 		switch (nRequestID) {
-		case (int)ConnectMng.E_RESPONCE.SetInboxItem:
+		case (int)ConnectMng.Request.J_REQUEST_SET_INBOX_ITEM:
 
 			DataSetInboxItem data = returnObj as DataSetInboxItem;
 			if (data == null) {
-				if (config.getPlatForm() == ConnectCommon.E_PLATFORM_CLIENT_ID.GooglePlay) {
+				if (config.getPlatForm() == (int)Configure.E_PlatForm.ANDROID) {
 					this.showErrorWin(48);
 				} else {
 					this.showErrorWin(48);
@@ -396,17 +396,17 @@ public class InboxHelpWindow : WindowBase {
 	// MBShare情報通知
 	private void sendShareRequest(ulong requestId, SetShareInfoFBIdInfo[] infoList)
 	{
-		sys.ConnectMnger.reqSetShareInfo((int)ConnectCommon.E_PLATFORM_DIV.FACEBOOK, infoList, requestId, setShareInfoReturnCallBack);
+		sys.ConnectMnger.reqSetShareInfo(ConnectMng.SHARE_ID_INVITE, infoList, requestId, setShareInfoReturnCallBack);
 	}
 
 	protected void setShareInfoReturnCallBack(int nRequestID, object returnObj = null)
 	{
 		switch (nRequestID) {
-		case (int)ConnectMng.E_RESPONCE.SetShareInfo:
+		case (int)ConnectMng.Request.J_REQUEST_SET_SHARE_INFO:
 
 			DataSetShareInfo data = returnObj as DataSetShareInfo;
 			if (data == null) {
-				if (config.getPlatForm() == ConnectCommon.E_PLATFORM_CLIENT_ID.GooglePlay) {
+				if (config.getPlatForm() == (int)Configure.E_PlatForm.ANDROID) {
 					this.showErrorWin(48);
 				} else {
 					this.showErrorWin(49);
@@ -470,10 +470,10 @@ public class InboxHelpWindow : WindowBase {
 			messageId = 12;
 			break;
 		// Item types with no case fall through with messageId 0.
-		case ItemConstants.KIND_SUMMON:
+		case ItemConstants.ITEM_TYPE_REQUEST_LIFE:
 			messageId = 13;
 			break;
-		case ItemConstants.KIND_FRIEND:
+		case ItemConstants.ITEM_TYPE_REQUEST_UNLOCK:
 			messageId = 14;
 			break;
 		}
@@ -570,7 +570,7 @@ public class InboxHelpWindow : WindowBase {
 			// reference there is only logged.
 			if ((result == null || (result != null && !String.IsNullOrEmpty(result.Error))) && !isCancel) {
 				//facebookへの接続に失敗しました。通信環境がよい場所で再度お試しください。
-				if (config.getPlatForm() == ConnectCommon.E_PLATFORM_CLIENT_ID.GooglePlay) {
+				if (config.getPlatForm() == (int)Configure.E_PlatForm.ANDROID) {
 					showErrorWin(48, -1);
 				} else {
 					showErrorWin(48, -1);
@@ -676,7 +676,7 @@ public class InboxHelpWindow : WindowBase {
 
 		if ((result == null || (result != null && !String.IsNullOrEmpty(result.Error))) && !isCancel) {
 			//facebookへの接続に失敗しました。通信環境がよい場所で再度お試しください。
-			if (config.getPlatForm() == ConnectCommon.E_PLATFORM_CLIENT_ID.GooglePlay) {
+			if (config.getPlatForm() == (int)Configure.E_PlatForm.ANDROID) {
 				showErrorWin(48, -1);
 			} else {
 				showErrorWin(48, -1);

@@ -53,6 +53,16 @@ public class InboxRequestWindow : WindowBase
 	private int nInboxNum;
 
 	private int nLifeCount;
+
+	/// <summary>Told the new life count after a life gift was received.</summary>
+	public System.Action<int> OnLifeRecovery;
+
+	private void callLifeRecover(int life)
+	{
+		if (OnLifeRecovery != null) {
+			OnLifeRecovery(life);
+		}
+	}
 	
     //起動直後の処理
     protected override GameObject makeContents(object param = null)
@@ -133,9 +143,9 @@ public class InboxRequestWindow : WindowBase
 			for (int i = 0; i < max; i++) {
 				DataInboxList data = list[i].Data as DataInboxList;
 				// Every row must carry DataInboxList; a row with other data throws here.
-				if (data.receive_type_id == ItemConstants.KIND_SUMMON || data.receive_type_id == ItemConstants.KIND_FRIEND) {
+				if (data.receive_type_id == ItemConstants.ITEM_TYPE_REQUEST_LIFE || data.receive_type_id == ItemConstants.ITEM_TYPE_REQUEST_UNLOCK) {
 					requestCnt++;
-				} else if (data.receive_type_id == ItemConstants.KIND_LIFE) {
+				} else if (data.receive_type_id == ItemConstants.ITEM_TYPE_GIFT_LIFE) {
 					life++;
 				}
 			}
@@ -156,12 +166,12 @@ public class InboxRequestWindow : WindowBase
 
 		DataInboxList data = item.Data as DataInboxList;
 		// 召喚石の申請送信
-		if (data.receive_type_id == ItemConstants.KIND_SUMMON) {
+		if (data.receive_type_id == ItemConstants.ITEM_TYPE_REQUEST_LIFE) {
 			uint nTypeId = 200;
 			uint nKindId = 14002;
 			uint nSend15ItemId = ItemConstants.makeItemId(nTypeId, nKindId);
 			this.reqSendSingle(data.user_id, nSend15ItemId);
-		} else if (data.receive_type_id == ItemConstants.KIND_FRIEND) {
+		} else if (data.receive_type_id == ItemConstants.ITEM_TYPE_REQUEST_UNLOCK) {
 			// The reply item is the request's item_id minus 1000, e.g. 1005 gives 5, so item_id
 			// must be at least 1000 for this uint subtraction.
 			uint nSupportItemId = data.item_id - InboxRequestWindow.SUPPORT_ID_SUB;
@@ -182,7 +192,7 @@ public class InboxRequestWindow : WindowBase
 	protected void getInboxListReturnCallBack(int nRequestID, object returnObj = null)
 	{
 		switch (nRequestID) {
-		case (int)ConnectMng.E_RESPONCE.GetInboxList:
+		case (int)ConnectMng.Request.J_REQUEST_GET_INBOX_LIST:
 		{
 			this.inboxList = returnObj as DataGetInboxList;
 			if (this.inboxList == null) 
@@ -223,7 +233,7 @@ public class InboxRequestWindow : WindowBase
 	// Netアイテム受取(単体)
 	private void reqReceiveSingle(uint inboxTypeId, uint userId, uint inboxId)
 	{
-		if (inboxTypeId == ItemConstants.KIND_LIFE)
+		if (inboxTypeId == ItemConstants.ITEM_TYPE_GIFT_LIFE)
 		{
 			// A non-zero nLifeCount makes a successful receive go through reqCheckLife before the
 			// row is removed.
@@ -272,7 +282,7 @@ public class InboxRequestWindow : WindowBase
 					continue;
 				}
 				
-				if (inbox.receive_type_id == ItemConstants.KIND_LIFE)
+				if (inbox.receive_type_id == ItemConstants.ITEM_TYPE_GIFT_LIFE)
 				{
 					// Life gifts are accepted only while the running total fits, e.g. life 3 of
 					// max 5 takes two gifts; the third gives 6 and is skipped and stays in the
@@ -313,7 +323,7 @@ public class InboxRequestWindow : WindowBase
 	protected void updateInboxItemReturnCallBack(int nRequestID, object returnObj = null)
 	{
 		switch (nRequestID) {
-		case (int)ConnectMng.E_RESPONCE.UpdateInboxItem:
+		case (int)ConnectMng.Request.J_REQUEST_UPDATE_INBOX_ITEM:
 			DataUpdateInboxItem data = returnObj as DataUpdateInboxItem;
 			if (data == null) 
 			{
@@ -409,11 +419,11 @@ public class InboxRequestWindow : WindowBase
 				}
 				
 				//召喚石・サポートの申請に対する返信
-				if (inbox.receive_type_id == ItemConstants.KIND_SUMMON || inbox.receive_type_id == ItemConstants.KIND_FRIEND)
+				if (inbox.receive_type_id == ItemConstants.ITEM_TYPE_REQUEST_LIFE || inbox.receive_type_id == ItemConstants.ITEM_TYPE_REQUEST_UNLOCK)
 				{
 					uint sendItemId = 0;
 					//サポートの申請に対する返信
-					if(inbox.receive_type_id == ItemConstants.KIND_FRIEND)
+					if(inbox.receive_type_id == ItemConstants.ITEM_TYPE_REQUEST_UNLOCK)
 					{
 						sendItemId = inbox.item_id - InboxRequestWindow.SUPPORT_ID_SUB;
 					}
@@ -438,7 +448,7 @@ public class InboxRequestWindow : WindowBase
 	protected void setInboxItemReturnCallBack(int nRequestID, object returnObj = null)
 	{
 		switch (nRequestID) {
-		case (int)ConnectMng.E_RESPONCE.SetInboxItem:
+		case (int)ConnectMng.Request.J_REQUEST_SET_INBOX_ITEM:
 			DataSetInboxItem data = returnObj as DataSetInboxItem;
 			if (data == null)
 			{
@@ -487,7 +497,7 @@ public class InboxRequestWindow : WindowBase
 	{
 		switch (nRequestID) {
 			
-		case (int)ConnectMng.E_RESPONCE.CheckLife:
+		case (int)ConnectMng.Request.J_REQUEST_CHECK_LIFE:
 			
 			DataCheckLife data = returnObj as DataCheckLife;
 			if (data == null) {

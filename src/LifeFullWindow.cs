@@ -52,13 +52,13 @@ public class LifeFullWindow : WindowBase
             case "PleaseButton" :
             {
                 InboxHelpWindow.Param infoParam = new InboxHelpWindow.Param();
-                uint fix = (uint)ItemData.FIX.FIFTY;
-                uint uniq = (uint)ItemData.UNIQ.SEND_STAMINA_REQ;
-                // The request window receives an item id built from the FIFTY and SEND_STAMINA_REQ
+                uint fix = ItemConstants.DIST_TYPE_FREE;
+                uint uniq = ItemConstants.ITEM_ID_REQUEST_LIFE_PLUS1;
+                // The request window receives an item id built from the DIST_TYPE_FREE and ITEM_ID_REQUEST_LIFE_PLUS1
                 // values, paired with the stamina request type; the same pair is used by the low
                 // and no-life windows.
                 infoParam.nItemId = ItemConstants.makeItemId(fix, uniq);
-                infoParam.nItemType = ConnectData.REQUEST_TYPE_REQUEST_STAMINA;
+                infoParam.nItemType = ItemConstants.ITEM_TYPE_REQUEST_LIFE;
                 winMng.generateWindow(WindowManager.E_WindowType.INBOX_HELP_WINDOW,infoParam,true);
             }
             break ;

@@ -131,10 +131,10 @@ public class LifeSmallWindow : WindowBase
             case "PleaseButton":
                 {
                     InboxHelpWindow.Param infoParam = new InboxHelpWindow.Param();
-                    uint fix = (uint)ItemData.FIX.FIFTY;
-                    uint uniq = (uint)ItemData.UNIQ.SEND_STAMINA_REQ;
+                    uint fix = ItemConstants.DIST_TYPE_FREE;
+                    uint uniq = ItemConstants.ITEM_ID_REQUEST_LIFE_PLUS1;
                     infoParam.nItemId = ItemConstants.makeItemId(fix, uniq);
-                    infoParam.nItemType = ConnectData.REQUEST_TYPE_REQUEST_STAMINA;
+                    infoParam.nItemType = ItemConstants.ITEM_TYPE_REQUEST_LIFE;
                     winMng.generateWindow(WindowManager.E_WindowType.INBOX_HELP_WINDOW, infoParam, true);
                 }
                 break;

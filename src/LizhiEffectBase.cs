@@ -95,7 +95,7 @@ public class LizhiEffectBase : SlotEffectBase
 		}
 
 		// stopPtn[0] is used as the winning centre stop, while nStopPattern is indexed by
-		// E_SlotNum.CENTER elsewhere.
+		// SlotSetting.REEL_CENTER elsewhere.
 		int nStopCenterIdx = stopPtn[0];
 		int nFarIdx = 0;
 		int nLoopMax = reelPtn.Length;
@@ -159,7 +159,7 @@ public class LizhiEffectBase : SlotEffectBase
 	{
 		// Re-reads the centre reel data on every call, so centerData always matches the shown
 		// panel.
-		int type = (int)E_SlotNum.CENTER;
+		int type = SlotSetting.REEL_CENTER;
 		centerData = ReelPatternData.getData(type);
 		int nPtn = centerData.nPattern[idx];
 		// Sprite comes from the pattern value at idx, not the idx itself; idx must be inside
@@ -178,7 +178,7 @@ public class LizhiEffectBase : SlotEffectBase
 
 			nRotIdx ++;
 
-			int type = (int)E_SlotNum.CENTER;
+			int type = SlotSetting.REEL_CENTER;
 			centerData = ReelPatternData.getData(type);
 			int nMax = centerData.nPattern.Length;
 			// Wraps at nMax-1, so the last entry of nPattern is never shown while spinning.
@@ -198,14 +198,14 @@ public class LizhiEffectBase : SlotEffectBase
 		if(lizhiParam != null)
 		{
 			// nStopPattern must have an entry for CENTER; a null array throws here.
-			nStopIdx = lizhiParam.nStopPattern[(int)E_SlotNum.CENTER];
-			ReelPatternData.Data data = ReelPatternData.getData((int)E_SlotNum.CENTER);
+			nStopIdx = lizhiParam.nStopPattern[SlotSetting.REEL_CENTER];
+			ReelPatternData.Data data = ReelPatternData.getData(SlotSetting.REEL_CENTER);
 			nCurrentIdx = getFarestIdx(nStopIdx, lizhiParam.nStopPattern, data.nPattern);
 			nRotIdx = nCurrentIdx;
 		}
 
 		// Needs base.initialize to have run on a non-null prefab, or partsList is null.
-		panelCenter = partsList[(int)E_SlotNum.CENTER].panelSp;
+		panelCenter = partsList[SlotSetting.REEL_CENTER].panelSp;
 
 		// The reel set must carry an Animator; Kettle and Molly trigger shake and damage states on
 		// it.
@@ -257,7 +257,7 @@ public class LizhiEffectBase : SlotEffectBase
 		public SlotBonusData.Data bonusData;
 		public SlotEffectData.Data effectData;
 		/// <summary>
-		/// Stop index per reel, indexed by E_SlotNum.
+		/// Stop index per reel, indexed by SlotSetting.REEL_*.
 		/// </summary>
 		public int[] nStopPattern = null;
 

@@ -83,8 +83,8 @@ public class LizhiEffectJackpotHunter : LizhiEffectBase
 		LizhiParam lizhiParam = param as LizhiParam;
 		if(lizhiParam != null)
 		{
-			nStopIdx = lizhiParam.nStopPattern[(int)E_SlotNum.CENTER];
-			ReelPatternData.Data data = ReelPatternData.getData((int)E_SlotNum.CENTER);
+			nStopIdx = lizhiParam.nStopPattern[SlotSetting.REEL_CENTER];
+			ReelPatternData.Data data = ReelPatternData.getData(SlotSetting.REEL_CENTER);
 			nCurrentIdx = getFarestIdx(nStopIdx, lizhiParam.nStopPattern, data.nPattern);
 			nRotIdx = nCurrentIdx;
 		}
@@ -285,7 +285,7 @@ public class LizhiEffectJackpotHunter : LizhiEffectBase
 	/// </summary>
 	protected override void changePanel(int idx)
 	{
-		int type = (int)E_SlotNum.CENTER;
+		int type = SlotSetting.REEL_CENTER;
 		centerData = ReelPatternData.getData(type);
 		int nPtn = centerData.nPattern[idx];
 		m_spStop.spriteName = SlotSetting.getPanelName(nPtn);

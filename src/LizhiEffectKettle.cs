@@ -175,7 +175,7 @@ public class LizhiEffectKettle : LizhiEffectBase
 	 */
 	public override void play()
 	{
-		Singleton<SoundManager>.getInstance().playBgm((int)Bgm.B_LIZHI, true);
+		Singleton<SoundManager>.getInstance().playBgm((int)SoundManager.E_BgmId.LIZHI, true);
 		ePhase = E_Phase.START;
 	}
 
@@ -240,7 +240,7 @@ public class LizhiEffectKettle : LizhiEffectBase
 
 		// SE再生
 		SoundManager sm = Singleton<SoundManager>.getInstance();
-		sm.playSe((int)Se.SE_TE_SHOCK, false);
+		sm.playSe((int)SoundManager.E_SeId.KETTLE_CLUSH, false);
 
 		// BGM停止
 		if(delBgStop != null) {
@@ -253,7 +253,7 @@ public class LizhiEffectKettle : LizhiEffectBase
 	{
 		// SE再生
 		SoundManager sm = Singleton<SoundManager>.getInstance();
-		sm.playSe((int)Se.SE_TE_TSUJO, false);
+		sm.playSe((int)SoundManager.E_SeId.KETTLE_BOUND, false);
 	}
 
 	private void onAnimEndCallBack()

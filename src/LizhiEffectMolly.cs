@@ -282,7 +282,7 @@ public class LizhiEffectMolly : LizhiEffectBase
 	 */
 	public override void play()
 	{
-		Singleton<SoundManager>.getInstance().playBgm((int)Bgm.B_LIZHI, true);
+		Singleton<SoundManager>.getInstance().playBgm((int)SoundManager.E_BgmId.LIZHI, true);
 		ePhase = E_Phase.START;
 	}
 
@@ -326,7 +326,7 @@ public class LizhiEffectMolly : LizhiEffectBase
 	{
 		nCurrentIdx ++;	//次
 
-		int type = (int)E_SlotNum.CENTER;
+		int type = SlotSetting.REEL_CENTER;
 		centerData = ReelPatternData.getData(type);
 		int nMax = centerData.nPattern.Length;
 		// Wraps at nMax, unlike rotatePanel, so every entry of nPattern can be shown.
@@ -368,7 +368,7 @@ public class LizhiEffectMolly : LizhiEffectBase
 
 	private void onRendaHit()
 	{
-		Singleton<SoundManager>.getInstance().playSe((int)Se.SE_TE_HDASH, false);
+		Singleton<SoundManager>.getInstance().playSe((int)SoundManager.E_SeId.MOLLY_PUNCH, false);
 	}
 
 	/* 百裂ビンタ開始 */
@@ -394,7 +394,7 @@ public class LizhiEffectMolly : LizhiEffectBase
 		damageAnim.Play(STATE_QUICK, 0, 0.0f);
 		reelAnim.Play(STATE_QUICK, 0, 0.0f);
 
-		Singleton<SoundManager>.getInstance().playSe((int)Se.SE_TE_HDASH, false);
+		Singleton<SoundManager>.getInstance().playSe((int)SoundManager.E_SeId.MOLLY_PUNCH, false);
 	}
 
 	private void onAnimEnd()
@@ -408,7 +408,7 @@ public class LizhiEffectMolly : LizhiEffectBase
 
 	private int getPatternIdx(int idx)
 	{
-		int type = (int)E_SlotNum.CENTER;
+		int type = SlotSetting.REEL_CENTER;
 		centerData = ReelPatternData.getData(type);
 		int nMax = centerData.nPattern.Length;
 		int nRet = 0;

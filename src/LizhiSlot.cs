@@ -502,7 +502,7 @@ public class LizhiSlot : MonoBehaviour
             lizhiMng.playEffect();
 
             SoundManager sndMng = Singleton<SoundManager>.getInstance();
-            sndMng.playJingle(SoundData.JINGLE_NAME.c_BenefitRich_1, true, 5, true);
+            sndMng.playJingle((int)SoundManager.E_JingleId.LIZHI_START, true, 5, true);
 
             ePhase = E_Phase.LIZHI_EFFECT_PLAY;
           }
@@ -618,7 +618,7 @@ public class LizhiSlot : MonoBehaviour
       reelSetAnim.SetTrigger( TRIGGER_LOSE );
       resultAnim.SetTrigger( TRIGGER_LOSE );
 
-      sndMng.playJingle(SoundData.JINGLE_NAME.b_BenefitLose);
+      sndMng.playJingle((int)SoundManager.E_JingleId.BONUS_NONE);
     }
     // 当たり
     else
@@ -633,11 +633,11 @@ public class LizhiSlot : MonoBehaviour
       // 演出中なので、SE
       if (bonusData.nBonusType == (int)SlotBonusData.E_BonusType.BONUS_RIGHT )
       {
-        sndMng.playJingle(SoundData.JINGLE_NAME.b_Benefit);
+        sndMng.playJingle((int)SoundManager.E_JingleId.BONUS_MIDIUM);
       }
       else
       {
-        sndMng.playJingle(SoundData.JINGLE_NAME.c_Benefit);
+        sndMng.playJingle((int)SoundManager.E_JingleId.BONUS_BIG);
       }
     }
 

@@ -125,7 +125,7 @@ public class MapWindow
 		}
 
 		SoundManager sound = Singleton<SoundManager>.getInstance();
-		sound.playSe( ( int )SoundControl.E_SE.SE_STAGE_SELECT , false , 1.0f , 1.0f , 0.0f);
+		sound.playSe( (int)SoundManager.E_SeId.LEVEL_SELECT , false , 1.0f , 1.0f , 0.0f);
 	}
 
 	public void clickUnlockBtn()
@@ -719,7 +719,7 @@ public class MapWindow
 
 			//エフェクト完了したのでSEを止める
 			SoundManager sound = Singleton<SoundManager>.getInstance();
-			sound.stopSe( ( int )SoundControl.E_SE.SE_ICON_MOVE );
+			sound.stopSe( (int)SoundManager.E_SeId.ICON_MOVE );
 
 			//アップデートチェック
 			//TGS版ではアップデートメッセージを表示しない

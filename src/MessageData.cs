@@ -18,6 +18,20 @@ public class MessageData {
 	public const int PROLOGUE			= 700;
 	public const int EPILOGUE			= 710;
 
+	/// <summary>
+	/// Dialog (400) message ids read by name; the others are written as numbers in the callers.
+	/// </summary>
+	public static class E_MSG {
+		public const int ERR_FAILURE				= 23;	// general error
+		public const int ERR_SHORT_RAINBOW			= 32;	// coins short (opens the charge window)
+		public const int ERR_ITEM_SOLD_LIMIT		= 33;	// purchase limit
+		public const int ERR_SHORT_HELP				= 40;
+		public const int ERR_SHORT_STAR				= 41;
+		public const int IT_WILL_BE_READY_SOON		= 45;	// charging not supported
+		public const int FB_NEEDS_AUTHORIZE			= 46;
+		public const int FB_NOT_ENOUGH_PERMISSION	= 47;
+	}
+
     /// <summary>
     /// This is static and shared process-wide, so data set once stays until replaced with
     /// overWrite.

@@ -127,12 +127,12 @@ public class MissionObj
         }
         else if ( nType == 2 )
         {
-            piece_sprite_path = SquareObjDeclaration.SQUARE_GMMICK_BASE + PeaceObjDeclaration.ANDER_BAR + (int)SquareObjDeclaration.SquareStatus.NORMAL;
+            piece_sprite_path = SquareObjDeclaration.SQUARE_GMMICK_BASE + PeaceObjDeclaration.ANDER_BAR + (int)SquareObjDeclaration.SquareBaseType.MIST1;
             fMissionSize = SIZE_MISSION_GIMMICK;
         }
         else if ( nType == 4 )
         {
-            piece_sprite_path = PeaceObjDeclaration.OBSTACLE_NAME + PeaceObjDeclaration.ANDER_BAR + (int)PeaceObjDeclaration.ObstacleStatus.NORMAL;
+            piece_sprite_path = PeaceObjDeclaration.OBSTACLE_NAME + PeaceObjDeclaration.ANDER_BAR + (int)PeaceObjDeclaration.E_PeaceType.KETTLE;
             fMissionSize = SIZE_MISSION_GIMMICK;
         }
         else

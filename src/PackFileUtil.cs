@@ -38,7 +38,7 @@ public class PackFileUtil
 	private const int DISUSE_LENGTH_LAST = 7;
 	private const string FILE_NAME = "SOBAD"; 
 	/// <summary>暗号化時に使う鍵</summary>
-	private const string AES_KEY = "AES_KEY_PLACEHOLDER";
+	private const string AES_KEY = "XhNjMdKQNgHqQAz44R6EH8BnZPl8Wsh8";
 	/// <summary>AES のパディングモード</summary>
 	private const System.Security.Cryptography.PaddingMode AES_PAD = System.Security.Cryptography.PaddingMode.Zeros;
 	/// <summary>AES / ブロック暗号化モード指定</summary>

@@ -730,7 +730,7 @@ public class ParamWindow
                     if (gameData.nStarMission[ii] <= nScoreSet)
                     {
                         SoundManager manager = SoundManager.getInstance();
-                        manager.playSe(SoundData.PUZZLE_SE.GOLD_STAR);
+                        manager.playSe((int)SoundManager.E_SeId.GET_STAR);
                         aryStar[ii].spriteName = SPRITE_NAME_ACTIVE_STAR;
                         nMissionStar++;
                     }

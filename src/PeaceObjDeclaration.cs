@@ -95,8 +95,13 @@ public abstract class PeaceObjDeclaration
 		STONE,						//石ピース
 		KETTLE,						//やかんピース
 		JELLY,						//ゼリーのチャージ
-		TIMER
+		TIMER,
+		ICE, PAIL_ICE, CREAM,		// gimmicks of an older board format; no level places them
 	}
+	/// <summary>Values of nDestroyPeace.</summary>
+	public enum DESTROY_PEACE { NORMAL = 0, DESTROY = 1 }
+	/// <summary>nPeaceProperty at or below this gives a random colour.</summary>
+	public enum PEACEDRECTION { UNDEFINDE = 0 }
 
 	// <summary>
 	/// ピースのステート

@@ -133,7 +133,7 @@ public abstract class PeaceObjParts : PeaceObjDeclaration
 	{
 		// Removes the flying copy made in moveCountSlot, then lets the parent redraw the slot
 		// display.
-		Destroy (go);
+		GameObject.Destroy (go);
 		cParent.setSlotDrow ();
 	}
 
@@ -207,7 +207,7 @@ public abstract class PeaceObjParts : PeaceObjDeclaration
 				// as empty.
 				nPieceType = 0;
 				bDrowPeace = false;
-				Destroy (obj);
+				GameObject.Destroy (obj);
 				nSelectPeaceType = 0;
 			}
 		}
@@ -667,7 +667,7 @@ public abstract class PeaceObjParts : PeaceObjDeclaration
 		// The piece turns into the item only on arrival. Then the parent is told which kind
 		// landed, 1 for cross or 2 for colour.
 		changePeaceCross ();
-		Destroy (go);
+		GameObject.Destroy (go);
 		cParent.checkSlotBonusMoveEnd (nPiaceChange);
 	}
 	
@@ -678,7 +678,7 @@ public abstract class PeaceObjParts : PeaceObjDeclaration
 	private void ColorMoveEnd (GameObject go, object param)
 	{
 		changeChangeColor ();
-		Destroy (go);
+		GameObject.Destroy (go);
 		cParent.checkSlotBonusMoveEnd (nPiaceChange);
 	}
 
@@ -749,7 +749,7 @@ public abstract class PeaceObjParts : PeaceObjDeclaration
 		// shown again.
 		obj.SetActive (true);
 
-		Destroy (go);
+		GameObject.Destroy (go);
 		cParent.checkEndShake ();
 		bezieObj = null;
 	}

@@ -16,73 +16,73 @@ public class PlayWindow : PlayWindowUpdate {
         // until another call changes nScean.
         switch (nScean)
         {
-        case (int)SCEAN_TYPE.FALL:
+        case SCEAN_FALL:
             //ピース落下状態
             actionUpdateFall();
             break;
-        case (int)SCEAN_TYPE.BLANK:
+        case SCEAN_CHECK_BLANK:
             //空白状態
             actionUpdateBlank();
             break;
-        case (int)SCEAN_TYPE.PLAY:
+        case SCEAN_PLAY:
             //プレイヤー操作状態
             actionUpdatePlay();
             break;
-        case (int)SCEAN_TYPE.WIN_SET_CROSS:
+        case SCEAN_WIN_SLOT_SET_CROSS:
             //特殊ピース作成状態
             actionUpdateWinSetCross();
             break;
-        case (int)SCEAN_TYPE.WIN_DESTROY:
+        case SCEAN_WIN_SLOT_DESTROY:
             //ピース消去状態
             actionUpdateWinDestroy();
             break;
-        case (int)SCEAN_TYPE.WIN_SET_COLOR:
+        case SCEAN_WIN_SLOT_SET_COLOR:
             //レインボー作成状態
             actionUpdateWinSetColor();
             break;
-        case (int)SCEAN_TYPE.WIN_CHANGE_COLOR:
+        case SCEAN_WIN_SLOT_CHANGE:
             //レインボーピース変色状態
             actionUpdateWinChangeColor();
             break;
-        case (int)SCEAN_TYPE.DESTROY:
+        case SCEAN_DESTROY:
             //ピース消し状態
             actionUpdateDestroy();
             break;
-        case (int)SCEAN_TYPE.CLEAR_SPECIAL:
+        case SCEAN_CLEAR_BONUS_SPECIAL:
             //クリア時のボーナス状態
             actionUpdateClearSpecial();
             break;
-        case (int)SCEAN_TYPE.CLEAR_BONUS_SET:
+        case SCEAN_CLEAR_BONUS_SET:
             //クリア時のボーナススコア準備
             actionUpdateClearBonusSet();
             break;
-        case (int)SCEAN_TYPE.CLEAR_BONUS:
+        case SCEAN_CLEAR_BONUS:
             //クリア時のボーナススコア
             actionUpdateClearBonus();
             break;
-        case (int)SCEAN_TYPE.USE_ITEM:
+        case SCEAN_USE_ITEM:
             //アイテム使用
             actionUpdateUseItem();
             break;            
-        case (int)SCEAN_TYPE.SHAKE:
+        case SCEAN_SHAKE:
             //シャッフル
             actionUpdateShake();
             break;
-        case (int)SCEAN_TYPE.TUTORIAL:
+        case SCEAN_TUTORIAL:
             //チュートリアル
             actionUpdatTutorial();
             break;
-        case (int)SCEAN_TYPE.BEFORE_SHUFFLE:
+        case SCEAN_SHUFFLE_BEFORE:
             //シャッフル前
             actionUpdateBeforeShuffle();
             break;
-        case (int)SCEAN_TYPE.SHUFFLE:
+        case SCEAN_SHUFFLE:
             //シャッフル
             actionUpdateShuffle();
             break;
-        case (int)SCEAN_TYPE.DOUBLE_SELECT_WAIT:  // 競合選択中
-        case (int)SCEAN_TYPE.NONE:
-        case (int)SCEAN_TYPE.WIN_PIECE_SLOT:
+        case SCEAN_DOUBLE_SELECT_WAIT:  // 競合選択中
+        case SCEAN_WAIT:
+        case SCEAN_WIN_PIECE_SLOT:
             //何もしてない
             break;
         }
@@ -103,7 +103,7 @@ public class PlayWindow : PlayWindowUpdate {
         }
         // Every scene change keeps the previous scene in nSceanOld before overwriting nScean.
         nSceanOld = nScean;
-        nScean = (int)SCEAN_TYPE.BLANK;
+        nScean = SCEAN_CHECK_BLANK;
     }
 
     /// <summary>
@@ -121,9 +121,9 @@ public class PlayWindow : PlayWindowUpdate {
         }
         nSceanOld = nScean;
         //シーンをエフェクト準備中に変更
-        nScean = (int)SCEAN_TYPE.NONE;
+        nScean = SCEAN_WAIT;
         //シーンClear後の移行シーンをシャッフル開始に
-        nSceanNext = (int)SCEAN_TYPE.SHAKE;
+        nSceanNext = SCEAN_SHAKE;
         
         setNormalPiece();
         for (int ii = 0; ii < aryNormalPiece.Count; ii++)
@@ -152,7 +152,7 @@ public class PlayWindow : PlayWindowUpdate {
             nUseItemld = nUseItemId;
             //シーンをアイテム使用中に変更
             nSceanOld = nScean;
-            nScean = (int)SCEAN_TYPE.USE_ITEM;
+            nScean = SCEAN_USE_ITEM;
         }
         return bRt;
     }
@@ -165,9 +165,9 @@ public class PlayWindow : PlayWindowUpdate {
         bool bSean=false;
         // bSean tells the parent whether the scene had already left USE_ITEM; PLAY is restored
         // only when it had not.
-        if (nScean == (int)SCEAN_TYPE.USE_ITEM)
+        if (nScean == SCEAN_USE_ITEM)
         {
-            nScean = (int)SCEAN_TYPE.PLAY;
+            nScean = SCEAN_PLAY;
         }
         else
         {
@@ -182,7 +182,7 @@ public class PlayWindow : PlayWindowUpdate {
     public void clearPuzzle()
     {
         DebugUtil.Log("ゲームクリアplaywindow");
-        nGameState = (int)GAME_STATE.CLEAR;
+        nGameState = GAME_CLEAR_POP;
         bGameEnd = true;
     }
 
@@ -194,7 +194,7 @@ public class PlayWindow : PlayWindowUpdate {
         //特殊ピース消え演出の開始
         initUpdateClearSpecial();
         //特殊ピース消え演出中
-        nGameState = (int)GAME_STATE.CLEAR_SPECIAL;
+        nGameState = GAME_CLEAR_SPECIAL;
     }
 
     /// <summary>
@@ -203,7 +203,7 @@ public class PlayWindow : PlayWindowUpdate {
     public void gameOverPuzzle()
     {
         DebugUtil.Log("ゲームオーバーplaywindow");
-        nGameState = (int)GAME_STATE.GAME_OVER;
+        nGameState = GAME_OVER_SLOT;
     }
 
     /// <summary>
@@ -212,9 +212,9 @@ public class PlayWindow : PlayWindowUpdate {
     public void continuDrowTherr()
     {
         DebugUtil.Log("コンティニュー");
-        nGameState=(int)GAME_STATE.NORMAL;
+        nGameState=GAME_PLAY;
         // Resumes through BLANK and clears the end flag so play continues.
-        nScean=(int)SCEAN_TYPE.BLANK;
+        nScean=SCEAN_CHECK_BLANK;
         bGameEnd=false;
     }
 
@@ -231,12 +231,12 @@ public class PlayWindow : PlayWindowUpdate {
         {
             bReach = false;
             nSceanOld = nScean;
-            nScean = (int)SCEAN_TYPE.BLANK;
+            nScean = SCEAN_CHECK_BLANK;
         }
         else if(nTutorialLevel == 7 && filter.getTutorialSean()==3){
             
             nSceanOld = nScean;
-            nScean = (int)SCEAN_TYPE.BLANK;
+            nScean = SCEAN_CHECK_BLANK;
         }
         //ビンゴ獲得チェック.
         cParent.changeScore(bonus.nScore, bGameEnd);
@@ -255,12 +255,12 @@ public class PlayWindow : PlayWindowUpdate {
         {
             bReach = false;
             nSceanOld = nScean;
-            nScean = (int)SCEAN_TYPE.BLANK;
+            nScean = SCEAN_CHECK_BLANK;
         }
         DebugUtil.Log("スロットはずれ");
         // The slot restarts only when the scene is PLAY; this is checked after the reach reset, so
         // a reach loss leaves the scene in BLANK and no restart happens.
-        if (nScean == (int)SCEAN_TYPE.PLAY)
+        if (nScean == SCEAN_PLAY)
         {
             cParent.restartSlot();
         }
@@ -276,7 +276,7 @@ public class PlayWindow : PlayWindowUpdate {
     {
         bool bRt = checkPlayState();
         // In tutorial level 8 at step 1, shake is also allowed from the TUTORIAL scene.
-        if (nTutorialLevel == 8 && filter.getTutorialSean()==1 && nScean == (int)SCEAN_TYPE.TUTORIAL)
+        if (nTutorialLevel == 8 && filter.getTutorialSean()==1 && nScean == SCEAN_TUTORIAL)
         {
             bRt = true;
         }
@@ -294,7 +294,7 @@ public class PlayWindow : PlayWindowUpdate {
     {
         bool bRt = false;
         // Normal play means the PLAY scene with no piece currently selected.
-        if (nScean == (int)SCEAN_TYPE.PLAY && lSelectPeace.Count <= 0)
+        if (nScean == SCEAN_PLAY && lSelectPeace.Count <= 0)
         {
             bRt = true;
         }

@@ -55,7 +55,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                  // barea starts true so the normal chaining path below runs unless the special
                  // pair path sets it false.
                  bool barea=true;
-                if (thisObj.nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.NORMAL)
+                if (thisObj.nSelectPeaceType == (int)PeaceObj.E_SelectType.NORMAL)
                 {
                     // Two special pieces touched one after another form a double. The block always
                     // ends with barea false, so the normal path below is skipped for this pair.
@@ -103,7 +103,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
 	
 	
 	                            //ピースの選べない設定
-	                            if (thisObj.nPieceRarity == (int)PeaceObj.PEACE_RARITY.NONE
+	                            if (thisObj.nPieceRarity == PeaceObj.RARITY_NORMAL
 	                                && nTutorialLevel <= 0)
 	                            {
 	                                //リスト削除
@@ -117,15 +117,15 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                     }
                 }
             }
-            else if( thisObj.nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.NORMAL
-                     || thisObj.nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.SHAPE_X2
+            else if( thisObj.nSelectPeaceType == (int)PeaceObj.E_SelectType.NORMAL
+                     || thisObj.nSelectPeaceType == (int)PeaceObj.E_SelectType.SPECIAL
                 )
             {
                 //最初に選ばれたのが普通のPeaceObj
 
                 //2個目移行のピール
                 if (bSpecialPeaceDouble == false && 
-                    lSelectPeace[lSelectPeace.Count - 1].nPieceType != (int)PeaceObj.PEACE_TYPE.PAIL_ICE)
+                    lSelectPeace[lSelectPeace.Count - 1].nPieceType != (int)PeaceObj.E_PeaceType.PAIL_ICE)
                 {
                     if (checkMultipleSelectPeace(thisObj))
                     {
@@ -151,8 +151,8 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                     }
                 }
             }
-            else if (thisObj.nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.COLOR_X2 
-                     || thisObj.nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.COLOR_SHAPE_X2)
+            else if (thisObj.nSelectPeaceType == (int)PeaceObj.E_SelectType.SELECT 
+                     || thisObj.nSelectPeaceType == (int)PeaceObj.E_SelectType.SELECT_SPECIAL)
             {
                 //スペシャルピースだった時の処理
                 if (lSelectPeace[lSelectPeace.Count - 1] != thisObj)
@@ -245,7 +245,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
             //スコア情報追加
             foreach (PeaceObj peace in lSelectPeace)
             {
-                aryScore[(int)PEACE_MOVE_TYPE.NORMAL].Add(peace.vec2Peace);
+                aryScore[SCORE_TYPE_LINE].Add(peace.vec2Peace);
             }
             //大型障害物の破壊
             checkDestBigObstacle();
@@ -265,7 +265,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
             for (int ii = 0; ii < lSelectPeace.Count; ii++)
             {
                 // The clear count for the meter counts only ordinary PIECE types in the chain.
-                if (lSelectPeace[ii].nPieceType == (int)PeaceObj.PEACE_TYPE.PIECE)
+                if (lSelectPeace[ii].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL)
                 {
                     nPeaceDrowNum++;
                 }
@@ -293,11 +293,11 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
             //スコア情報追加
             foreach (PeaceObj peace in lSelectPeace)
             {
-                aryScore[(int)PEACE_MOVE_TYPE.NORMAL].Add(peace.vec2Peace);
+                aryScore[SCORE_TYPE_LINE].Add(peace.vec2Peace);
             }
             // The last piece of a double is also recorded as the place where a special piece is
             // made.
-            aryScore[(int)PEACE_MOVE_TYPE.CHANGE_SPECIAL].Add(lSelectPeace[lSelectPeace.Count-1].vec2Peace);
+            aryScore[SCORE_TYPE_SPECIAL_MATCH].Add(lSelectPeace[lSelectPeace.Count-1].vec2Peace);
             //大型障害物の破壊
             checkDestBigObstacle();
             //消えた数
@@ -357,18 +357,18 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                         }
                     }
 
-                    if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.PEACE_TYPE.NULL)
+                    if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.E_PeaceType.BLANK)
                     {
                         nSearch = xx;
                     }
-                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.PEACE_TYPE.PIECE)
+                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL)
                     {
                         bool bBigFlag= false;
                         if(arySquare[xx][yy].nSquareState == (int)SquareSet.SQUARE_STATE.BIG_OBSTACLE)
                         {
                             bBigFlag=true;
                         }
-                        if (aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.NORMAL)
+                        if (aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.NORMAL)
                         {
                             bool bFlag = true;
                             if (arySquare[xx][yy].nSquareState == (int)SquareSet.SQUARE_STATE.OBSTACLE)
@@ -394,21 +394,21 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                                 nSearch--;
                             }
                         }
-                        else if (aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.COLOR_X2 ||
-                                 aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.SHAPE_X2 ||
-                                 aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.COLOR_SHAPE_X2)
+                        else if (aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.SELECT ||
+                                 aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.SPECIAL ||
+                                 aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.SELECT_SPECIAL)
                         {
                             if (aryPiece[xx][yy].nDestroyPeace == (int)PeaceObj.DESTROY_PEACE.DESTROY)
                             {
                                 //エフェクト作成
                                 setSpecialMission(aryPiece[xx][yy]);
-                                if( nGameState == (int)GAME_STATE.NORMAL 
-                                    && aryPiece[xx][yy].nPieceRarity== (int)PeaceObj.PEACE_RARITY.RAINBOW
+                                if( nGameState == GAME_PLAY 
+                                    && aryPiece[xx][yy].nPieceRarity== PeaceObj.RARITY_RAINBOW
                                   )
                                 {
                                     nDeleteRainbowNum++;
                                 }
-                                aryScore[(int)PEACE_MOVE_TYPE.SPECIAL].Add(aryPiece[xx][yy].vec2Peace);
+                                aryScore[SCORE_TYPE_SPECIAL].Add(aryPiece[xx][yy].vec2Peace);
                                 // Pieces on a big obstacle do not count toward the colour mission.
                                 if(!bBigFlag)
                                 {
@@ -446,7 +446,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                             }
                         }
                     }
-                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.PEACE_TYPE.JELLY)
+                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.E_PeaceType.JELLY)
                     {
                         if (aryPiece[xx][yy].nDestroyPeace == (int)PeaceObj.DESTROY_PEACE.NORMAL)
                         {
@@ -469,7 +469,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                             nSearch = xx;
                         }
                     }
-                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.PEACE_TYPE.COFFEE)
+                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.E_PeaceType.STONE)
                     {
                         if (aryPiece[xx][yy].nDestroyPeace == (int)PeaceObj.DESTROY_PEACE.DESTROY)
                         {
@@ -484,14 +484,14 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                         {
                             PeaceObjDeclaration.CoffeeCup cupCoffee=aryPiece[xx][yy].getGimmickParam() as PeaceObjDeclaration.CoffeeCup;
                             cupCoffee.nDamageCount = 0;
-                            aryPiece[xx][yy].nSelectPeaceType = (int)PeaceObj.PEACE_SELECT_TYPE.NORMAL;
+                            aryPiece[xx][yy].nSelectPeaceType = (int)PeaceObj.E_SelectType.NORMAL;
                             if (nSearch > -1)
                             {
                                 nSearch = xx;
                             }
                         }
                     }
-                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.PEACE_TYPE.CREAM)
+                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.E_PeaceType.CREAM)
                     {
                         if (aryPiece[xx][yy].nDestroyPeace == (int)PeaceObj.DESTROY_PEACE.DESTROY)
                         {
@@ -507,11 +507,11 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                             nSearch=-1;
                         }
                     }
-                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.PEACE_TYPE.ICE)
+                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.E_PeaceType.ICE)
                     {
                         if (aryPiece[xx][yy].nDestroyPeace == (int)PeaceObj.DESTROY_PEACE.DESTROY
-                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.COLOR_SHAPE_X2
-                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.SHAPE_X2)
+                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.SELECT_SPECIAL
+                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.SPECIAL)
                         {
                             if (nSearch == -1)
                             {
@@ -526,11 +526,11 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                             }
                         }
                     }
-                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.PEACE_TYPE.PAIL_ICE)
+                    else if (aryPiece[xx][yy].nPieceType == (int)PeaceObj.E_PeaceType.PAIL_ICE)
                     {
                         if (aryPiece[xx][yy].nDestroyPeace == (int)PeaceObj.DESTROY_PEACE.DESTROY
-                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.COLOR_SHAPE_X2
-                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.PEACE_SELECT_TYPE.SHAPE_X2)
+                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.SELECT_SPECIAL
+                            || aryPiece[xx][yy].nSelectPeaceType == (int)PeaceObj.E_SelectType.SPECIAL)
                         {
                             if (nSearch == -1)
                             {
@@ -567,25 +567,25 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
     private void setSpecialMission(PeaceObj obj)
     {
         // Only rarities above NONE score as specials and count for the per-type special missions.
-        if (obj.nPieceRarity > (int)PeaceObj.PEACE_RARITY.NONE)
+        if (obj.nPieceRarity > PeaceObj.RARITY_NORMAL)
         {
-            aryScore[(int)PEACE_MOVE_TYPE.SPECIAL_SCORE].Add(obj.vec2Peace);
+            aryScore[SCORE_TYPE_DEL].Add(obj.vec2Peace);
             //ミッションスペシャル
-            if (obj.nPieceRarity == (int)PeaceObj.PEACE_RARITY.BULLET)
+            if (obj.nPieceRarity == PeaceObj.RARITY_RED)
             {
-                aryMissionSpecial[(int)MISSION_SEPCIAL_TYPE.BULLET]++;
+                aryMissionSpecial[MissionWindow.MISSION_SPECIAL_TYPE_WIDTH]++;
             }
-            else if (obj.nPieceRarity == (int)PeaceObj.PEACE_RARITY.STRIPE)
+            else if (obj.nPieceRarity == PeaceObj.RARITY_BLUE)
             {
-                aryMissionSpecial[(int)MISSION_SEPCIAL_TYPE.STRIPE]++;
+                aryMissionSpecial[MissionWindow.MISSION_SPECIAL_TYPE_HEIGH]++;
             }
-            else if (obj.nPieceRarity == (int)PeaceObj.PEACE_RARITY.CANDY)
+            else if (obj.nPieceRarity == PeaceObj.RARITY_WHITE)
             {
-                aryMissionSpecial[(int)MISSION_SEPCIAL_TYPE.CANDY]++;
+                aryMissionSpecial[MissionWindow.MISSION_SPECIAL_TYPE_ASKEW]++;
             }
-            else if (obj.nPieceRarity == (int)PeaceObj.PEACE_RARITY.RAINBOW)
+            else if (obj.nPieceRarity == PeaceObj.RARITY_RAINBOW)
             {
-                aryMissionSpecial[(int)MISSION_SEPCIAL_TYPE.RAINBOW]++;
+                aryMissionSpecial[MissionWindow.MISSION_SPECIAL_TYPE_RAIBOW]++;
             }
         }
     }

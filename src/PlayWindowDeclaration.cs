@@ -38,6 +38,9 @@ public abstract class PlayWindowDeclaration
 	protected const int SCEAN_SHUFFLE_BEFORE = 16;		//混ぜるシーン
 	protected const int SCEAN_SHUFFLE = 17;		//混ぜるシーン
 	protected const int SCEAN_WAIT = 18;		//何もしないシーン
+	protected const int SCEAN_DOUBLE_SELECT_WAIT = 19;	// idle while two specials are selected
+	protected const int SCEAN_WIN_PIECE_SLOT = 20;	// idle
+	protected const int SCEAN_SHAKE_END = 21;	// idle until the shake or shuffle effect has ended
 
 	//ゲーム状態
 	protected const int	GAME_PLAY = 0;			//ゲーム中
@@ -49,6 +52,10 @@ public abstract class PlayWindowDeclaration
 	protected const int	GAME_OVER_SLOT = 6;	//ゲームオーバー時スロットにあるピースを画面から消す
 	protected const int	GAME_OVER_DROW_OVER = 7;//ゲームオーバー時スロットにあるピースを画面から消す終わったのでカウント開始
 	protected const int	GAME_OVER_NOT_DROW = 8;//ゲームオーバー時スロットにあるピースがスロットからなくなったので表示開始
+	// States that allow a move besides GAME_PLAY in updateMoveCount; nothing sets them yet.
+	protected const int	GAME_STATE_INIT = 9;
+	protected const int	GAME_STATE_FEVER_TIME = 10;
+	protected const int	GAME_STATE_SPECIAL_TIME = 11;
 
 	//スコアタイプ
 	protected const int	SCORE_TYPE_LINE = 0;		//通常消し
@@ -77,6 +84,19 @@ public abstract class PlayWindowDeclaration
 
 	//ピースの最大数
 	protected const int	MAX_PIEACE_TYPE_NUM = 5;
+
+	// Direction of the next selected piece (bit flags)
+	protected const int DIRECTION_FLAG_NONE = 0;
+	protected const int DIRECTION_FLAG_LEFT = 1;
+	protected const int DIRECTION_FLAG_RIGHT = 2;
+	protected const int DIRECTION_FLAG_UP = 4;
+	protected const int DIRECTION_FLAG_DOWN = 8;
+
+	// Square kinds of an older board format read by deleteSelectPieace; no square takes these values.
+	protected static class SquareSet {
+		public enum SQUARE_BASE_STATE { STOP = -1 }
+		public enum SQUARE_STATE { OBSTACLE = -1, BIG_OBSTACLE = -2 }
+	}
 
 	//プレイワインドウベース
 
@@ -585,7 +605,7 @@ public abstract class PlayWindowDeclaration
 			foreach( LevelGameData.Mission mission in gameData.listMission )
 			{
 				//ケトル達成数記述	
-				if( mission.nType == (int)LevelGameData.MissionTipeFlag.IS_KETTLE )
+				if( mission.nType == (int)MissionWindow.MissionType.KETTLE )
 				{
 					nMug						= mission.nParam2;
 					break;
@@ -657,7 +677,7 @@ public abstract class PlayWindowDeclaration
 			setTutorialPiece( aryTmp );
 			if( filter.getTutorialSean() == 4 )
 			{
-				cParent.setDepthScore( (int)PeaceObjDeclaration.DEPTH.SCORE + 1 );
+				cParent.setDepthScore( PeaceObjDeclaration.DEPTH_TUTORIAL + 1 );
 				nCount = 0;
 				// The current scene is kept in nSceanOld so play can return to it when the
 				// tutorial scene ends.
@@ -711,7 +731,7 @@ public abstract class PlayWindowDeclaration
 			{
 				filter.showFilter();
 				setTutorialPiece( aryTmp );
-				cParent.setDepthShake( (int)PeaceObjDeclaration.DEPTH.SCORE + 1 );
+				cParent.setDepthShake( PeaceObjDeclaration.DEPTH_TUTORIAL + 1 );
 				nSceanOld = nScean;
 				nScean = SCEAN_TUTORIAL;
 				nCount = 0;
@@ -724,7 +744,7 @@ public abstract class PlayWindowDeclaration
 				cParent.addTutorialShake( );
 				filter.showFilter();
 				setTutorialPiece( aryTmp );
-				cParent.setDepthShake( (int)PeaceObjDeclaration.DEPTH.SCORE + 1 );
+				cParent.setDepthShake( PeaceObjDeclaration.DEPTH_TUTORIAL + 1 );
 				nCount = 0;
 				nSceanOld = nScean;
 				nScean = SCEAN_TUTORIAL;
@@ -732,7 +752,7 @@ public abstract class PlayWindowDeclaration
 			else if( filter.getTutorialSean() == 2 )
 			{
 				filter.showFilter();
-				cParent.setDepthMorry( (int)PeaceObjDeclaration.DEPTH.SCORE + 2 );
+				cParent.setDepthMorry( PeaceObjDeclaration.DEPTH_TUTORIAL + 2 );
 				playWindow.setNormalPieceType();
 				// setNormalPieceType has to run first so that aryPeaceTypeNum is filled; index 2
 				// assumes the level uses at least three colours.
@@ -743,7 +763,7 @@ public abstract class PlayWindowDeclaration
 		{
 			filter.showFilter();
 			setTutorialPiece( aryTmp );
-			cParent.setDepthMission( (int)PeaceObjDeclaration.DEPTH.SCORE + 1 );
+			cParent.setDepthMission( PeaceObjDeclaration.DEPTH_TUTORIAL + 1 );
 			nCount = 0;
 			nSceanOld = nScean;
 			nScean = SCEAN_TUTORIAL;
@@ -768,7 +788,7 @@ public abstract class PlayWindowDeclaration
 			if( filter.getTutorialSean() == 1 )
 			{
 				setTutorialPiece( aryTmp );
-				cParent.setDepthMission( (int)PeaceObjDeclaration.DEPTH.SCORE + 1 );
+				cParent.setDepthMission( PeaceObjDeclaration.DEPTH_TUTORIAL + 1 );
 				nCount = 0;
 				nSceanOld = nScean;
 				nScean = SCEAN_TUTORIAL;
@@ -836,7 +856,7 @@ public abstract class PlayWindowDeclaration
 			{
 				// Empty cells are skipped; every other piece not in the list is hidden and
 				// remembered in noActivePeace so it can be restored later.
-				if( aryPiece[ i ][ j ].nPieceType != (int)PeaceObj.PEACETYPE.NIN )
+				if( aryPiece[ i ][ j ].nPieceType != (int)PeaceObj.E_PeaceType.BLANK )
 				{
 					bool		isCheck			= true;
 					for( int k = 0; k < aryTmp.Count; k++ )
@@ -913,7 +933,7 @@ public abstract class PlayWindowDeclaration
 						int nTarget = UnityEngine.Random.Range( 0, aryNormalPiece.Count );
 						// Sprite id 5 is the white special item and id 6 the rainbow item; any
 						// other item is ignored here.
-						aryNormalPiece[ nTarget ].changePeaceSpecial( (int)PeaceObj.SPECIAL.WHITE );
+						aryNormalPiece[ nTarget ].changePeaceSpecial( PeaceObj.RARITY_WHITE );
 						aryNormalPiece.RemoveAt( nTarget );
 					}
 				}
@@ -924,7 +944,7 @@ public abstract class PlayWindowDeclaration
 					{
 						//ターゲットになるピースのインデックス
 						int nTarget = UnityEngine.Random.Range( 0, aryNormalPiece.Count );
-						aryNormalPiece[ nTarget ].changePeaceSpecial( (int)PeaceObj.SPECIAL.RAINBOW );
+						aryNormalPiece[ nTarget ].changePeaceSpecial( PeaceObj.RARITY_RAINBOW );
 						aryNormalPiece.RemoveAt( nTarget );
 					}
 				}

@@ -68,7 +68,7 @@ public abstract class PlayWindowParam : PlayWindowParts
 	/// </summary>
 	protected void updateMoveCount()
     {
-    	if ((nGameState == GAME_STATE_INIT) || (nGameState == GAME_STATE_PLAY) || (nGameState == GAME_STATE_FEVER_TIME) || (nGameState == GAME_STATE_SPECIAL_TIME))
+    	if ((nGameState == GAME_STATE_INIT) || (nGameState == GAME_PLAY) || (nGameState == GAME_STATE_FEVER_TIME) || (nGameState == GAME_STATE_SPECIAL_TIME))
     	{
     		cParent.setNextMove(true);
     	}
@@ -127,87 +127,87 @@ public abstract class PlayWindowParam : PlayWindowParts
 	    // Special cookie clears and special-match clears exclude each other. When both buckets are
 	    // filled only the special clear is scored, and the special-match bucket is still emptied
 	    // by the clear loop below.
-	    if (aryScore[SCORE_POS_SPECIAL].Count > 0)
+	    if (aryScore[SCORE_TYPE_SPECIAL].Count > 0)
 	    {
 	    	// スペシャルクッキー消し
-	    	nScore += aryScore[SCORE_POS_SPECIAL].Count * SCORE_SPECIAL;
-	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_SPECIAL], SCORE_SPECIAL);
+	    	nScore += aryScore[SCORE_TYPE_SPECIAL].Count * SCORE_SPECIAL;
+	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_SPECIAL], SCORE_SPECIAL);
 	    	// 出てきたクッキーをスコアに加算
-	    	nScore += aryScore[SCORE_POS_COOKIE].Count * 60;
-	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_COOKIE], 60);
+	    	nScore += aryScore[SCORE_TYPE_MACARON].Count * 60;
+	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_MACARON], 60);
 	    }
-	    else if (aryScore[SCORE_POS_SPECIAL_MATCH].Count > 0)
+	    else if (aryScore[SCORE_TYPE_SPECIAL_MATCH].Count > 0)
 	    {
 	    	// SpecialMatch
 	    	nScore += SCORE_SPECIAL_MATCH;
-	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_SPECIAL_MATCH], SCORE_SPECIAL_MATCH);
+	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_SPECIAL_MATCH], SCORE_SPECIAL_MATCH);
 	    	
 	    	// 出てきたクッキーをスコアに加算
-	    	nScore += aryScore[SCORE_POS_COOKIE].Count * 60;
-	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_COOKIE], 60);
+	    	nScore += aryScore[SCORE_TYPE_MACARON].Count * 60;
+	    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_MACARON], 60);
 	    }
 
 
     	// ゼリーパズル移動先
-    	nScore += aryScore[SCORE_POS_CAP].Count * SCORE_CAP;
-    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_CAP], SCORE_CAP);
+    	nScore += aryScore[SCORE_TYPE_CAP].Count * SCORE_CAP;
+    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_CAP], SCORE_CAP);
 
     	// マットパズル消し
-    	nScore += aryScore[SCORE_POS_MAT].Count * SCORE_MAT;
-    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_MAT], SCORE_MAT);
+    	nScore += aryScore[SCORE_TYPE_MAT].Count * SCORE_MAT;
+    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_MAT], SCORE_MAT);
 
     	// 塗料パズル消し
-    	nScore += aryScore[SCORE_POS_FROZEN].Count * SCORE_FROZEN;
-    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_FROZEN], SCORE_FROZEN);
+    	nScore += aryScore[SCORE_TYPE_FROZEN].Count * SCORE_FROZEN;
+    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_FROZEN], SCORE_FROZEN);
 
     	// 背景ブラック消し
-    	nScore += aryScore[SCORE_POS_BLACK_SQUARE].Count * SCORE_BLACK;
-    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_BLACK_SQUARE], SCORE_BLACK);
+    	nScore += aryScore[SCORE_TYPE_BLACK].Count * SCORE_BLACK;
+    	lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_BLACK], SCORE_BLACK);
 
     	// Kettle popups move half a piece right and down, because a kettle's recorded position is
     	// its corner rather than its centre. Pot entries get no offset.
     	Vector2 decreaseVec = new Vector2( PuzzleData.PIESE_SIZE / 2f, -PuzzleData.PIESE_SIZE / 2f );
 
 		// 鍋ダメージ
-		nScore += aryScore[SCORE_POS_KETTLE_DAMAGE].Count * SCORE_KETTLE_DAMAGE;
-		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KETTLE_DAMAGE], SCORE_KETTLE_DAMAGE, decreaseVec);
+		nScore += aryScore[SCORE_TYPE_KETTLE_HIT].Count * SCORE_KETTLE_DAMAGE;
+		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KETTLE_HIT], SCORE_KETTLE_DAMAGE, decreaseVec);
 
 		// 鍋クリア
-		nScore += aryScore[SCORE_POS_KETTLE_DELETE].Count * SCORE_KETTLE_DELETE;
-		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KETTLE_DELETE], SCORE_KETTLE_DELETE, decreaseVec);
+		nScore += aryScore[SCORE_TYPE_KETTLE_DEL].Count * SCORE_KETTLE_DELETE;
+		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KETTLE_DEL], SCORE_KETTLE_DELETE, decreaseVec);
 
 		// 大鍋ダメージ
-		nScore += aryScore[SCORE_POS_POT_DAMAGE].Count * SCORE_POT_DAMAGE;
-		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_POT_DAMAGE], SCORE_POT_DAMAGE);
+		nScore += aryScore[SCORE_TYPE_POT_HIT].Count * SCORE_POT_DAMAGE;
+		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_POT_HIT], SCORE_POT_DAMAGE);
 
 		// 大鍋クリア
-		nScore += aryScore[SCORE_POS_POT_DELETE].Count * SCORE_POT_DELETE;
-		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_POT_DELETE], SCORE_POT_DELETE);
+		nScore += aryScore[SCORE_TYPE_POT_DEL].Count * SCORE_POT_DELETE;
+		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_POT_DEL], SCORE_POT_DELETE);
 
 
 		// 靄消し
-		nScore += aryScore[SCORE_POS_MIST_DELETE].Count * SCORE_MIST;
-		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_MIST_DELETE], SCORE_MIST);
+		nScore += aryScore[SCORE_TYPE_MIST].Count * SCORE_MIST;
+		lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_MIST], SCORE_MIST);
 
 		// 140105 Add キッチンタイマースコア追加 START
 
 	    // キッチンタイマークリア
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_1].Count * SCORE_KITCHEN_TIMER_DELETE_1;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_1], SCORE_KITCHEN_TIMER_DELETE_1);
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_2].Count * SCORE_KITCHEN_TIMER_DELETE_2;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_2], SCORE_KITCHEN_TIMER_DELETE_2);
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_3].Count * SCORE_KITCHEN_TIMER_DELETE_3;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_3], SCORE_KITCHEN_TIMER_DELETE_3);
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_4].Count * SCORE_KITCHEN_TIMER_DELETE_4;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_4], SCORE_KITCHEN_TIMER_DELETE_4);
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_5].Count * SCORE_KITCHEN_TIMER_DELETE_5;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_5], SCORE_KITCHEN_TIMER_DELETE_5);
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_6].Count * SCORE_KITCHEN_TIMER_DELETE_6;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_6], SCORE_KITCHEN_TIMER_DELETE_6);
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_7].Count * SCORE_KITCHEN_TIMER_DELETE_7;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_7], SCORE_KITCHEN_TIMER_DELETE_7);
-	    nScore += aryScore[SCORE_POS_KITCHEN_DELETE_8].Count * SCORE_KITCHEN_TIMER_DELETE_8;
-	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_POS_KITCHEN_DELETE_8], SCORE_KITCHEN_TIMER_DELETE_8);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_1].Count * SCORE_KITCHEN_TIMER_DELETE_1;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_1], SCORE_KITCHEN_TIMER_DELETE_1);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_2].Count * SCORE_KITCHEN_TIMER_DELETE_2;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_2], SCORE_KITCHEN_TIMER_DELETE_2);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_3].Count * SCORE_KITCHEN_TIMER_DELETE_3;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_3], SCORE_KITCHEN_TIMER_DELETE_3);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_4].Count * SCORE_KITCHEN_TIMER_DELETE_4;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_4], SCORE_KITCHEN_TIMER_DELETE_4);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_5].Count * SCORE_KITCHEN_TIMER_DELETE_5;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_5], SCORE_KITCHEN_TIMER_DELETE_5);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_6].Count * SCORE_KITCHEN_TIMER_DELETE_6;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_6], SCORE_KITCHEN_TIMER_DELETE_6);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_7].Count * SCORE_KITCHEN_TIMER_DELETE_7;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_7], SCORE_KITCHEN_TIMER_DELETE_7);
+	    nScore += aryScore[SCORE_TYPE_KITCHIN_TIMER_8].Count * SCORE_KITCHEN_TIMER_DELETE_8;
+	    lGetScoreInfo = addScore(lGetScoreInfo, aryScore[SCORE_TYPE_KITCHIN_TIMER_8], SCORE_KITCHEN_TIMER_DELETE_8);
 
 		// 140105 Add キッチンタイマースコア追加 END
 
@@ -217,9 +217,9 @@ public abstract class PlayWindowParam : PlayWindowParts
 	    	getScoreInfo.viewScore();
 	    }
 	    
-    	// Clearing every bucket up to SCORE_POS_MAX keeps scores from being counted twice on the
+    	// Clearing every bucket up to SCORE_TYPE_MAX keeps scores from being counted twice on the
     	// next call.
-    	for (int i = 0; i < (int)SCORE_POS.SCORE_POS_MAX; i++)
+    	for (int i = 0; i < SCORE_TYPE_MAX; i++)
 	    {
 	    	aryScore[i].Clear();
 	    }
@@ -298,7 +298,7 @@ public abstract class PlayWindowParam : PlayWindowParts
     	// totals.
     	for (int i = 0; i < gameData.listMission.Count; i++)
     	{
-    		if (gameData.listMission[i].nType == MISSION_TYPE.MIS_COOKIE)
+    		if (gameData.listMission[i].nType == (int)MissionWindow.MissionType.PIECE)
     		{
     			// クッキータイプごとの消し数更新
 	    		if (aryMissionPeace[gameData.listMission[i].nParam1] > 0)
@@ -307,7 +307,7 @@ public abstract class PlayWindowParam : PlayWindowParts
 	    			aryMissionPeace[gameData.listMission[i].nParam1] = 0;
 	    		}
     		}
-    		else if (gameData.listMission[i].nType == MISSION_TYPE.MIS_MAT)
+    		else if (gameData.listMission[i].nType == (int)MissionWindow.MissionType.MAT)
     		{
     			// マット消し数更新
 	    		if (aryMissionMat[gameData.listMission[i].nParam1] > 0)
@@ -316,7 +316,7 @@ public abstract class PlayWindowParam : PlayWindowParts
 	    			aryMissionMat[gameData.listMission[i].nParam1] = 0;
 	    		}
     		}
-    		else if (gameData.listMission[i].nType == MISSION_TYPE.MIS_KETTLE)
+    		else if (gameData.listMission[i].nType == (int)MissionWindow.MissionType.KETTLE)
     		{
     			// 鍋消し数更新
 	    		if (aryMissionKettle[gameData.listMission[i].nParam1] > 0)
@@ -325,7 +325,7 @@ public abstract class PlayWindowParam : PlayWindowParts
 	    			aryMissionKettle[gameData.listMission[i].nParam1] = 0;
 	    		}
     		}
-    		else if (gameData.listMission[i].nType == MISSION_TYPE.MIS_SPECIAL)
+    		else if (gameData.listMission[i].nType == (int)MissionWindow.MissionType.SPECIAL)
     		{
     			// スペシャルクッキー消し数更新
 	    		if (aryMissionSpecial[gameData.listMission[i].nParam1] > 0)

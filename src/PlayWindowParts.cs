@@ -126,15 +126,15 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 		// 1段目
 		if (nX > 0)
         {
-            if (aryPiece[nY][nX - 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY][nX - 1].bFrozonPiece)
+            if (aryPiece[nY][nX - 1].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY][nX - 1].bFrozonPiece)
             {
 				aroundPeace.Add( aryPiece[nY][nX - 1] );
     		}
-    		if ((nY > 0) && (aryPiece[nY - 1][nX - 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY - 1][nX - 1].bFrozonPiece))
+    		if ((nY > 0) && (aryPiece[nY - 1][nX - 1].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY - 1][nX - 1].bFrozonPiece))
     		{
 				aroundPeace.Add( aryPiece[nY - 1][nX - 1] );
     		}
-    		if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && (aryPiece[nY + 1][nX - 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY + 1][nX - 1].bFrozonPiece))
+    		if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && (aryPiece[nY + 1][nX - 1].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY + 1][nX - 1].bFrozonPiece))
     		{
 				aroundPeace.Add( aryPiece[nY + 1][nX - 1] );
     		}
@@ -142,25 +142,25 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 
 		if (nX < PuzzleData.PIECE_WIDTH_NUM - 1)
         {
-			if (aryPiece[nY][nX + 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY][nX + 1].bFrozonPiece)
+			if (aryPiece[nY][nX + 1].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY][nX + 1].bFrozonPiece)
 			{
 				aroundPeace.Add( aryPiece[nY][nX + 1] );
     		}
-    		if ((nY > 0) && (aryPiece[nY - 1][nX + 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY - 1][nX + 1].bFrozonPiece))
+    		if ((nY > 0) && (aryPiece[nY - 1][nX + 1].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY - 1][nX + 1].bFrozonPiece))
     		{
 				aroundPeace.Add( aryPiece[nY - 1][nX + 1] );
     		}
-    		if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && (aryPiece[nY + 1][nX + 1].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY + 1][nX + 1].bFrozonPiece))
+    		if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && (aryPiece[nY + 1][nX + 1].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY + 1][nX + 1].bFrozonPiece))
     		{
 				aroundPeace.Add( aryPiece[nY + 1][nX + 1] );
     		}
         }
 		// 2段目
-		if ((nY > 0) && aryPiece[nY - 1][nX].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY - 1][nX].bFrozonPiece )
+		if ((nY > 0) && aryPiece[nY - 1][nX].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY - 1][nX].bFrozonPiece )
 		{
 			aroundPeace.Add( aryPiece[nY - 1][nX] );
 		}
-    	if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && aryPiece[nY + 1][nX].nPieceType == PeaceObj.PIECE_TYPE_PEACE && !aryPiece[nY + 1][nX].bFrozonPiece )
+    	if ((nY < PuzzleData.PIECE_HEIGH_NUM - 1) && aryPiece[nY + 1][nX].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && !aryPiece[nY + 1][nX].bFrozonPiece )
     	{
 			aroundPeace.Add( aryPiece[nY + 1][nX] );
     	}
@@ -188,19 +188,19 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
         {
             for (int x = 0; x < aryPiece[y].Count; x++)
             {
-                if (obj.nPieceRarity == PeaceObj.PIECE_RARITY_NORMAL)
+                if (obj.nPieceRarity == PeaceObj.RARITY_NORMAL)
                 {
                     // 通常はスペシャルの上に乗っている通常ピース以外を操作不可
-                    if (aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE && aryPiece[y][x].nPieceTypeNum != obj.nPieceTypeNum)
+                    if (aryPiece[y][x].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && aryPiece[y][x].nPieceTypeNum != obj.nPieceTypeNum)
                     {
                         aryPiece[y][x].noActivePeace();
                         noActivePeace.Add(aryPiece[y][x]);
                     }
                 }
-                else if (obj.nPieceRarity > PeaceObj.PIECE_RARITY_NORMAL)
+                else if (obj.nPieceRarity > PeaceObj.RARITY_NORMAL)
                 {
                     // スペシャルは、そのすべての通常ピース以外を操作不可(すでに操作不可ならそのまま)
-                    if (aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE && aryPiece[y][x].nPieceRarity == PeaceObj.PIECE_RARITY_NORMAL &&
+                    if (aryPiece[y][x].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && aryPiece[y][x].nPieceRarity == PeaceObj.RARITY_NORMAL &&
                         aryPiece[y][x].nPieceTypeNum != obj.nPieceTypeNum)
                     {
                         aryPiece[y][x].noActivePeace();
@@ -223,7 +223,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
                 for (int x = 0; x < aryPiece[y].Count; x++)
                 {
                     // 通常はスペシャルの上に乗っている通常ピース以外を操作不可
-                    if (aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE && aryPiece[y][x].nSelectPeaceType == PeaceObj.SPECIAL_TYPE_NONE)
+                    if (aryPiece[y][x].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL && aryPiece[y][x].nSelectPeaceType == (int)PeaceObj.E_SelectType.NORMAL)
                     {
                         aryPiece[y][x].noActivePeace();
                         noActivePeace.Add(aryPiece[y][x]);
@@ -286,11 +286,11 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     		nSceanOld = nScean;
     		if (nSlotBonus == 1)
     		{
-    			nScean = (int)GameScean.SLOT_BONUS_FEVER;
+    			nScean = SCEAN_WAIT;
     		}
     		else if (nSlotBonus == 2)
     		{
-    			nScean = (int)GameScean.SLOT_BONUS_SPECIAL;
+    			nScean = SCEAN_WAIT;
     		}
     	}
     }
@@ -313,13 +313,13 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     public bool delFrozenPeace(PeaceObj obj, SquareObj sObj)
     {
 		bool bDel = false;
-		if (sObj.nSquareState == SquareObj.SQUARE_STATE_FROZEN)
+		if (sObj.nSquareState == (int)SquareObj.SquareType.FROZEN)
 		{
 			// DEL
 			sObj.destroyFrozen();
-			aryScore[SCORE_POS_FROZEN].Add( sObj.vec2Peace );
+			aryScore[SCORE_TYPE_FROZEN].Add( sObj.vec2Peace );
 			// スペシャルクッキーならクッキー処理に回す
-			if (obj.nPieceRarity > PeaceObj.PIECE_RARITY_NORMAL)
+			if (obj.nPieceRarity > PeaceObj.RARITY_NORMAL)
 			{
 				aryClearBonusSpecial.Add(obj);
 			}
@@ -336,7 +336,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
         {
             for (int x = 0; x < aryPiece[y].Count; x++)
             {
-            	if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+            	if ((aryPiece[y][x].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL) && (arySquare[y][x].nSquareState != (int)SquareObj.SquareType.FROZEN))
             	{
             		aryGetPeace.Add( aryPiece[y][x] );
             	} 
@@ -353,7 +353,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
         {
             for (int x = 0; x < aryPiece[y].Count; x++)
             {
-				if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (aryPiece[y][x].nPieceTypeNum == nColor))
+				if ((aryPiece[y][x].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL) && (aryPiece[y][x].nPieceTypeNum == nColor))
 				{
             		aryGetPeace.Add( aryPiece[y][x] );
 				}
@@ -370,7 +370,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
         {
             for (int x = 0; x < aryPiece[y].Count; x++)
             {
-            	if ((aryPiece[y][x].nPieceRarity > PeaceObj.PIECE_RARITY_NORMAL) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+            	if ((aryPiece[y][x].nPieceRarity > PeaceObj.RARITY_NORMAL) && (arySquare[y][x].nSquareState != (int)SquareObj.SquareType.FROZEN))
             	{
             		aryGetPeace.Add( aryPiece[y][x] );
             	}
@@ -388,7 +388,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 		{
 		    for (int x = 0; x < aryPiece[y].Count; x++)
 		    {
-		    	if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+		    	if ((aryPiece[y][x].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL) && (arySquare[y][x].nSquareState != (int)SquareObj.SquareType.FROZEN))
 		    	{
 		    		aryNormalPiece.Add( aryPiece[y][x] );
 		    	}
@@ -400,7 +400,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     public void setNormalPieceType()
     {
        	aryPeaceTypeNum.Clear();
-    	for (int i = 0; i < MAX_PIECE_TYPE_NUM; i++)
+    	for (int i = 0; i < MAX_PIEACE_TYPE_NUM; i++)
 		{
 			aryPeaceTypeNum.Add( new List<PeaceObj>() );
 		}
@@ -408,7 +408,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 		{
 		    for (int x = 0; x < aryPiece[y].Count; x++)
 		    {
-		    	if ((aryPiece[y][x].nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[y][x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+		    	if ((aryPiece[y][x].nPieceType == (int)PeaceObj.E_PeaceType.NORMAL) && (arySquare[y][x].nSquareState != (int)SquareObj.SquareType.FROZEN))
 		    	{
 		    		aryPeaceTypeNum[aryPiece[y][x].nPieceTypeNum].Add( aryPiece[y][x] );
 		    	}
@@ -420,7 +420,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     protected bool checkNormalPiece(PeaceObj obj)
     {
     	bool bCheck = false;
-    	if ((obj.nPieceType == PeaceObj.PIECE_TYPE_PEACE) && (arySquare[(int)obj.vec2Peace.y][(int)obj.vec2Peace.x].nSquareState != SquareObj.SQUARE_STATE_FROZEN))
+    	if ((obj.nPieceType == (int)PeaceObj.E_PeaceType.NORMAL) && (arySquare[(int)obj.vec2Peace.y][(int)obj.vec2Peace.x].nSquareState != (int)SquareObj.SquareType.FROZEN))
     	{
     		bCheck = true;
     	}
@@ -439,35 +439,35 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     		nCount = 0;
     		nCountOld = 0;
 
-    		if (nSceanNext == (int)GameScean.SHAKE)
+    		if (nSceanNext == SCEAN_SHAKE)
     		{
     			setShake();
 		    	gmPopShake = Singleton<GUIManager>.getInstance().createPrefabForNGUI( "UI/Common/04_Game/KN_04PrfPopShake", gmMovePanel.transform, null );
 		    	// 位置調整用
 		    	Transform spScreen = gmPopShake.transform.Find( "ShakeIcon" );
 		    	// The popup position comes from puzzle parameters, not from the prefab.
-		    	PuzzleData.Data sData = PuzzleData.PRF_PARAM.aDataList[ (int)PUZZLE_PARAM.PUZZLE_SHAKE_ICON_POSITION ];
+		    	PuzzleData.Data sData = PuzzleData.PRF_PARAM.aDataList[ (int)PuzzleData.E_PrfParts.POP_SHAKE ];
 		    	Vector3 v3 = new Vector3( sData.positionX, sData.positionY, 0 );
 		    	spScreen.localPosition = v3;
 
 		    	playWindow.playShake();
 
 		    	nSceanOld = nScean;
-		    	nScean = (int)GameScean.SHAKE;
+		    	nScean = SCEAN_SHAKE;
     		}
-    		else if (nSceanNext == (int)GameScean.SHUFFLE)
+    		else if (nSceanNext == SCEAN_SHUFFLE)
     		{
     			gmPopShuffle = Singleton<GUIManager>.getInstance().createPrefabForNGUI( "UI/Common/04_Game/KN_04PrfPopShuffle", gmMovePanel.transform, null );
 		    	// 位置調整用
 		    	Transform spScreen = gmPopShuffle.transform.Find( "PopBase" );
-		    	PuzzleData.Data sData = PuzzleData.PRF_PARAM.aDataList[ (int)PUZZLE_PARAM.PUZZLE_SHUFFLE_ICON_POSITION ];
+		    	PuzzleData.Data sData = PuzzleData.PRF_PARAM.aDataList[ (int)PuzzleData.E_PrfParts.POP_SHUFFLE ];
 		    	Vector3 v3 = new Vector3( sData.positionX, sData.positionY, 0 );
 		    	spScreen.localPosition = v3;
 
 		    	playWindow.playShuffle();
 		    	
 		    	nSceanOld = nScean;
-		    	nScean = (int)GameScean.SHUFFLE;
+		    	nScean = SCEAN_SHUFFLE;
     		}
     	}
     }
@@ -481,7 +481,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     	}
     	else
     	{
-    		if (nSceanNext == (int)GameScean.SHAKE)
+    		if (nSceanNext == SCEAN_SHAKE)
     		{
 			     if (nTutorialLevel == 8 && filter.getTutorialSean() == 1)
 			     {
@@ -493,20 +493,20 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 			    initActionPlay();
 			    
 			    nSceanOld = nScean;
-	     		nScean = (int)GameScean.ACTION;
+	     		nScean = SCEAN_PLAY;
     		}
-    		else if (nSceanNext == (int)GameScean.SHUFFLE)
+    		else if (nSceanNext == SCEAN_SHUFFLE)
     		{
     			nCount = 0;
 
 			    initActionPlay();
 			    
 			    nSceanOld = nScean;
-			    nScean = (int)GameScean.ACTION_RE_START;
+			    nScean = SCEAN_CHECK_BLANK;
 
 				if ( playWindow.checkDraw() != 0 )
 				{
-					nGameState = GAME_STATE_LOCK_GAME;
+					nGameState = GAME_OVER_NOT_DROW;
 					bGameEnd = true;
 				}
     		}
@@ -529,12 +529,12 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     	}
 
     	// サウンド停止開始
-		Singleton<SoundManager>.getInstance().stopSe(SOUND_INDEX.VOICE_SHUFFLE);
-		Singleton<SoundManager>.getInstance().playSe(SOUND_INDEX.VOICE_SHUFFLE_END, false, 1f, 1f, 0f );
+		Singleton<SoundManager>.getInstance().stopSe((int)SoundManager.E_SeId.SHAKE_TIME);
+		Singleton<SoundManager>.getInstance().playSe((int)SoundManager.E_SeId.SHAKE_TIME_FIN, false, 1f, 1f, 0f );
 		
-    	nScean = (int)GameScean.SHAKE_END;
+    	nScean = SCEAN_SHAKE_END;
     	nCount = 0;
-    	Destroy(gmPopShake);
+    	GameObject.Destroy(gmPopShake);
     }
 
     // シェイク
@@ -553,20 +553,20 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     	}
 
     	// サウンド停止開始
-		Singleton<SoundManager>.getInstance().stopSe(SOUND_INDEX.VOICE_SHUFFLE);
-		Singleton<SoundManager>.getInstance().playSe(SOUND_INDEX.VOICE_SHUFFLE_END, false, 1f, 1f, 0f );
+		Singleton<SoundManager>.getInstance().stopSe((int)SoundManager.E_SeId.SHAKE_TIME);
+		Singleton<SoundManager>.getInstance().playSe((int)SoundManager.E_SeId.SHAKE_TIME_FIN, false, 1f, 1f, 0f );
 		
-    	nScean = (int)GameScean.SHAKE_END;
+    	nScean = SCEAN_SHAKE_END;
     	nCount = 0;
     	nCountOld = 0;
-    	Destroy(gmPopShuffle);
+    	GameObject.Destroy(gmPopShuffle);
     }
 
     // ゼリー変更演出終了
     public void endChangeJelly()
     {
 		nSceanOld = nScean;
-		nScean = (int)GameScean.ACTION_RE_START;
+		nScean = SCEAN_CHECK_BLANK;
     }
 
     // 大型変更演出終了
@@ -581,7 +581,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 	           	List<PeaceObj> lSetPieace = aryBigObstacle[i].getSetPiece();
 		        for (int j = 0; j < lSetPieace.Count; j++)
 		        {
-		            lSetPieace[j].nDestroyPeace = PeaceObj.DESTROY_PEACE_EFFECT_NORMAL;
+		            lSetPieace[j].nDestroyPeace = (int)PeaceObj.DESTROY_PEACE.DESTROY;
 		        }
     		}
     		
@@ -600,7 +600,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     		if (nDamage > 0)
     		{
     			// ダメージを受けた場合はスコア記録
-    			aryScore[SCORE_POS_KETTLE_DAMAGE].Add( aryBigObstacle[i].vec2Pieace );
+    			aryScore[SCORE_TYPE_KETTLE_HIT].Add( aryBigObstacle[i].vec2Pieace );
     			// 大型のダメージが０でないってことはまだ消えていないので大鍋か鍋なはず
     			aryMissionKettle[MissionWindow.MISSION_KETTLE_TYPE_NORMAL] += nDamage;
     			
@@ -608,7 +608,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     			if (aryBigObstacle[i].updateDamege())
     			{
 		            // スコア記録
-		            aryScore[SCORE_POS_KETTLE_DELETE].Add( aryBigObstacle[i].vec2Pieace );
+		            aryScore[SCORE_TYPE_KETTLE_DEL].Add( aryBigObstacle[i].vec2Pieace );
 
 		           	// All cells of the obstacle are destroyed together under one effect, so each
 		           	// cell does not get its own.
@@ -616,12 +616,12 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 		           	
     				// ダメージを受ける演出開始
 		            // 鍋の大型の場合、破壊に対しても演出などが発生してしまうので、まとめて破壊演出を行って見た目に極力違和感を感じさせない
-				    setKettleEffect( lSetPieace[0].obj, EFFECT_TYPE_PUCHI_WARIKOMI, lSetPieace, 0f );
+				    setKettleEffect( lSetPieace[0].obj, (int)PieceEffectBase.E_StepType.KETTLE, lSetPieace, 0f );
 
 			        for (int j = 0; j < lSetPieace.Count; j++)
 			        {
 			           	lSetPieace[j].delObj();
-		    			lSetPieace[j].nPieceType = PeaceObj.PIECE_TYPE_NONE;
+		    			lSetPieace[j].nPieceType = (int)PeaceObj.E_PeaceType.BLANK;
 		    			lSetPieace[j].bDrowPeace = false;
 		    			
 		    			// Fever用
@@ -649,7 +649,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     	if (nCount == 2)
     	{
 		    nSceanOld = nScean;
-		    nScean = (int)GameScean.ACTION_RE_START;
+		    nScean = SCEAN_CHECK_BLANK;
     		playWindow.endUseItem();
     		pCheckTrade = null;
     		nCount = 0;
@@ -673,7 +673,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 	    		bCheckPeace = false;
     		}
     	}
-    	else if (nTutorialLevel == 0 && obj.nPieceType == PeaceObj.PIECE_TYPE_KITCHEN_TIMER)
+    	else if (nTutorialLevel == 0 && obj.nPieceType == (int)PeaceObj.E_PeaceType.TIMER)
     	{
     		// A kitchen timer only counts once the chain is at least as long as its timer number.
     		PeaceObjDeclaration.KitchenTimer kitchenTimer = obj.getGimmickParam() as PeaceObjDeclaration.KitchenTimer;
@@ -691,7 +691,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     {
     	bool bCheckPeace = true;
     	// 通常
-		if (nSelectType == obj.nPieceTypeNum || obj.nPieceType == PeaceObj.PIECE_TYPE_KITCHEN_TIMER)
+		if (nSelectType == obj.nPieceTypeNum || obj.nPieceType == (int)PeaceObj.E_PeaceType.TIMER)
 		{
 			bCheckPeace = checkSelectPeace( obj );
 		}
@@ -732,7 +732,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 	}
 	private void endSlotBonusShake(GameObject go,object param){
 		// 動作終了後にBE削除
-		Destroy( go );
+		GameObject.Destroy( go );
 		if ( !VersionData.IsVersion(VersionData.E_VER.TGS) )
         {
             // シェイク追加
@@ -742,7 +742,7 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
         dataSlotBonus.nShakeTimeNum = 0;
 
 	    nSceanOld = nScean;
-        nScean = (int)GameScean.ACTION_RE_START;
+        nScean = SCEAN_CHECK_BLANK;
 	}
 	
 	protected void setPieceFall()
@@ -750,10 +750,10 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
         nCount = 0;
 
         nSceanOld = nScean;
-        nScean = (int)GameScean.ACTION_RE_START;
+        nScean = SCEAN_CHECK_BLANK;
 
         playWindow.updateParam();
-        playSe( SOUND_INDEX.SE_FALL );
+        playSe( (int)SoundManager.E_SeId.PIECE_DROP );
     }
 
     protected void playSe( int nSoundId )
@@ -770,47 +770,47 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     	switch (nDrowCount)
     	{
     	case 1:
-		    playSe( SOUND_INDEX.SE_DROW_001 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_1 );
     		break;
     	case 2:
-		    playSe( SOUND_INDEX.SE_DROW_002 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_2 );
     		break;
     	case 3:
-		    playSe( SOUND_INDEX.SE_DROW_003 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_3 );
     		break;
     	case 4:
-		    playSe( SOUND_INDEX.SE_DROW_004 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_4 );
     		break;
     	case 5:
-		    playSe( SOUND_INDEX.SE_DROW_005 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_5 );
     		break;
     	case 6:
-		    playSe( SOUND_INDEX.SE_DROW_006 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_6 );
     		break;
     	case 7:
-		    playSe( SOUND_INDEX.SE_DROW_007 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_7 );
     		break;
     	case 8:
-		    playSe( SOUND_INDEX.SE_DROW_008 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_8 );
     		break;
     	case 9:
-		    playSe( SOUND_INDEX.SE_DROW_009 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_9 );
     		break;
     	case 10:
-		    playSe( SOUND_INDEX.SE_DROW_010 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_10 );
     		break;
     	case 11:
-		    playSe( SOUND_INDEX.SE_DROW_011 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_11 );
     		break;
     	case 12:
-		    playSe( SOUND_INDEX.SE_DROW_012 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_12 );
     		break;
     	case 13:
-		    playSe( SOUND_INDEX.SE_DROW_013 );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_13_OVER );
     		break;
 		    
     	default:
-		    playSe( SOUND_INDEX.SE_DROW_OVER );
+		    playSe( (int)SoundManager.E_SeId.PIECE_DRAW_13_OVER );
     		break;
     	}
     }
@@ -819,35 +819,33 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     {
 		switch (nRearityType)
 		{
-			case PeaceObj.PIECE_RARITY_NORMAL:
-			    playSe( SOUND_INDEX.SE_DELETE );
+			case PeaceObj.RARITY_NORMAL:
+			    playSe( (int)SoundManager.E_SeId.PIECE_ERASE );
 				break;
-			case PeaceObj.PIECE_RARITY_STAR_LINE_H:
-			case PeaceObj.PIECE_RARITY_STAR_LINE_H_FREEZE:
-			case PeaceObj.PIECE_RARITY_STAR_LINE_V:
-			case PeaceObj.PIECE_RARITY_STAR_LINE_V_FREEZE:
-			    playSe( SOUND_INDEX.SE_DELETE );
-			    playSe( SOUND_INDEX.SE_SPECIAL1 );
+			case PeaceObj.RARITY_RED:
+			case PeaceObj.RARITY_BLUE:
+			    playSe( (int)SoundManager.E_SeId.PIECE_ERASE );
+			    playSe( (int)SoundManager.E_SeId.SP_CROSS_SP );
 				break;
 			default:
-			    playSe( SOUND_INDEX.SE_DELETE );
-			    playSe( SOUND_INDEX.VOICE_SPECIAL1 );
+			    playSe( (int)SoundManager.E_SeId.PIECE_ERASE );
+			    playSe( (int)SoundManager.E_SeId.SP_PIECE_USE );
 				break;
 		}
     }
     
     public void playSeMakeSpecial()
     {
-	    playSe( SOUND_INDEX.SE_SPECIAL2 );
+	    playSe( (int)SoundManager.E_SeId.SP_PIECE_GENERATE );
     }
 
     // エフェクト終了
     public void endEffect( GameObject obj, int nEffectType )
     {
-    	Destroy(obj);
+    	GameObject.Destroy(obj);
     	
 	    // 鍋エフェクトだった場合
-	    if (nEffectType == PeaceObj.EFFECT_TYPE_PUCHI_WARIKOMI && nScean == (int)GameScean.SHAKE_END)
+	    if (nEffectType == (int)PieceEffectBase.E_StepType.KETTLE && nScean == SCEAN_SHAKE_END)
 	    {
 	    	// 破壊演出が終わったらピースの落下開始
 	        setPieceFall();

@@ -201,14 +201,12 @@ public class PuzzleData
 			}
 			// iOS・Android
 			case 1:
-			// Platform values 1 and 2 are expected to match SystemInstance.E_Platform Ios and
-			// Android; if they do not, neither file loads.
 			case 2:
 			{
 				// プラットフォーム毎専用ファイル
-				if( nPlatForm == (int)SystemInstance.E_Platform.Android ){
+				if( nPlatForm == (int)Configure.E_PlatForm.ANDROID ){
 					sFileName = res.loadFileJsonApp( "And_PuzzlePartsPos" );
-				}else if( nPlatForm == (int)SystemInstance.E_Platform.Ios ){
+				}else if( nPlatForm == (int)Configure.E_PlatForm.IPHONE ){
 					sFileName = res.loadFileJsonApp( "Ios_PuzzlePartsPos" );
 				}
 				// ピースのサイズ (Slot版と同じサイズ(縦は７個分の大きさ)で作られた素材を使う)

@@ -121,7 +121,7 @@ public class ShareWindow : WindowBase
 				// エラーダイアログは全プラットフォームで共有になったので、Androidの場合だけ。
 				{
 					//! エラーが発生した場合
-					if (config.getPlatForm()==SystemConfig.PLATFORM_ANDROID)
+					if (config.getPlatForm()==(int)Configure.E_PlatForm.ANDROID)
 					{
 						showErrorWin(47);
 					}
@@ -175,7 +175,7 @@ public class ShareWindow : WindowBase
 			DebugUtil.LogError(result.RawResult);	//ダンプ
 			DebugUtil.Break();
 			//失敗時に固まらないよう、通信失敗エラーにする
-			showErrorWin(ConnectMng.RESPONSE_CODE_ERROR,(int)ConnectMng.REQUEST_TYPE.SET_SHARE_INFO);
+			showErrorWin(ConnectMng.RESPONSE_CODE_ERROR,(int)ConnectMng.Request.J_REQUEST_SET_SHARE_INFO);
 			return;
 		}
 
@@ -209,12 +209,12 @@ public class ShareWindow : WindowBase
 
 	private void sendShareRequest(ulong requestId, SetShareInfoFBIdInfo[] infoList)
 	{
-		sys.ConnectMnger.reqSetShareInfo(1u, infoList, requestId, setShareInfoReturnCallBack);
+		sys.ConnectMnger.reqSetShareInfo(ConnectMng.SHARE_ID_SHARE, infoList, requestId, setShareInfoReturnCallBack);
 	}
 
 	private void setShareInfoReturnCallBack(int nRequestID, object returnObj = null)
 	{
-		if (nRequestID != (int)ConnectMng.REQUEST_TYPE.SET_SHARE_INFO)
+		if (nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_SHARE_INFO)
 		{
 			DebugUtil.LogError("ShareWindow::setShareInfoReturnCallBack :incorrect request");
 			return;
@@ -224,7 +224,7 @@ public class ShareWindow : WindowBase
 		if (result == null)
 		{
 			DebugUtil.LogError("DataSetShareInfo is null");
-			if (config.getPlatForm()==SystemConfig.PLATFORM_ANDROID)
+			if (config.getPlatForm()==(int)Configure.E_PlatForm.ANDROID)
 			{
 				showErrorWin(47);
 			}
@@ -238,9 +238,9 @@ public class ShareWindow : WindowBase
 		int resCode = result.response_code;
 		switch (resCode)
 		{
-			case (int)ConnectMng.ShareResponseCode.OK: break;	// 正常系.
+			case ConnectMng.API_CODE_SUCCESS: break;	// 正常系.
 			default:
-				showErrorWin(ConnectMng.RESPONSE_CODE_ERROR,(int)ConnectMng.REQUEST_TYPE.SET_SHARE_INFO);
+				showErrorWin(ConnectMng.RESPONSE_CODE_ERROR,(int)ConnectMng.Request.J_REQUEST_SET_SHARE_INFO);
 				return;
 	    }
 		// Shareの正常終了

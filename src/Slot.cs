@@ -959,7 +959,7 @@ public class Slot : MonoBehaviour
         int num = 0;
         for (int i = 0; i < 3; i++)
         {
-            if (reelList[i].Status == Reel.SPIN_STATUS.STOP)
+            if (reelList[i].Status == Reel.E_Phase.REEL_STOP)
             {
                 num++;
             }
@@ -1005,7 +1005,7 @@ public class Slot : MonoBehaviour
         // 最後の三台目のリールが回転を始めたらランプの表示を切る
         if( this.nRotReelCnt >= 3 ){
             // スロットの動作音
-            this.sndMng.playSe( SoundSe.KEY.REEL_START, false, 1.0f, 1.0f, 0.0f );
+            this.sndMng.playSe( (int)SoundManager.E_SeId.REEL_ROTATE_START, false, 1.0f, 1.0f, 0.0f );
             
             this.nRotReelCnt = 0;
 
@@ -1041,7 +1041,7 @@ public class Slot : MonoBehaviour
 
             // 左右リールが止まった時点で、演出抽選結果を見る
             // 三枚目 = 右に停止予約したリールの音を再生
-            this.sndMng.playSe( SoundSe.KEY.REEL_STOP_1, false, 1.0f, 1.0f, 0.0f );
+            this.sndMng.playSe( (int)SoundManager.E_SeId.SLOT_STOP, false, 1.0f, 1.0f, 0.0f );
             return;
         }
         else if (pos == (int)SlotSetting.REEL_RIGHT)
@@ -1052,7 +1052,7 @@ public class Slot : MonoBehaviour
             {
                 reelList[(int)SlotSetting.REEL_CENTER].rotateStop(speed);
                 // 文中で停止する時の判定、音を鳴らすのは一枚目のボタンの挙動に統一
-                this.sndMng.playSe( SoundSe.KEY.REEL_STOP_1, false, 1.0f, 1.0f, 0.0f );
+                this.sndMng.playSe( (int)SoundManager.E_SeId.SLOT_STOP, false, 1.0f, 1.0f, 0.0f );
                 return;
             }
             // 演出が入っている場合は、停止予約を解除し、演出を開始する
@@ -1062,7 +1062,7 @@ public class Slot : MonoBehaviour
                 bLizhiFlag = false;
                 // 演出が入っていることに対する文中で停止する時の判定
                 // リーチ時の停止音はここだけ
-                this.sndMng.playSe( SoundSe.KEY.REEL_STOP_LIZHI, false, 1.0f, 1.0f, 0.0f );
+                this.sndMng.playSe( (int)SoundManager.E_SeId.SLOT_TEMPAI, false, 1.0f, 1.0f, 0.0f );
                 // 演出停止処理を呼び出す
                 if (this.delLizhiStart != null)
                 {
@@ -1089,24 +1089,24 @@ public class Slot : MonoBehaviour
                 switch (prevBonus.nBonusType)
                 {
                     case (int)SlotBonusData.E_BonusType.BONUS_SMALL_SEED:
-                        this.sndMng.playJingle(SoundManager.JGL_SMALLSEED, true, -1, true);
+                        this.sndMng.playJingle((int)SoundManager.E_JingleId.BONUS_SMALL, true, -1, true);
                         break;
                     case (int)SlotBonusData.E_BonusType.BONUS_LUCkY:
-                        this.sndMng.playJingle(SoundManager.JGL_LUCKY, true, -1, true);
+                        this.sndMng.playJingle((int)SoundManager.E_JingleId.BONUS_MIDIUM, true, -1, true);
                         break;
                     case (int)SlotBonusData.E_BonusType.BONUS_DIARY:
-                        this.sndMng.playJingle(SoundManager.JGL_DIARY, true, -1, true);
+                        this.sndMng.playJingle((int)SoundManager.E_JingleId.BONUS_BIG, true, -1, true);
                         break;
                     case (int)SlotBonusData.E_BonusType.BONUS_JACKPOT:
                     case (int)SlotBonusData.E_BonusType.BONUS_SPECIAL:
-                        this.sndMng.playJingle(SoundManager.JGL_BONUS, true, -1, true);
+                        this.sndMng.playJingle((int)SoundManager.E_JingleId.BONUS_PREMIRE, true, -1, true);
                         break;
                 }
             }
             else
             {
                 // リーチがない or リーチは抜けれたが、ボーナスではない
-            	this.sndMng.playSe( SoundSe.KEY.REEL_STOP_1, false, 1.0f, 1.0f, 0.0f );
+            	this.sndMng.playSe( (int)SoundManager.E_SeId.SLOT_STOP, false, 1.0f, 1.0f, 0.0f );
                 // ゲーム中や、演出を回しきったというコールバック
                 if (delAllStop != null)
                 {

@@ -22,7 +22,8 @@ public class SlotBonusData
 		BONUS_MEDIUM,		// Medium
 		BONUS_SMALL_SEED,	// SD
 		BONUS_SMALL_LEEF,	// LF
-		BONUS_MAX			// 抽選内のボーナス
+		BONUS_MAX,			// 抽選内のボーナス
+		BONUS_DIARY, BONUS_LUCkY, BONUS_SPECIAL, BONUS_JACKPOT, BONUS_RIGHT,	// named only by the slot code; BonusData holds none of them
 	}
 
 	// ボーナスの列挙子

@@ -362,19 +362,19 @@ public class SlotDebugMain : MonoBehaviour
         else{
             switch( data.nBonusType )
             {
-            case (int)SlotBonusData.E_BonusType.BONUS_PREMIRE:
+            case (int)SlotBonusData.E_BonusType.BONUS_PREMIUM:
                 text = "PREMIRE";
                 break;
             case (int)SlotBonusData.E_BonusType.BONUS_BIG:
                 text = "BIG";
                 break;
-            case (int)SlotBonusData.E_BonusType.BONUS_MIDIUM:
+            case (int)SlotBonusData.E_BonusType.BONUS_MEDIUM:
                 text = "MIDIUM";
                 break;
-            case (int)SlotBonusData.E_BonusType.BONUS_SMALL_W:
+            case (int)SlotBonusData.E_BonusType.BONUS_SMALL_SEED:
                 text = "SMALL(Seed)";
                 break;
-            case (int)SlotBonusData.E_BonusType.BONUS_SMALL_H:
+            case (int)SlotBonusData.E_BonusType.BONUS_SMALL_LEEF:
                 text = "SMALL(Leef)";
                 break;
             }
@@ -389,13 +389,13 @@ public class SlotDebugMain : MonoBehaviour
         
         switch( type )
         {
-        case (int)SlotEffectData.E_EffectType_1.BOUNCE:
+        case (int)StepEffectBase.E_StepType.BOUNCE:
             text = "BOUNCE";
             break;
-        case (int)SlotEffectData.E_EffectType_1.FLASH:
+        case (int)StepEffectBase.E_StepType.FLASH:
             text = "FLASH";
             break;
-        case (int)SlotEffectData.E_EffectType_1.CHANCE_VIBRATION:
+        case (int)StepEffectBase.E_StepType.CHANCE_AND_VIB:
             text = "CHANCE&VIBRATION";
             break;
         }
@@ -428,13 +428,13 @@ public class SlotDebugMain : MonoBehaviour
         
         switch( type )
         {
-        case (int)SlotEffectData.E_LizhiType.LIZHI_MOLLY:
+        case (int)LizhiEffectBase.E_LizhiType.MOLLY_HYAKURETU:
             text = "MOLLY";
             break;
-        case (int)SlotEffectData.E_LizhiType.LIZHI_KETTLE:
+        case (int)LizhiEffectBase.E_LizhiType.KETTLE_CLUSH:
             text = "KETTLE";
             break;
-        case (int)SlotEffectData.E_LizhiType.LIZHI_HUNTER:
+        case (int)LizhiEffectBase.E_LizhiType.JACKPOT_HUNTER:
             text = "JACKPOT HUNTER";
             break;
         }

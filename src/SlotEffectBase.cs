@@ -17,7 +17,7 @@ public abstract class SlotEffectBase
 	protected bool bInitialize;
 	protected GameObject prefabGo;
 	/// <summary>
-	/// One entry per E_SlotNum, filled in makeReelParts.
+	/// One entry per reel (SlotSetting.REEL_*), filled in makeReelParts.
 	/// </summary>
 	protected ReelParts[] partsList;
 
@@ -63,7 +63,7 @@ public abstract class SlotEffectBase
 	 */
 	private void makeReelParts(Transform root)
 	{
-		partsList = new ReelParts[((int)E_SlotNum.MAX)];
+		partsList = new ReelParts[(SlotSetting.REEL_MAX)];
 		Transform reelSetTrans = null;
 		Transform reelParentTrans = null;
 
@@ -71,7 +71,7 @@ public abstract class SlotEffectBase
 
 		reelSetTrans = root.Find(SlotSetting.REEL_SET_GO_NAME);
 
-		for(int i = 0; i < (int)E_SlotNum.MAX; i ++)
+		for(int i = 0; i < SlotSetting.REEL_MAX; i ++)
 		{
 			partsList[i] = new ReelParts();
 

@@ -20,6 +20,9 @@ public class SlotEffectData
 		LEEF,	// SmallFruitsLeef		LF
 	}
 
+	// kinds of Data.nStepEffect2 (1-based chance names)
+	public enum E_EffectType_2 { NONE, RED, GOLD, RAINBOW }
+
 	// リーチ演出パターンごとのデータ
 	[System.Serializable]
 	public class Data

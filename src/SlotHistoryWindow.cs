@@ -279,19 +279,19 @@ public class SlotHistoryWindow : MonoBehaviour
         int idx = 0;
         switch( data.nBonusType )
         {
-        case (int)SlotBonusData.E_BonusType.BONUS_PREMIRE:
+        case (int)SlotBonusData.E_BonusType.BONUS_PREMIUM:
             idx = (int)E_BonusLabelIdx.PREMIRE;
             break;
         case (int)SlotBonusData.E_BonusType.BONUS_BIG:
             idx = (int)E_BonusLabelIdx.BIG;
             break;
-        case (int)SlotBonusData.E_BonusType.BONUS_MIDIUM:
+        case (int)SlotBonusData.E_BonusType.BONUS_MEDIUM:
             idx = (int)E_BonusLabelIdx.MIDIUM;
             break;
-        case (int)SlotBonusData.E_BonusType.BONUS_SMALL_W:
+        case (int)SlotBonusData.E_BonusType.BONUS_SMALL_SEED:
             idx = (int)E_BonusLabelIdx.SMALL_W;
             break;
-        case (int)SlotBonusData.E_BonusType.BONUS_SMALL_H:
+        case (int)SlotBonusData.E_BonusType.BONUS_SMALL_LEEF:
             idx = (int)E_BonusLabelIdx.SMALL_H;
             break;
         }
@@ -304,17 +304,17 @@ public class SlotHistoryWindow : MonoBehaviour
         int idx = 0;
         
         // NONE is skipped so that it is not counted under MOLLY through the default index 0.
-        if( type == (int)SlotEffectData.E_LizhiType.LIZHI_NONE ) return;
+        if( type == (int)LizhiEffectBase.E_LizhiType.NONE ) return;
         
         switch( type )
         {
-        case (int)SlotEffectData.E_LizhiType.LIZHI_MOLLY:
+        case (int)LizhiEffectBase.E_LizhiType.MOLLY_HYAKURETU:
             idx = (int)E_LizhiLabelIdx.MOLLY;
             break;
-        case (int)SlotEffectData.E_LizhiType.LIZHI_KETTLE:
+        case (int)LizhiEffectBase.E_LizhiType.KETTLE_CLUSH:
             idx = (int)E_LizhiLabelIdx.KETTLE;
             break;
-        case (int)SlotEffectData.E_LizhiType.LIZHI_HUNTER:
+        case (int)LizhiEffectBase.E_LizhiType.JACKPOT_HUNTER:
             idx = (int)E_LizhiLabelIdx.HUNTER;
             break;
         }
@@ -327,17 +327,17 @@ public class SlotHistoryWindow : MonoBehaviour
         int idx = 0;
         
         // NONE is skipped so that it is not counted under BOUNCE through the default index 0.
-        if( type == (int)SlotEffectData.E_EffectType_1.NONE ) return;
+        if( type == (int)StepEffectBase.E_StepType.NONE ) return;
         
         switch( type )
         {
-        case (int)SlotEffectData.E_EffectType_1.BOUNCE:
+        case (int)StepEffectBase.E_StepType.BOUNCE:
             idx = (int)E_Step1LabelIdx.BOUNCE;
             break;
-        case (int)SlotEffectData.E_EffectType_1.FLASH:
+        case (int)StepEffectBase.E_StepType.FLASH:
             idx = (int)E_Step1LabelIdx.FLASH;
             break;
-        case (int)SlotEffectData.E_EffectType_1.CHANCE_VIBRATION:
+        case (int)StepEffectBase.E_StepType.CHANCE_AND_VIB:
             idx = (int)E_Step1LabelIdx.CHANCE;
             break;
         }

@@ -48,7 +48,7 @@ public class SquareObj : SquareObjDeclaration
 		} else if (nSquareBase == 3) {
 			bRet = true;
 			nSquareBase = 2;
-			uiSprSquareBaseGimmick.spriteName = SQUARE_GMMICK_BASE + ANDER_BAR + nSquareBase.ToString ();
+			uiSprSquareBaseGimmick.spriteName = SQUARE_GMMICK_BASE + PeaceObjDeclaration.ANDER_BAR + nSquareBase.ToString ();
 		}
 		
 		return bRet;

@@ -102,7 +102,7 @@ public class StageClearWindow : ShareWindow
                     else
                     {
                         // fb 投稿
-                        FBShareData.Data dt = FBShareData.getData((uint)FBShareData.E_TYPE.STAGE_CLEAR);
+                        FBShareData.Data dt = FBShareData.getData(SHARE_ID_STAGE_CLEAR);
                         // Without share data for STAGE_CLEAR nothing is posted and the window
                         // stays open.
                         if (dt == null)

@@ -499,7 +499,7 @@ public class StageSelect : SceneBase
 	/// </summary>
 	private void showUnlockEffect()
 	{
-		SndMng.playSe( (int)SE_LIST.ST_UNLOCK_SE, false, 1.0f, 1.0f, 0.0f );
+		SndMng.playSe( (int)SoundManager.E_SeId.STAGE_UNROCK, false, 1.0f, 1.0f, 0.0f );
 		// The clear flag is reset here so that the achievement count and a later map build do not
 		// count the clear twice.
 		sys.LastLevelClear = false;
@@ -706,7 +706,7 @@ public class StageSelect : SceneBase
     // チャージウィンドウ表示
 	public void showChargeWindow()
 	{
-        WinMng.setRequest(WindowManager.E_RequestType.E__CHARGE_WINDOW_OPEN );
+        WinMng.generateWindow( WindowManager.E_WindowType.CHARGE_WINDOW, null, true );
 	}
 
     // エラー表示
@@ -732,7 +732,7 @@ public class StageSelect : SceneBase
 		// ゲームスタートタップ時、ライフが足りない判定
 		if( windowType == typeof( StartWindow ) )
 		{
-			if( nResultCode == (int)StartWindow.E_RESULT.E_START )
+			if( nResultCode == StartWindow.EXIT_BY_START )
 			{
                 // The request flag stays set until returnCheckLife clears it.
                 WinMng.setRequestFlg(true);
@@ -745,7 +745,7 @@ public class StageSelect : SceneBase
 			}
 
 			// The token is checked only on a cancel. A start goes on to the life check instead.
-			if( Singleton< FacebookManager >.getInstance().isLogin && nResultCode != (int)StartWindow.E_RESULT.E_START ) 
+			if( Singleton< FacebookManager >.getInstance().isLogin && nResultCode != StartWindow.EXIT_BY_START ) 
 			{
 				Singleton< FacebookManager >.getInstance().validateAccessToken((grant) =>
 				{
@@ -765,7 +765,7 @@ public class StageSelect : SceneBase
 		else if( windowType == typeof( EpisodeWindow ) )
 		{
 			// ストーリー確認後に実施できます的な
-			if( nResultCode == (int)EpisodeWindow.E_CLOSE_RESULT.NEXT_EPISODE )
+			if( nResultCode == 0 )
 			{
 				startAction( useItemList );
 			}
@@ -773,7 +773,7 @@ public class StageSelect : SceneBase
 		else if( windowType == typeof( UnLockWindow ) )
 		{
 			// 詳細して演出する
-			if( nResultCode == (int)UnLockWindow.E_RESULT.DIRECTION )
+			if( nResultCode == UnLockWindow.EXIT_BY_UNLOCK )
 			{
 				showUnlockEffect();
 			}
@@ -796,7 +796,7 @@ public class StageSelect : SceneBase
 				});
 			}
 
-			if( nResultCode == (int)StageClearWindow.E_CLOSE_RESULT.EXIT_ACHIVEMENT || nResultCode == (int)StageClearWindow.E_CLOSE_RESULT.EXIT_MAP )
+			if( nResultCode == StageClearWindow.EXIT_BY_OK || nResultCode == WindowBase.CloseResult.RESULT_CODE.OK )
 			{
 				nSceen = E_SCEAN.SCEAN_NONE;
 				// クリアエフェクト解除
@@ -807,7 +807,7 @@ public class StageSelect : SceneBase
 		else if( windowType == typeof( InboxRequestWindow ) )
 		{
 			InboxRequestWindow.Result result2 = result as InboxRequestWindow.Result;
-			if( nResultCode == (int)InboxRequestWindow.E_CLOSE_RESULT.EXIT_SUCCESS )
+			if( nResultCode == InboxRequestWindow.EXIT_BY_ALL_RECEIVE )
 			{
 				uiMenu.setInboxBtnEnabled( false );
 			}
@@ -828,7 +828,7 @@ public class StageSelect : SceneBase
 		{
 			MessageWindow.Result result2 = result as MessageWindow.Result;
 			//すべてのボタンで共通のウインドウもあり
-			if( nResultCode == (int)MessageWindow.E_CLOSE_RESULT.YES_BTN )
+			if( nResultCode == MessageWindow.EXIT_BY_BTN_1 )
 			{
 				// ローディング中のリトライはしない
 				if( result2.sendParam.nMsgId == 9 ||
@@ -883,7 +883,7 @@ public class StageSelect : SceneBase
 		}
 		else if( windowType == typeof( ConfigWindow ) )
 		{
-			if( nResultCode == (int)ConfigWindow.E_CLOSE_RESULT.EXIT_DECIDE )
+			if( nResultCode == ConfigWindow.EXIT_BY_QUIT )
 			{
 				nextScene = "Boot";
 				ePhase = E_Phase.FADE_OUT;
@@ -1106,27 +1106,27 @@ public class StageSelect : SceneBase
 	{
 		switch( nRequestID )
 		{
-		case ConnectMng.GET_LEVEL_INFO:
+		case (int)ConnectMng.Request.J_REQUEST_GET_LEVEL_INFO:
 			returnGetLevelInfo( nRequestID, returnObj );
 			break;
 		
-		case ConnectMng.GET_FRIEND_LEVEL_STATUS:
+		case (int)ConnectMng.Request.J_REQUEST_GET_FRIEND_LEVEL_STATUS:
 			returnGetFriendLevelStatus( nRequestID, returnObj );
 			break;
 
-		case ConnectMng.GET_LEVEL_DETAIL:
+		case (int)ConnectMng.Request.J_REQUEST_GET_LEVEL_DETAIL:
 			returnGetLevelDetail( nRequestID, returnObj );
 			break;
 
-		case ConnectMng.CHECK_LEVEL_LOCK:
+		case (int)ConnectMng.Request.J_REQUEST_CHECK_LEVEL_LOCK:
 			returnCheckLevelLock( nRequestID, returnObj );
 			break;
 
-		case ConnectMng.RESPONSE_GET_ITEM_LIST:
+		case (int)ConnectMng.Request.J_REQUEST_GET_ITEM_LIST:
 			returnGetItemList( nRequestID, returnObj );
 			break;
 
-		case ConnectMng.CHECK_LIFE:
+		case (int)ConnectMng.Request.J_REQUEST_CHECK_LIFE:
 			returnCheckLife( nRequestID, returnObj );
 			break;
 		}
@@ -1398,13 +1398,13 @@ public class StageSelect : SceneBase
 
     protected void reqInboxFriendList()
 	{
-		sys.ConnectMnger.reqGetFriendInboxList( ItemConstants.E_ITEM_TYPE.ADD_LIFE, getInboxListReturnCallBack );
+		sys.ConnectMnger.reqGetFriendInboxList( ItemConstants.ITEM_TYPE_GIFT_DRAW3, getInboxListReturnCallBack );
 	}
 	
 	private void getInboxListReturnCallBack( int nRequestID, object returnObj = null )
 	{
 		// Any other request id, which means a failure, skips the inbox and the bonus.
-		if( nRequestID != ConnectMng.RESPONSE_GET_FRIEND_INBOX_LIST )
+		if( nRequestID != (int)ConnectMng.Request.J_REQUEST_GET_FRIEND_INBOX_LIST )
 		{
 			ePhase = E_Phase.VALIDATE_ACCESS_TOKEN;
 			return;
@@ -1437,7 +1437,7 @@ public class StageSelect : SceneBase
 					uint nItemType = 200;
 					uint nLifeRecoveryNum = 13002;
 					param.nItemId = ItemConstants.makeItemId( nItemType, nLifeRecoveryNum );
-					param.nItemType = (int)ItemConstants.E_ITEM_TYPE.ADD_LIFE;
+					param.nItemType = ItemConstants.ITEM_TYPE_GIFT_DRAW3;
 					param.inboxList = data;
 					WinMng.generateWindow( WindowManager.E_WindowType.INBOX_HELP_WINDOW, param, true );
 				}

@@ -186,7 +186,7 @@ public class StartWindow : WindowBase
                 // own.
                 if (fixImgBtn.gameObject.name == "StartButton")
                 {
-                    fixImgBtn.setBtnClickSeId((int)SoundDefine.eSE.MENUENTER);
+                    fixImgBtn.setBtnClickSeId((int)SoundManager.E_SeId.PLAY_CLICK);
                 }
             }
         }

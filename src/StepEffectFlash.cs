@@ -131,6 +131,6 @@ public class StepEffectFlash : StepEffectBase
   private void onStartFlash()
   {
     SoundManager sndMng = Singleton<SoundManager>.getInstance();
-    sndMng.playSe( SoundData.SE_NAME.b_PuzzleChance, false, 1f );
+    sndMng.playSe( (int)SoundManager.E_SeId.SLOT_CHANCE, false, 1f );
   }
 }

@@ -405,11 +405,11 @@ public class Title : SceneBase {
 		if( type == typeof( FBConnectWindow ) ) {
 			FBConnectWindow.Result data = result as FBConnectWindow.Result;
 			if( data != null ){
-				if(data.fbResultCode == (int)FacebookManager.E_LOGIN_RESULT.CANCEL)
+				if(data.fbResultCode == FBConnectWindow.FB_LOGIN_CANCEL)
 				{
 					fbBtnGo.SetActive(true);
 				}
-				else if(data.fbResultCode == (int)FacebookManager.E_LOGIN_RESULT.DONE)
+				else if(data.fbResultCode == FBConnectWindow.FB_LOGIN_SUCCESS)
 				{
 					fbBtnGo.SetActive(false);
 				}

@@ -57,9 +57,9 @@ public class UiSetData
 			case 2:
 			{
 				// プラットフォーム毎専用ファイル
-				if( nPlatForm == (int)SystemInstance.E_Platform.Android ){
+				if( nPlatForm == (int)Configure.E_PlatForm.ANDROID ){
 					sFileName = res.loadFileJsonApp( "And_SelectUiPartsPos" );
-				}else if( nPlatForm == (int)SystemInstance.E_Platform.Ios ){
+				}else if( nPlatForm == (int)Configure.E_PlatForm.IPHONE ){
 					sFileName = res.loadFileJsonApp( "Ios_SelectUiPartsPos" );
 				}
 				break;

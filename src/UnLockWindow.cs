@@ -144,7 +144,7 @@ public class UnLockWindow : WindowBase
                 {
                     InboxHelpWindow.Param infoParam = new InboxHelpWindow.Param();
                     infoParam.nItemId = ItemConstants.makeUnlockReqId(this.param.nLevelId);
-                    infoParam.nItemType = ConnectData.REQUEST_TYPE_UNLOCK_ASK;
+                    infoParam.nItemType = ItemConstants.ITEM_TYPE_REQUEST_UNLOCK;
                     winMng.generateWindow(WindowManager.E_WindowType.INBOX_HELP_WINDOW, infoParam, true);
                 }
                 break;
@@ -178,7 +178,7 @@ public class UnLockWindow : WindowBase
 
         if (type == typeof(CheckPayWindow))
         {
-            if (code == CheckPayWindow.EXIT_BY_CHARGE)
+            if (code == CheckPayWindow.EXIT_BY_OK)
             {
                 // Free and paid balances are added together; the order request is sent only when
                 // the sum covers nNeedRc.
@@ -234,7 +234,7 @@ public class UnLockWindow : WindowBase
     protected void setOrderItemReturnCallBack(int nRequestID, System.Object returnObj = null)
     {
         // Replies for other request types are ignored.
-        if (nRequestID != (int)ConnectData.REQUEST_TYPE.SET_ORDERITEM)
+        if (nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_ORDER_ITEM)
         {
             return;
         }
@@ -248,7 +248,7 @@ public class UnLockWindow : WindowBase
 
         int errorCode = (int)rtnDataInfo.response_code;
 
-        if (errorCode == (int)ConnectData.RESPONSE_RESULT.SUCCESS)
+        if (errorCode == ConnectMng.API_CODE_SUCCESS)
         {
             // 装飾情報
             if (SystemInstance.NO_CONNECT_MODE == 1)
@@ -267,7 +267,7 @@ public class UnLockWindow : WindowBase
             }
 
             // Unlock is requested only after the order succeeds.
-            reqSetUnlock((int)ConnectData.UNLOCK_REASON.PAY_BY_RAINBOW);
+            reqSetUnlock((int)ConnectMng.UnlockReasen.UNLOCK_REASON_PAY);
         }
         else if (errorCode == MessageData.getErroCode((int)MessageData.E_MSG.ERR_SHORT_RAINBOW))
         {
@@ -296,7 +296,7 @@ public class UnLockWindow : WindowBase
     protected void setUnlockReturnCallBack(int nRequestID, System.Object returnObj = null)
     {
         // Only SET_UNLOCK replies are handled here.
-        if (nRequestID != (int)ConnectData.REQUEST_TYPE.SET_UNLOCK)
+        if (nRequestID != (int)ConnectMng.Request.J_REQUEST_SET_UNLOCK)
         {
             return;
         }
@@ -308,7 +308,7 @@ public class UnLockWindow : WindowBase
         }
         int errorCode = (int)rtnDataInfo.response_code;
 
-        if (errorCode == (int)ConnectData.RESPONSE_RESULT.SUCCESS)
+        if (errorCode == ConnectMng.API_CODE_SUCCESS)
         {
             // 成功時は閉じる
             close(UnLockWindow.EXIT_BY_UNLOCK);

@@ -20,7 +20,7 @@ public class UpdateWindow : WindowBase
 		UILabel label = tf.Find("Message").GetComponent<UILabel>();
 		// The update button is hidden on Android, so UpdateButton clicks only come from other
 		// platforms.
-		if (this.param.nPlatForm == SystemConfig.PLATFORM_ANDROID){
+		if (this.param.nPlatForm == (int)Configure.E_PlatForm.ANDROID){
 			label.text = MessageData.getMessage(500,26);
 			contents.transform.Find("UpdateButton").gameObject.SetActive(false);
 		}else{

@@ -360,21 +360,21 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 	void onCloseWindow( WindowBase window, WindowBase.CloseResult result ){
 		Type type = window.GetType();
 		if (type == typeof (LifeNoWindow)) {
-			if (result.code == (int)NoLifeWindow.E_CLOSE_BTN.E_BTN_INFINITY) {
+			if (result.code == LifeNoWindow.EXIT_BY_BUY) {
 				if( !IABManager.ChargeSupport ){
 					MessageWindow.Param param = new MessageWindow.Param(45);
 					generateWindow(E_WindowType.MESSAGE_WINDOW,param);
 				}else{
 					BuyItemWindow.Param buyParam = new BuyItemWindow.Param();
-					buyParam.nClientItemId = (uint)GlobalDefine.ItemID.LIFE;
+					buyParam.nClientItemId = (int)ItemConstants.Item.LIFE;
 					buyParam.dataInfo = sys.UserInfo.stage_item[(int)(uint)buyParam.nClientItemId].storeItemInfo;
 					generateWindow(E_WindowType.BUY_ITEM_WINDOW,buyParam);
 				}
-			}else if (result.code == (int)LifeNoWindow.E_CLOSE_BTN.E_BTN_BACK ||
-				result.code == (int)LifeNoWindow.E_CLOSE_BTN.E_BTN_HOME ) {
+			}else if (result.code == (int)WindowBase.CloseResult.STATE.E_STATE_BACK ||
+				result.code == LifeNoWindow.EXIT_BY_PLEASE ) {
 				if( bNoLifeError ){
 					
-					sys.ConnectMnger.retryConnect((int)ConnectMng.REQUEST_TYPE.ERROR_NO_LIFE);
+					sys.ConnectMnger.retryConnect((int)ConnectMng.Request.J_REQUEST_GET_START_LEVEL);
 				}else if( isOpenWindowPast(E_WindowType.START_WINDOW) ){
 					WindowHistory history = getLatestHistoryOfWindow(E_WindowType.START_WINDOW);
 					
@@ -384,20 +384,20 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 				}
 			}
 		} else if (type == typeof (LifeSmallWindow)) {
-			if (result.code == (int)NoLifeWindow.E_CLOSE_BTN.E_BTN_INFINITY) {
+			if (result.code == LifeSmallWindow.EXIT_BY_BUY) {
 				if( !IABManager.ChargeSupport ){
 					MessageWindow.Param param = new MessageWindow.Param(45);
 					generateWindow(E_WindowType.MESSAGE_WINDOW,param);
 				}else{
 					BuyItemWindow.Param buyParam = new BuyItemWindow.Param();
-					buyParam.nClientItemId = (uint)GlobalDefine.ItemID.LIFE;
+					buyParam.nClientItemId = (int)ItemConstants.Item.LIFE;
 					buyParam.dataInfo = sys.UserInfo.stage_item[(int)(uint)buyParam.nClientItemId].storeItemInfo;
 					generateWindow(E_WindowType.BUY_ITEM_WINDOW,buyParam);
 				}
 			}
 		}else if (type == typeof (BuyItemWindow)) {
 			BuyItemWindow bw = window as BuyItemWindow;
-			if( result.code == (int)BuyItemWindow.Result.STATE.E_STATE_OK ){
+			if( result.code == BuyItemWindow.EXIT_BY_BUY ){
 				if( sys.UserInfo.storedPaidRcValue + sys.UserInfo.storedFreeRcValue < bw.getBuyNum() ){
 					generateWindow(E_WindowType.CHARGE_WINDOW,null);
 				}else{
@@ -409,9 +409,9 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 					this.generateWindow(E_WindowType.BUY_CHECK_WINDOW,param);
 					
 				}
-			} else if (result.code == (int)BuyItemWindow.Result.STATE.E_STATE_BACK ||
-				result.code == (int)BuyItemWindow.Result.STATE.E_STATE_TIMEOUT ) {
-				if( bw.getItemType() == (int)GlobalDefine.ItemID.LIFE ){
+			} else if (result.code == (int)WindowBase.CloseResult.STATE.E_STATE_BACK ||
+				result.code == BuyItemWindow.EXIT_RESTORE_FAILE ) {
+				if( bw.getItemType() == (int)ItemConstants.Item.LIFE ){
 					if( isOpenWindowPast (E_WindowType.LIFE_NO_WINDOW) ){
 						WindowHistory history = getLatestHistoryOfWindow(E_WindowType.LIFE_NO_WINDOW);
 						
@@ -425,7 +425,7 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 							generateWindow(history.eType,history.param);
 						}
 					}
-				}else if( bw.getItemType() == (int)GlobalDefine.ItemID.TIME_IMMORTAL ) {	
+				}else if( bw.getItemType() == (int)ItemConstants.Item.DRAW_FIVE ) {	
 					if( isOpenWindowPast (E_WindowType.CHECK_FAIL_WINDOW) ){
 						WindowHistory history = getLatestHistoryOfWindow(E_WindowType.CHECK_FAIL_WINDOW);
 						
@@ -436,7 +436,7 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 				}
 			}
 		}else if (type == typeof (ChargeWindow)) {
-			if( result.code == (int)ChargeWindow.E_CLOSE_BTN.E_BTN_BUY ){
+			if( result.code == ChargeWindow.EXIT_BY_BUY ){
 				ChargeWindow bw = window as ChargeWindow;
 				generateWindow(E_WindowType.BUY_CHECK_WINDOW,bw.getParameter());
 			}else{
@@ -449,18 +449,18 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 				}
 			}
 		}else if (type == typeof (BuyCheckWindow)) {
-			if( result.code == (int)BuyCheckWindow.Result.STATE.E_STATE_OK ){
+			if( result.code == BuyCheckWindow.EXIT_BY_OK ){
 				BuyCheckWindow.Result resChk = result as BuyCheckWindow.Result;
 				nBuyItemType 	= resChk.sendParam.nItemType;
 				nBuyItemId		= resChk.sendParam.nItemId;
 				nBuyItemAmount	= resChk.sendParam.nAmount;
 				//有料ライフを買う場合
 				if( resChk != null ){
-					if( nBuyItemType == (int)GlobalDefine.ItemID.PURE_PAY_RC){
+					if( nBuyItemType == (int)ItemConstants.ITEM_ID_RC){
 						sys.UserInfo.storedPaidRcValue += (uint)nBuyItemAmount;
 						BoughtItemWindow ww = generateWindow(E_WindowType.BOUGHT_WINDOW,null) as BoughtItemWindow;
 						ww.setupItemType(nBuyItemType,nBuyItemId);
-					}else if ( nBuyItemType == (int)GlobalDefine.ItemID.LIFE ){
+					}else if ( nBuyItemType == (int)ItemConstants.Item.LIFE ){
 						//ライフが最大値の場合、メッセージ表示して終わり
 						if( sys.UserInfo.life >= sys.UserInfo.max_life ){
 							MessageWindow.Param param = new MessageWindow.Param(44);
@@ -472,9 +472,9 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 						setRequest(12);
 					}
 				}
-			}else if( result.code == (int)BuyCheckWindow.Result.STATE.E_STATE_CANCEL || 
-			          result.code == (int)BuyCheckWindow.Result.STATE.E_STATE_BACK || 
-			          result.code == (int)BuyCheckWindow.Result.STATE.E_STATE_TIMEOUT ) {
+			}else if( result.code == BuyCheckWindow.EXIT_BY_CANCEL || 
+			          result.code == BuyCheckWindow.EXIT_BY_NO || 
+			          result.code == BuyCheckWindow.EXIT_BY_PENDING ) {
 				WindowHistory history = getLastHistory();
 				if( history.eType == E_WindowType.BREAK_DOWN_WINDOW ){
 					WindowHistory chargeHistory = getLatestHistoryOfWindow(E_WindowType.CHARGE_WINDOW);
@@ -494,7 +494,7 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 			if( result.code == (int)BoughtItemWindow.CloseResult.STATE.E_STATE_CLOSE ||
 			    result.code == (int)BoughtItemWindow.CloseResult.STATE.E_STATE_TIMEOUT ){
 				BoughtItemWindow bw = window as BoughtItemWindow;
-				if( bw.getIemType() == (int)GlobalDefine.ItemID.PURE_PAY_RC ){
+				if( bw.getIemType() == (int)ItemConstants.ITEM_ID_RC ){
 					//購入画面へ
 					if( isOpenWindowPast (E_WindowType.BUY_ITEM_WINDOW) ){
 						WindowHistory history = getLatestHistoryOfWindow(E_WindowType.BUY_ITEM_WINDOW);
@@ -503,8 +503,8 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 						}
 					}
 				}else if( bNoLifeError ){
-					sys.ConnectMnger.retryConnect((int)ConnectMng.REQUEST_TYPE.ERROR_NO_LIFE);
-				}else if( bw.getIemType() == (int)GlobalDefine.ItemID.LIFE ){
+					sys.ConnectMnger.retryConnect((int)ConnectMng.Request.J_REQUEST_GET_START_LEVEL);
+				}else if( bw.getIemType() == (int)ItemConstants.Item.LIFE ){
 					if( isOpenWindowPast (E_WindowType.START_WINDOW) ){
 						WindowHistory history = getLatestHistoryOfWindow(E_WindowType.START_WINDOW);
 						if( history != null ){
@@ -749,7 +749,7 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 			DataSetOrderItem dOrderItem = returnObj as DataSetOrderItem;
 			//通信結果処理
 			if (dOrderItem.response_code == 0) {
-				if( nBuyItemType == (int)GlobalDefine.ItemID.LIFE ){
+				if( nBuyItemType == (int)ItemConstants.Item.LIFE ){
 					sys.UserInfo.life = sys.UserInfo.max_life;
 					sys.UserInfo.rest_times = 0;
 				}else{

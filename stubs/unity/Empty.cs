@@ -1,0 +1,18 @@
+// Stand-in for namespaces the scripts import but take nothing from: tk2dRuntime (2D Toolkit, a
+// third-party plug-in) and the studio's shared libraries UDT, CS.IO and ProjectCommon (not part of
+// this project). Each only has to exist.
+namespace tk2dRuntime
+{
+}
+
+namespace UDT
+{
+}
+
+namespace CS.IO
+{
+}
+
+namespace ProjectCommon
+{
+}
