@@ -1,0 +1,19 @@
+using System.IO;
+using Xunit;
+
+/// <summary>The start: Boot → AppInitCheck → Title, signing in on the server stand-in.</summary>
+public class StartTests {
+	[Fact]
+	public void FirstStartCreatesAnAccountAndShowsTheTitle() {
+		using (Game game = new Game()) {
+			string screen = game.WaitFor("StartButton");
+			Assert.Contains("Version \"Ver 1.0.0\"", screen);
+			Assert.Matches("StartButton .*\\*", screen);
+			Assert.Matches("ConfigButton .*\\*", screen);
+			Assert.Matches("FBButton .*\\*", screen);
+			Assert.Matches("Code \"\\d{10}-[0-9A-F]{6}\"", screen);
+			Assert.Contains("Request   == getUserID", game.Log);
+			Assert.Contains("Request   == getStoredRC", game.Log);
+		}
+	}
+}
