@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using GameServerStub;
 using UnityEngine;
 
 /// <summary>
@@ -41,6 +42,16 @@ public class Game : IDisposable {
 		set { driver.SetForcedCode(value); }
 	}
 
+	/// <summary>Sets a field of the signed-in player's state on the server stand-in (stubs/server/User.cs).</summary>
+	public void SetPlayer(string field, object value) {
+		driver.SetPlayer(field, value);
+	}
+
+	/// <summary>The event ids the server's login reply lists (event 2: the winter event).</summary>
+	public void SetEvents(params int[] ids) {
+		driver.SetEvents(ids);
+	}
+
 	public void Dispose() {
 		driver.Dispose();
 		AppDomain.Unload(domain);
@@ -74,6 +85,16 @@ public class Driver : MarshalByRefObject {
 
 	public void SetForcedCode(int code) {
 		session.Server.ForcedCode = code;
+	}
+
+	public void SetPlayer(string field, object value) {
+		User user = session.Server.FindUser(AccessInstance<SystemInstance>.getComponent().GetUserId.user_id);
+		typeof(User).GetField(field).SetValue(user, value);
+	}
+
+	public void SetEvents(int[] ids) {
+		session.Server.Events.Clear();
+		session.Server.Events.AddRange(ids);
 	}
 
 	public void Dispose() {

@@ -96,14 +96,25 @@ namespace UnityEngine {
 			return objects.ToArray();
 		}
 
-		/// <summary>The newest active-in-hierarchy scene object of that name, or null.</summary>
+		/// <summary>The newest active-in-hierarchy scene object of that name, or null. "Parent/Name" asks
+		/// for the one under that parent (any depth of path).</summary>
 		public static GameObject FindActive(string name) {
+			string[] path = name.Split('/');
 			for (int i = objects.Count - 1; i >= 0; i--) {
-				if (objects[i].name == name && objects[i].activeInHierarchy) {
+				if (objects[i].activeInHierarchy && EndsWith(objects[i].transform, path)) {
 					return objects[i];
 				}
 			}
 			return null;
+		}
+
+		static bool EndsWith(Transform t, string[] path) {
+			for (int i = path.Length - 1; i >= 0; i--, t = t.parent) {
+				if (t == null || t.name != path[i]) {
+					return false;
+				}
+			}
+			return true;
 		}
 
 		static List<MonoBehaviour> Behaviours() {
