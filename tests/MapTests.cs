@@ -63,4 +63,35 @@ public class MapTests {
 			Assert.Contains("Request   == getStartLevel", game.Log);
 		}
 	}
+
+	[Fact]
+	public void Lives() {
+		using (Game game = new Game()) {
+			string screen = OpenMap(game);
+			Assert.Contains("lifeNum \"5\"", screen);
+			screen = Open(game, "click heart_btn", "LifeFullContents");
+			Assert.Contains("PleaseButton [PleaseButton]\n", screen);
+			game.Do("click CloseButton", "wait 20");
+			// No lives left, the next one in 3 s: starting a level shows LifeNoWindow.
+			game.SetPlayer("Life", 0);
+			game.SetPlayer("LifeTime", System.DateTime.UtcNow.AddSeconds(3 - 1800));
+			Open(game, "click Button_001/Chip", "StartContents");
+			screen = Open(game, "click StartButton", "LifeNoContents");
+			Assert.Contains("Request   == checkLife", game.Log);
+			Assert.DoesNotContain("getStartLevel", game.Log);
+			Assert.Contains("lifeNum \"0\"", screen);
+			Assert.Matches("NextTime \"00:0[0-3]\"", screen);
+			screen = game.Do("wait 120", "screen");
+			Assert.Contains("lifeNum \"1\"", screen);
+			Assert.Matches("time \"(30:00|29:5\\d)\"", screen);
+			// Closing it goes back to the start window; with one life the heart opens LifeSmallWindow.
+			game.Do("click CloseButton");
+			game.WaitFor("StartContents");
+			game.Do("wait 20", "click CloseButton", "wait 20");
+			screen = Open(game, "click heart_btn", "LifeSmallContents");
+			Assert.Matches("NextTime \"(30:00|29:5\\d)\"", screen);
+			game.Do("click BuyButton", "wait 20");
+			Assert.Contains("generateWindow type is BUY_ITEM_WINDOW", game.Log);
+		}
+	}
 }
