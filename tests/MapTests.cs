@@ -94,4 +94,26 @@ public class MapTests {
 			Assert.Contains("generateWindow type is BUY_ITEM_WINDOW", game.Log);
 		}
 	}
+
+	[Fact]
+	public void DailyBonus() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 9);
+			OpenMap(game);
+			string screen = game.WaitFor("StopButton");
+			Assert.Contains("dairy_btn [DailyButton] *", screen);
+			game.Do("wait 20", "click StopButton");
+			screen = game.WaitFor("DailyResultWindow", 300);
+			System.Text.RegularExpressions.Match lot = System.Text.RegularExpressions.Regex.Match(game.Log, "lot id:(\\d)");
+			Assert.True(lot.Success);
+			string[] icons = { "05", "06", "02", "01", "00", "11" };
+			Assert.Contains("Icon [Ats00_Item_" + icons[int.Parse(lot.Groups[1].Value) - 1] + "]", screen);
+			Assert.Matches("(?s)Request   == setDailyBonus.*?decrypts-text = [^\\n]*\"item_num\":2", game.Log);
+			game.Do("wait 20", "click OkButton", "wait 30");
+			screen = game.Do("screen");
+			Assert.DoesNotContain("DailyBonus", screen);
+			Assert.Contains("dairy_btn [DailyButton]\n", screen);
+		}
+	}
 }
