@@ -116,4 +116,30 @@ public class MapTests {
 			Assert.Contains("dairy_btn [DailyButton]\n", screen);
 		}
 	}
+
+	[Fact]
+	public void UnlockTheNextStageWithCoins() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 15);
+			game.SetPlayer("ClearF", 1);
+			game.SetPlayer("Stars", new Dictionary<int, int> { { 1, 3 }, { 2, 2 } });
+			string screen = OpenMap(game);
+			Assert.Contains("Chip [UnLockGate] *", screen);
+			screen = Open(game, "click Button_UnLock/Chip", "UnLockWin");
+			Assert.Contains("StarLabel \"5/25\"", screen);
+			Assert.Matches("StarButton \\[StarButton\\]\\n", screen);
+			Assert.Matches("FriendButton \\[FriendButton\\]\\n", screen);
+			screen = Open(game, "click RainbowButton", "CheckPayContents");
+			Assert.Contains("Explan \"x 30\"", screen);
+			game.Do("click OkButton");
+			screen = game.WaitFor("KN_03PrfSelectMap002", 400);
+			screen = game.WaitFor("Button_015");
+			Assert.Contains("Request   == setOrderItem", game.Log);
+			Assert.Contains("Request   == setUnlock", game.Log);
+			Assert.Matches(Button(1, "star01\\s+star02\\s+star03\\s", true), screen);
+			Assert.Matches(Button(2, "star01\\s+star02\\s+star03\\s", false), screen);
+			Assert.Matches("\"stored_paid_rc_value\":70", game.Log);
+		}
+	}
 }
