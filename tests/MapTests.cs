@@ -142,4 +142,30 @@ public class MapTests {
 			Assert.Matches("\"stored_paid_rc_value\":70", game.Log);
 		}
 	}
+
+	[Fact]
+	public void Achievements() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 17);
+			game.SetPlayer("Stars", new Dictionary<int, int> { { 1, 3 }, { 2, 3 }, { 3, 3 }, { 4, 2 } });
+			OpenMap(game);
+			game.Do("click Achievement_btn");
+			string screen = game.WaitFor("KN_Prf03AchievementGuest000");
+			Assert.Contains("LabelGetStarNum \"11\"", screen);
+			Assert.Contains("LabelProfesName \"Cafe Apprentice\"", screen);
+			Assert.Contains("LabelPage \"1 / 2\"", screen);
+			Assert.Contains("KN_Prf03AchievementGuest001(Clone) [AchievementGuest001]", screen);
+			Assert.Equal(5, screen.Split(new[] { "[AchievementSecret]" }, System.StringSplitOptions.None).Length - 1);
+			Assert.DoesNotContain("PrevArrow", screen);
+			screen = game.Do("wait 10", "click NextArrow", "wait 10", "screen");
+			Assert.Contains("LabelPage \"2 / 2\"", screen);
+			Assert.Equal(6, screen.Split(new[] { "[AchievementSecret]" }, System.StringSplitOptions.None).Length - 1);
+			Assert.DoesNotContain("NextArrow", screen);
+			screen = game.Do("click PrevArrow", "wait 10", "screen");
+			Assert.Contains("LabelPage \"1 / 2\"", screen);
+			screen = game.Do("click EndButton", "wait 30", "screen");
+			Assert.DoesNotContain("AchievementWindow", screen);
+		}
+	}
 }
