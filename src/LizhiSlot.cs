@@ -215,6 +215,7 @@ public class LizhiSlot : MonoBehaviour
 
     // スキップボタン
     skipGo = transform.Find( SKIP_GO_NAME ).gameObject;
+    skipGo.GetComponent<UIMessage>().addEventListener( UIMessage.E_Event.CLICK, onSkipClickCallBack );
   }
 
   /// <summary>
@@ -467,6 +468,7 @@ public class LizhiSlot : MonoBehaviour
 
     if ( ePhase == E_Phase.WAIT )
     {
+      skipGo.SetActive( true );
       // Types 0 to 2 run the chance and slide sequence; type 3 starts its effect at once on this
       // object without the slide. Any other value leaves the phase at WAIT.
       int type = effectData.nLizhiEffect;
