@@ -168,4 +168,29 @@ public class MapTests {
 			Assert.DoesNotContain("AchievementWindow", screen);
 		}
 	}
+
+	[Fact]
+	public void WinterEvent() {
+		using (Game game = new Game()) {
+			game.SetEvents(2);
+			string screen = game.WaitFor("item0");
+			Assert.Contains("Logo [TitleLogoWinter]", screen);
+			game.SetPlayer("Level", 2);
+			game.SetPlayer("EraserRest", 987);
+			OpenMap(game);
+			screen = game.WaitFor("EventChristmasWindow");
+			screen = game.Do("wait 20", "screen");
+			Assert.Contains("LabelMessage1 \"The winter event has begun!\"", screen);
+			Assert.Contains("LabelNum \"987\"", screen);
+			screen = game.Do("click EndButton", "wait 30", "screen");
+			Assert.DoesNotContain("EventChristmasWindow", screen);
+			screen = Open(game, "click Evebt_btn", "LabelMessage2");
+			Assert.Contains("LabelMessage2 \"Collect snowflakes", screen);
+			game.Do("click EndButton", "wait 30");
+			Open(game, "click Button_002/Chip", "StartContents");
+			game.Do("click StartButton");
+			screen = game.WaitFor("ReelCapWinter", 300);
+			Assert.Contains("ReelCap [ReelCapWinter]", screen);
+		}
+	}
 }
