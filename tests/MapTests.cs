@@ -193,4 +193,24 @@ public class MapTests {
 			Assert.Contains("ReelCap [ReelCapWinter]", screen);
 		}
 	}
+
+	[Fact]
+	public void MapSettings() {
+		using (Game game = new Game()) {
+			OpenMap(game);
+			string screen = Open(game, "click config_btn", "HELPButton");
+			Assert.Matches("BGMButton \\[BGMButton\\] \\*\\n\\s+SEButton", screen);
+			screen = game.Do("click BGMButton", "wait 5", "screen");
+			Assert.Matches("BGMButton \\[BGMButton\\] \\*\\n\\s+Off \\[Off\\]", screen);
+			game.Do("click HELPButton", "wait 5");
+			Assert.Matches("OpenURL: https://example.com/\\S*help", game.Log);
+			game.Do("click CloseButton", "wait 20");
+			screen = Open(game, "click config_btn", "HELPButton");
+			Assert.Matches("BGMButton \\[BGMButton\\] \\*\\n\\s+Off \\[Off\\]", screen);
+			game.Do("click QUITButton");
+			screen = game.WaitFor("item0", 900);
+			Assert.Contains("StartButton", screen);
+			Assert.Equal(2, game.Log.Split(new[] { "Request   == setLoginInfo" }, System.StringSplitOptions.None).Length - 1);
+		}
+	}
 }
