@@ -51,13 +51,17 @@ public class MapTests {
 	public void StartALevel() {
 		using (Game game = new Game()) {
 			game.WaitFor("item0");
-			game.SetPlayer("Level", 2);
+			game.SetPlayer("Level", 6);
 			OpenMap(game);
-			string screen = Open(game, "click Button_002/Chip", "StartContents");
-			Assert.Contains("Title \"Level 2\"", screen);
-			Assert.Contains("Score \"1000\"", screen);
-			Assert.Matches("Item0\\s+Icon \\[Ats00_Item_05\\]", screen);
+			string screen = Open(game, "click Button_006/Chip", "StartContents");
+			Assert.Contains("Title \"Level 6\"", screen);
+			Assert.Matches("Score \"\\d+\"", screen);
 			Assert.Contains("TextPoint \"0\"", screen);
+			// The first booster is open at level 6 (past its unlock level, not a tutorial level), the other two later.
+			Assert.Matches("Item0\\s+Icon \\[Ats00_Item_05\\]\\s+Badge\\s+Num \"1\"", screen);
+			Assert.Matches("Item1\\s+Icon \\[Ats00_Item_06\\]\\s+Lock", screen);
+			screen = game.Do("click Item0/ItemButton", "wait 2", "screen");
+			Assert.Matches("Item0\\s+Icon \\[Ats00_Item_05\\]\\s+Check \\[Check\\]", screen);
 			game.Do("click StartButton", "wait 40");
 			Assert.Contains("Request   == checkLife", game.Log);
 			Assert.Contains("Request   == getStartLevel", game.Log);
