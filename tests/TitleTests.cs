@@ -19,4 +19,29 @@ public class TitleTests {
 			Assert.Contains("StartButton", screen);
 		}
 	}
+
+	[Fact]
+	public void LicenceRefusedStaysAcceptedStartsAndIsKeptForTheNextStart() {
+		string folder;
+		using (Game game = new Game()) {
+			folder = game.SaveFolder;
+			game.WaitFor("item0");
+			game.Do("wait 10", "click CloseButton", "wait 15");
+			string screen = game.Do("click StartButton", "wait 15", "screen");
+			Assert.Contains("Title \"Terms of Service\"", screen);
+			screen = game.Do("click Button2", "wait 15", "screen");
+			Assert.DoesNotContain("MessageWindow", screen);
+			Assert.DoesNotContain("getLevelInfo", game.Log);
+			game.Do("click StartButton", "wait 15", "click Button1", "wait 40");
+			Assert.Contains("Request   == getLevelInfo", game.Log);
+			Assert.DoesNotContain("StartButton", game.Do("screen"));
+		}
+		using (Game game = new Game(folder)) {
+			game.WaitFor("item0");
+			string screen = game.Do("wait 10", "click CloseButton", "wait 15", "click StartButton", "wait 2", "screen");
+			Assert.DoesNotContain("MessageWindow", screen);
+			game.Do("wait 40");
+			Assert.Contains("Request   == getLevelInfo", game.Log);
+		}
+	}
 }
