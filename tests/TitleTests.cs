@@ -44,4 +44,51 @@ public class TitleTests {
 			Assert.Contains("Request   == getLevelInfo", game.Log);
 		}
 	}
+
+	[Fact]
+	public void FacebookConnectsFromTheTitleAndLogsOutFromTheSettings() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.Do("wait 10", "click CloseButton", "wait 15");
+			string screen = game.Do("click FBButton", "wait 20", "screen");
+			Assert.Contains("FBConnectWindow", screen);
+			Assert.Contains("You are now logged in with Facebook!", screen);
+			string log = game.Log;
+			Assert.True(log.IndexOf("Request   == setUserFbInfo") < log.LastIndexOf("Request   == setLoginInfo"));
+			screen = game.Do("click DecideButton", "wait 15", "screen");
+			Assert.DoesNotContain("FBButton", screen);
+			screen = game.Do("click ConfigButton", "wait 15", "click FBButton", "wait 15", "screen");
+			Assert.Contains("Label \"Logout\"", screen);
+			screen = game.Do("click LoginButton", "wait 15", "screen");
+			Assert.Contains("You have logged out of Facebook.", screen);
+			screen = game.Do("click DecideButton", "wait 15", "click FBButton", "wait 15", "screen");
+			Assert.Contains("Label \"Login\"", screen);
+		}
+	}
+
+	[Fact]
+	public void SettingsSwitchSoundOffKeepItAndOpenThePages() {
+		string folder;
+		using (Game game = new Game()) {
+			folder = game.SaveFolder;
+			game.WaitFor("item0");
+			string screen = game.Do("wait 10", "click CloseButton", "wait 15", "click ConfigButton", "wait 15", "screen");
+			Assert.DoesNotContain("Off [Off]", screen);
+			screen = game.Do("click BGMButton", "click SEButton", "wait 1", "screen");
+			Assert.Matches("BGMButton .*\\n *Off \\[Off\\]", screen);
+			Assert.Matches("SEButton .*\\n *Off \\[Off\\]", screen);
+			screen = game.Do("click FAQButton", "wait 15", "screen");
+			Assert.Contains("FAQWindow", screen);
+			game.Do("click VisitButton", "click CloseButton", "wait 15", "click PPButton", "click EULAButton", "click CloseButton", "wait 15");
+			Assert.Contains("OpenURL: https://example.com/faq", game.Log);
+			Assert.Contains("OpenURL: https://example.com/policy", game.Log);
+			Assert.Contains("OpenURL: https://example.com/terms", game.Log);
+		}
+		using (Game game = new Game(folder)) {
+			game.WaitFor("item0");
+			string screen = game.Do("wait 10", "click CloseButton", "wait 15", "click ConfigButton", "wait 15", "screen");
+			Assert.Matches("BGMButton .*\\n *Off \\[Off\\]", screen);
+			Assert.Matches("SEButton .*\\n *Off \\[Off\\]", screen);
+		}
+	}
 }
