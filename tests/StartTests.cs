@@ -1,4 +1,4 @@
-using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The start: Boot → AppInitCheck → Title, signing in on the server stand-in.</summary>
@@ -14,6 +14,21 @@ public class StartTests {
 			Assert.Matches("Code \"\\d{10}-[0-9A-F]{6}\"", screen);
 			Assert.Contains("Request   == getUserID", game.Log);
 			Assert.Contains("Request   == getStoredRC", game.Log);
+		}
+	}
+
+	[Fact]
+	public void SecondStartLogsInWithTheSavedAccount() {
+		string folder;
+		string code;
+		using (Game game = new Game()) {
+			folder = game.SaveFolder;
+			code = Regex.Match(game.WaitFor("StartButton"), "Code \"([^\"]*)\"").Groups[1].Value;
+		}
+		using (Game game = new Game(folder)) {
+			Assert.Contains("Code \"" + code + "\"", game.WaitFor("StartButton"));
+			Assert.DoesNotContain("Request   == getUserID", game.Log);
+			Assert.Contains("Request   == setLoginInfo", game.Log);
 		}
 	}
 }
