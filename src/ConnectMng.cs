@@ -76,7 +76,7 @@ public class ConnectMng : BaseConnect
 	public const int API_CODE_COMPLETED = 4101;
 	public const int API_CODE_INVALID_TOKEN = 3001;
 
-	private const string AES_KEY_DEBUG = "cGdsqD2v4AMwPpIx55NEyv7p56lbChjM";
+	internal const string AES_KEY_DEBUG = "cGdsqD2v4AMwPpIx55NEyv7p56lbChjM";
 	private const string AES_KEY = "<AES_KEY_PLACEHOLDER>";
 	private const int INIT_BECTOR_LENGTH = 48;
 	private const int DISUSE_LENGTH_TOP = 9;

@@ -7,17 +7,12 @@ using System.Security.Cryptography;
 /// </summary>
 public static class NoConnectData
 {
-	/// <summary>
-	/// Must equal ConnectMng.AES_KEY_DEBUG (offline mode is for development environments).
-	/// </summary>
-	private const string AES_KEY_DEBUG = "cGdsqD2v4AMwPpIx55NEyv7p56lbChjM";
-
 	public static string makeDummyData( int nReqNum )
 	{
 		DebugUtil.Log( "NoConnectData: dummy reply for request {0}", nReqNum );
 
 		CipherAES cipher = new CipherAES();
 		cipher.generateIv( 9, 7 );
-		return cipher.getIvWithDummy() + cipher.encryptBase64( "[{\"response_code\":0}]", AES_KEY_DEBUG, PaddingMode.Zeros, CipherMode.CBC );
+		return cipher.getIvWithDummy() + cipher.encryptBase64( "[{\"response_code\":0}]", ConnectMng.AES_KEY_DEBUG, PaddingMode.Zeros, CipherMode.CBC );
 	}
 }
