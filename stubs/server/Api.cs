@@ -142,7 +142,7 @@ namespace GameServerStub
 						if (str(q, "access_token") == string.Empty) {
 							return code(err(MSG_OLD_TOKEN));
 						}
-						link(u, f);
+						greet(u, f);
 					}
 					u.SessionId = str(q, "session_id");
 					r["user_id"] = u.Id;
@@ -166,7 +166,7 @@ namespace GameServerStub
 						if (str(q, "access_token") == string.Empty) {
 							return code(err(MSG_FB_INFO));
 						}
-						u = byFb(f) ?? link(u, f);
+						u = byFb(f) ?? greet(u, f);
 					} else if (u.FbId == f) {
 						link(u, string.Empty);
 					}
@@ -454,6 +454,22 @@ namespace GameServerStub
 			if (row.receive_type_id == 16 && !helpers(to, (int)(itemId % 1000)).Contains(from.Id)) {
 				helpers(to, (int)(itemId % 1000)).Add(from.Id);
 			}
+		}
+
+		// A player who links a Facebook account hears from the stand-in friends: Friend 2 sends a
+		// life, Friend 3 asks for one and Friend 4 sends a Draw 3.
+		User greet(User u, string fbId)
+		{
+			bool linked = u.FbId == string.Empty && fbId != string.Empty;
+			link(u, fbId);
+			if (linked) {
+				List<User> fr = friends(u);
+				uint[] sent = { 20014002, 20019001, 20013002 };
+				for (int i = 0; i < fr.Count && i < sent.Length; i++) {
+					deliver(fr[i], u, sent[i]);
+				}
+			}
+			return u;
 		}
 
 		User newUser(uint id, string fbId)
