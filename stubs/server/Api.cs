@@ -48,7 +48,7 @@ namespace GameServerStub
 		// friends, who are users here too.
 		public const string PLAYER_FB_ID = "100000000000001";
 		static readonly string[] FRIEND_FB_IDS = { "100000000000002", "100000000000003", "100000000000004" };
-		static readonly string[] FB_NAMES = { "Stand-in User", "Stand-in Friend 2", "Stand-in Friend 3", "Stand-in Friend 4" };
+		static readonly string[] FB_NAMES = { "Stand-in User", "Aoi Stand-in", "Ben Stand-in", "Chika Stand-in" };
 		static readonly int[] FRIEND_LEVELS = { 5, 12, 20 };
 
 		readonly object sync = new object();
@@ -456,8 +456,8 @@ namespace GameServerStub
 			}
 		}
 
-		// A player who links a Facebook account hears from the stand-in friends: Friend 2 sends a
-		// life, Friend 3 asks for one and Friend 4 sends a Draw 3.
+		// A player who links a Facebook account hears from the stand-in friends: Aoi sends a life,
+		// Ben asks for one and Chika sends a Draw 3.
 		User greet(User u, string fbId)
 		{
 			bool linked = u.FbId == string.Empty && fbId != string.Empty;

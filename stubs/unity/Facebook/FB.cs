@@ -16,9 +16,9 @@ namespace Facebook.Unity
 		internal const string USER_NAME = "Stand-in User";
 		internal const string TOKEN = "STANDIN-ACCESS-TOKEN-100000000000001";
 		internal static readonly string[][] FRIENDS = {
-			new string[] { "100000000000002", "Stand-in Friend 2" },
-			new string[] { "100000000000003", "Stand-in Friend 3" },
-			new string[] { "100000000000004", "Stand-in Friend 4" },
+			new string[] { "100000000000002", "Aoi Stand-in" },
+			new string[] { "100000000000003", "Ben Stand-in" },
+			new string[] { "100000000000004", "Chika Stand-in" },
 		};
 		static long lastId = 1000000000;
 
