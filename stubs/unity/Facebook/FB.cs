@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (a sign-in service, not part of this project): FB.Init calls
 // back; login succeeds as one stand-in user with an access token; the Graph paths the game asks for
 // (me, me/permissions, me/friends, me/invitable_friends) answer for that user and three stand-in friends
-// in the Graph JSON shape; FeedShare and AppRequest succeed with new ids; Canvas.Pay answers unpaid.
+// in the Graph JSON shape; FeedShare and AppRequest log what they post and succeed with new ids;
+// Canvas.Pay answers unpaid.
 // As in the SDK, every callback comes on a later frame (FacebookGameObject), never inside the call.
 using System;
 using System.Collections.Generic;
@@ -97,6 +98,7 @@ namespace Facebook.Unity
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
+			UnityEngine.Debug.Log("FB.AppRequest to " + string.Join(",", to ?? new string[0]) + ": " + title + " / " + message);
 			List<object> ids = new List<object>();
 			if (to != null) {
 				foreach (string id in to) {
@@ -111,6 +113,7 @@ namespace Facebook.Unity
 
 		public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
 		{
+			UnityEngine.Debug.Log("FB.FeedShare " + link + " \"" + linkName + "\" " + picture + " \"" + linkDescription + "\"");
 			string postId = USER_ID + "_" + (++lastId);
 			ResultBase result = new ResultBase(Json.Serialize(new Dictionary<string, object> { { "postId", postId } }));
 			result.PostId = postId;
