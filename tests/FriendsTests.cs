@@ -1,0 +1,105 @@
+using Xunit;
+
+/// <summary>The friends' jobs: inbox, sending lives and help, inviting, sharing, friend ranking. The stand-in
+/// friends (Aoi, Ben, Chika) greet a newly linked player with a life, a life request and a Draw 3.</summary>
+public class FriendsTests {
+	/// <summary>Title: news closed, Facebook connected through FBButton, licence accepted; returns the inbox that opens on the map.</summary>
+	static string LoginToInbox(Game game, int life) {
+		game.WaitFor("item0");
+		game.SetPlayer("Life", life);
+		game.Do("wait 10", "click CloseButton", "wait 15", "click FBButton", "wait 20", "click DecideButton", "wait 15",
+			"click StartButton", "wait 15", "click Button1");
+		game.WaitFor("RequestButton", 900);
+		return game.Do("wait 20", "screen");
+	}
+
+	static int Count(string text, string part) {
+		return text.Split(new[] { part }, System.StringSplitOptions.None).Length - 1;
+	}
+
+	[Fact]
+	public void InboxAfterTheTitleReceivesALifeAndAnswersARequest() {
+		using (Game game = new Game()) {
+			string screen = LoginToInbox(game, 3);
+			Assert.Contains("lifeNum \"3\"", screen);
+			Assert.Matches("item0 .*\\s+Icon\\s+FaceIcon\\s+Face\\s+Message \"Aoi sent you a life!\"\\s+RequestButton .*\\*\\s+Label \"Accept\"", screen);
+			Assert.Matches("Message \"Ben is asking for a life.\"\\s+RequestButton .*\\*\\s+Label \"Send\"", screen);
+			Assert.Contains("Message \"Chika sent you a Draw 3!\"", screen);
+			screen = game.Do("click item0/RequestButton", "wait 20", "screen");
+			Assert.Contains("lifeNum \"4\"", screen);
+			Assert.DoesNotContain("Aoi sent you a life!", screen);
+			Assert.Matches("Request   == updateInboxItem[^$]*Request   == checkLife", game.Log);
+			screen = game.Do("click OkButton", "wait 20", "screen");
+			Assert.DoesNotContain("InboxRequestWindow", screen);
+			Assert.Matches("Request   == setInboxItem[^$]*Request   == updateInboxItem", game.Log);
+			Assert.Matches("inbox_btn \\[InboxButton\\]\n", screen);
+		}
+	}
+
+	[Fact]
+	public void FullLivesRefuseALifeGift() {
+		using (Game game = new Game()) {
+			// the client knows 5 lives: its own check shows message 1 and sends nothing
+			LoginToInbox(game, 5);
+			string screen = game.Do("click item0/RequestButton", "wait 20", "screen");
+			Assert.Contains("Your lives are full. Use a life before you accept another one.", screen);
+			Assert.Equal(0, Count(game.Log, "Request   == updateInboxItem"));
+		}
+		using (Game game = new Game()) {
+			// the server holds 5 while the client counts 4: the server's code shows message 39
+			LoginToInbox(game, 4);
+			game.SetPlayer("Life", 5);
+			string screen = game.Do("click item0/RequestButton", "wait 20", "screen");
+			Assert.Contains("Your lives are full, so the gifts could not be received.", screen);
+			Assert.Contains("Aoi sent you a life!", screen);
+		}
+	}
+
+	[Fact]
+	public void SendDrawThreeToAllFriendsAfterTheInbox() {
+		using (Game game = new Game()) {
+			LoginToInbox(game, 3);
+			game.Do("click OkButton");
+			game.WaitFor("CheckAllButton");
+			string screen = game.Do("wait 20", "screen");
+			Assert.Contains("Message \"Send a Draw 3 to your friends!\"", screen);
+			Assert.Matches("Name \"Aoi Stand-in\"[^$]*Name \"Ben Stand-in\"[^$]*Name \"Chika Stand-in\"", screen);
+			screen = game.Do("click CheckAllButton", "wait 1", "screen");
+			Assert.Equal(4, Count(screen, "Check [Check]"));
+			screen = game.Do("click SendButton", "wait 20", "screen");
+			Assert.Contains("Request   == setInboxItem", game.Log.Substring(game.Log.LastIndexOf("getFriendInboxList")));
+			Assert.DoesNotContain("Stand-in\"", screen);
+		}
+	}
+
+	[Fact]
+	public void InviteAFriendThroughTheSignInService() {
+		using (Game game = new Game()) {
+			LoginToInbox(game, 3);
+			game.Do("click OkButton");
+			game.WaitFor("CheckAllButton");
+			string screen = game.Do("wait 20", "click AnotherFriend", "wait 20", "screen");
+			Assert.Contains("Message \"Send help to people who have played the game!\"", screen);
+			Assert.Contains("Name \"Chika Stand-in\"", screen);
+			game.Do("click item2/CheckBox", "click SendButton", "wait 20");
+			Assert.Contains("FB.AppRequest to 100000000000004: Play with me! / Come and trace chains with me", game.Log);
+			Assert.Contains("Request   == setShareInfo", game.Log);
+		}
+	}
+
+	[Fact]
+	public void StartWindowRanksTheFriendsWithTheirFaces() {
+		using (Game game = new Game()) {
+			LoginToInbox(game, 5);
+			game.Do("click CloseButton", "wait 20");
+			game.WaitFor("CheckAllButton");
+			game.Do("wait 20", "click CloseButton", "wait 20", "click Button_001/Chip");
+			game.WaitFor("StartContents");
+			string screen = game.Do("wait 30", "screen");
+			Assert.Matches("Ranking0\\s+TextOrder \"1\"\\s+TextName \"Chika Stand-in\"\\s+TextPoint \"1290\"\\s+face\\s+Ranking1\\s+TextOrder \"2\"\\s+TextName \"Ben Stand-in\"", screen);
+			Assert.Contains("TextName \"Aoi Stand-in\"\n", screen);
+			Assert.DoesNotMatch("\\sload\\n", screen);
+			Assert.Contains("Request   == getLevelDetail", game.Log);
+		}
+	}
+}
