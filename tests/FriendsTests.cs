@@ -73,6 +73,25 @@ public class FriendsTests {
 	}
 
 	[Fact]
+	public void AskFriendsForLivesFromTheLifeWindow() {
+		using (Game game = new Game()) {
+			LoginToInbox(game, 4);
+			game.Do("click CloseButton");
+			game.WaitFor("CheckAllButton");
+			game.Do("wait 20", "click CloseButton", "wait 20", "click heart_btn");
+			game.WaitFor("PleaseButton");
+			game.Do("wait 20", "click PleaseButton");
+			game.WaitFor("Ask your friends for a life!");
+			game.Do("wait 20", "click CheckAllButton", "click SendButton", "wait 20", "click CloseButton", "wait 20", "click inbox_btn");
+			game.WaitFor("RequestButton");
+			string screen = game.Do("wait 20", "screen");
+			// Aoi's first gift and a life from each friend asked
+			Assert.Equal(4, Count(screen, "sent you a life!"));
+			Assert.Matches("Message \"Chika sent you a life!\"", screen);
+		}
+	}
+
+	[Fact]
 	public void InviteAFriendThroughTheSignInService() {
 		using (Game game = new Game()) {
 			LoginToInbox(game, 3);
