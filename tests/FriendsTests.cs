@@ -92,17 +92,24 @@ public class FriendsTests {
 	}
 
 	[Fact]
-	public void InviteAFriendThroughTheSignInService() {
+	public void InviteFriendsWhoDoNotPlayPageByPage() {
 		using (Game game = new Game()) {
 			LoginToInbox(game, 3);
 			game.Do("click OkButton");
 			game.WaitFor("CheckAllButton");
 			string screen = game.Do("wait 20", "click AnotherFriend", "wait 20", "screen");
 			Assert.Contains("Message \"Send help to people who have played the game!\"", screen);
-			Assert.Contains("Name \"Chika Stand-in\"", screen);
-			game.Do("click item2/CheckBox", "click SendButton", "wait 20");
-			Assert.Contains("FB.AppRequest to 100000000000004: Play with me! / Come and trace chains with me", game.Log);
+			Assert.Matches("Name \"Dan Stand-in\"[^$]*Name \"Hana Stand-in\"", screen);
+			Assert.DoesNotContain("Ivo", screen);
+			// five a page: the next page's arrow shows once the list is scrolled to its end
+			screen = game.Do("drag ScrollView/DragPanel 0 76", "wait 1", "click NextArrow", "wait 1", "screen");
+			Assert.Contains("Name \"Ivo Stand-in\"", screen);
+			Assert.DoesNotContain("Dan", screen);
+			game.Do("click CheckBox", "click SendButton", "wait 20");
+			Assert.Contains("FB.AppRequest to 100000000000016: Play with me! / Come and trace chains with me", game.Log);
 			Assert.Contains("Request   == setShareInfo", game.Log);
+			screen = game.Do("click PrevArrow", "wait 1", "screen");
+			Assert.Contains("Name \"Dan Stand-in\"", screen);
 		}
 	}
 

@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (a sign-in service, not part of this project): FB.Init calls
 // back; login succeeds as one stand-in user with an access token; the Graph paths the game asks for
-// (me, me/permissions, me/friends, me/invitable_friends) answer for that user and three stand-in friends
-// in the Graph JSON shape; FeedShare and AppRequest log what they post and succeed with new ids;
-// Canvas.Pay answers unpaid.
+// (me, me/permissions, me/friends, me/invitable_friends) answer for that user, three stand-in friends
+// who play and six who do not (invitable), in the Graph JSON shape; FeedShare and AppRequest log what
+// they post and succeed with new ids; Canvas.Pay answers unpaid.
 // As in the SDK, every callback comes on a later frame (FacebookGameObject), never inside the call.
 using System;
 using System.Collections.Generic;
@@ -20,6 +20,15 @@ namespace Facebook.Unity
 			new string[] { "100000000000002", "Aoi Stand-in" },
 			new string[] { "100000000000003", "Ben Stand-in" },
 			new string[] { "100000000000004", "Chika Stand-in" },
+		};
+		// friends who do not play (me/invitable_friends): more than one page of the invite list
+		internal static readonly string[][] INVITABLE = {
+			new string[] { "100000000000011", "Dan Stand-in" },
+			new string[] { "100000000000012", "Emi Stand-in" },
+			new string[] { "100000000000013", "Fumi Stand-in" },
+			new string[] { "100000000000014", "Gen Stand-in" },
+			new string[] { "100000000000015", "Hana Stand-in" },
+			new string[] { "100000000000016", "Ivo Stand-in" },
 		};
 		static long lastId = 1000000000;
 
@@ -72,7 +81,7 @@ namespace Facebook.Unity
 				} } };
 			} else if (path == "me/friends" || path == "me/invitable_friends") {
 				List<object> list = new List<object>();
-				foreach (string[] f in FRIENDS) {
+				foreach (string[] f in path == "me/friends" ? FRIENDS : INVITABLE) {
 					Dictionary<string, object> friend = new Dictionary<string, object> { { "id", f[0] }, { "name", f[1] } };
 					if (path == "me/invitable_friends") {
 						// no picture server here: an empty url (the icon stays blank)
