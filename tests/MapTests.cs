@@ -94,4 +94,78 @@ public class MapTests {
 			Assert.Contains("generateWindow type is BUY_ITEM_WINDOW", game.Log);
 		}
 	}
+
+	[Fact]
+	public void DailyBonus() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 9);
+			OpenMap(game);
+			string screen = game.WaitFor("StopButton");
+			Assert.Contains("dairy_btn [DailyButton] *", screen);
+			game.Do("wait 20", "click StopButton");
+			screen = game.WaitFor("DailyResultWindow", 300);
+			System.Text.RegularExpressions.Match lot = System.Text.RegularExpressions.Regex.Match(game.Log, "lot id:(\\d)");
+			Assert.True(lot.Success);
+			string[] icons = { "05", "06", "02", "01", "00", "11" };
+			Assert.Contains("Icon [Ats00_Item_" + icons[int.Parse(lot.Groups[1].Value) - 1] + "]", screen);
+			Assert.Matches("(?s)Request   == setDailyBonus.*?decrypts-text = [^\\n]*\"item_num\":2", game.Log);
+			game.Do("wait 20", "click OkButton", "wait 30");
+			screen = game.Do("screen");
+			Assert.DoesNotContain("DailyBonus", screen);
+			Assert.Contains("dairy_btn [DailyButton]\n", screen);
+		}
+	}
+
+	[Fact]
+	public void UnlockTheNextStageWithCoins() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 15);
+			game.SetPlayer("ClearF", 1);
+			game.SetPlayer("Stars", new Dictionary<int, int> { { 1, 3 }, { 2, 2 } });
+			string screen = OpenMap(game);
+			Assert.Contains("Chip [UnLockGate] *", screen);
+			screen = Open(game, "click Button_UnLock/Chip", "UnLockWin");
+			Assert.Contains("StarLabel \"5/25\"", screen);
+			Assert.Matches("StarButton \\[StarButton\\]\\n", screen);
+			Assert.Matches("FriendButton \\[FriendButton\\]\\n", screen);
+			screen = Open(game, "click RainbowButton", "CheckPayContents");
+			Assert.Contains("Explan \"x 30\"", screen);
+			game.Do("click OkButton");
+			screen = game.WaitFor("KN_03PrfSelectMap002", 400);
+			screen = game.WaitFor("Button_015");
+			Assert.Contains("Request   == setOrderItem", game.Log);
+			Assert.Contains("Request   == setUnlock", game.Log);
+			Assert.Matches(Button(1, "star01\\s+star02\\s+star03\\s", true), screen);
+			Assert.Matches(Button(2, "star01\\s+star02\\s+star03\\s", false), screen);
+			Assert.Matches("\"stored_paid_rc_value\":70", game.Log);
+		}
+	}
+
+	[Fact]
+	public void Achievements() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 17);
+			game.SetPlayer("Stars", new Dictionary<int, int> { { 1, 3 }, { 2, 3 }, { 3, 3 }, { 4, 2 } });
+			OpenMap(game);
+			game.Do("click Achievement_btn");
+			string screen = game.WaitFor("KN_Prf03AchievementGuest000");
+			Assert.Contains("LabelGetStarNum \"11\"", screen);
+			Assert.Contains("LabelProfesName \"Cafe Apprentice\"", screen);
+			Assert.Contains("LabelPage \"1 / 2\"", screen);
+			Assert.Contains("KN_Prf03AchievementGuest001(Clone) [AchievementGuest001]", screen);
+			Assert.Equal(5, screen.Split(new[] { "[AchievementSecret]" }, System.StringSplitOptions.None).Length - 1);
+			Assert.DoesNotContain("PrevArrow", screen);
+			screen = game.Do("wait 10", "click NextArrow", "wait 10", "screen");
+			Assert.Contains("LabelPage \"2 / 2\"", screen);
+			Assert.Equal(6, screen.Split(new[] { "[AchievementSecret]" }, System.StringSplitOptions.None).Length - 1);
+			Assert.DoesNotContain("NextArrow", screen);
+			screen = game.Do("click PrevArrow", "wait 10", "screen");
+			Assert.Contains("LabelPage \"1 / 2\"", screen);
+			screen = game.Do("click EndButton", "wait 30", "screen");
+			Assert.DoesNotContain("AchievementWindow", screen);
+		}
+	}
 }
