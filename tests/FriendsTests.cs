@@ -92,6 +92,32 @@ public class FriendsTests {
 	}
 
 	[Fact]
+	public void AskFriendsToHelpOpenTheNextArea() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 15);
+			game.SetPlayer("ClearF", 1);
+			LoginToInbox(game, 5);
+			game.Do("click CloseButton");
+			game.WaitFor("CheckAllButton");
+			game.Do("wait 20", "click CloseButton", "wait 20", "click Button_UnLock/Chip");
+			game.WaitFor("UnLockWin");
+			game.Do("wait 20", "click FriendButton");
+			game.WaitFor("Ask your friends to help you open the next area!");
+			game.Do("wait 20", "click CheckAllButton", "click SendButton", "wait 20", "click CloseButton", "wait 20", "click CloseButton", "wait 20", "click inbox_btn");
+			game.WaitFor("RequestButton");
+			string screen = game.Do("wait 20", "screen");
+			Assert.Equal(3, Count(screen, "helped you open Area 2!"));
+			// three helpers now open the gate
+			game.Do("click CloseButton", "wait 20", "click Button_UnLock/Chip");
+			game.WaitFor("UnLockWin");
+			game.Do("wait 20", "click FriendButton");
+			game.WaitFor("KN_03PrfSelectMap002", 400);
+			Assert.Contains("Request   == setUnlock", game.Log);
+		}
+	}
+
+	[Fact]
 	public void InviteFriendsWhoDoNotPlayPageByPage() {
 		using (Game game = new Game()) {
 			LoginToInbox(game, 3);
