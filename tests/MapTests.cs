@@ -217,4 +217,42 @@ public class MapTests {
 			Assert.Equal(2, game.Log.Split(new[] { "Request   == setLoginInfo" }, System.StringSplitOptions.None).Length - 1);
 		}
 	}
+
+	[Fact]
+	public void BrowseTheMapWithFacebookAndAskFriendsForLives() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.Do("wait 15", "click CloseButton", "wait 15", "click FBButton", "wait 20", "click DecideButton", "wait 15", "click StartButton", "wait 15", "click Button1");
+			// The inbox and the friends' help list open first, as after every start from the title.
+			game.WaitFor("InboxRequestWindow");
+			game.Do("wait 20", "click CloseButton");
+			game.WaitFor("InboxHelpWindow");
+			string screen = game.Do("wait 20", "click CloseButton", "wait 20", "screen");
+			Assert.Contains("Request   == getFriendLevelStatus", game.Log);
+			// The friends at levels 5 and 12 are on the first stage's map, the one at level 20 is not.
+			Assert.Equal(2, screen.Split(new[] { "KN_03PrfFriendIcon(Clone)" }, System.StringSplitOptions.None).Length - 1);
+			Assert.Matches("KN_03PrFaceBookIcon\\(Clone\\)\\s+Icon\\s+FaceIcon", screen);
+			screen = Open(game, "click heart_btn", "LifeFullContents");
+			Assert.Contains("PleaseButton [PleaseButton] *", screen);
+			screen = Open(game, "click PleaseButton", "SendButton");
+			Assert.Contains("InboxHelpWindow", screen);
+			Assert.Contains(" Stand-in\"", screen);
+		}
+	}
+
+	[Fact]
+	public void TheLastOpenStagesGateShowsComingSoon() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 30);
+			game.SetPlayer("ClearF", 1);
+			OpenMap(game);
+			game.Do("wait 20", "click ArrowUp");
+			game.WaitFor("KN_03PrfSelectMap002");
+			game.WaitFor("Button_015");
+			string screen = Open(game, "click Button_UnLock/Chip", "CmgSnContents");
+			Assert.DoesNotContain("UnLockWin", screen);
+			Assert.DoesNotContain("checkLevelLock", game.Log);
+		}
+	}
 }
