@@ -52,8 +52,9 @@ public abstract class PlayWindowDeclaration
 	protected const int	GAME_OVER_SLOT = 6;	//ゲームオーバー時スロットにあるピースを画面から消す
 	protected const int	GAME_OVER_DROW_OVER = 7;//ゲームオーバー時スロットにあるピースを画面から消す終わったのでカウント開始
 	protected const int	GAME_OVER_NOT_DROW = 8;//ゲームオーバー時スロットにあるピースがスロットからなくなったので表示開始
-	// States that allow a move besides GAME_PLAY in updateMoveCount; nothing sets them yet.
+	// States in which updateMoveCount counts a move as made after a clear; nothing sets them yet.
 	protected const int	GAME_STATE_INIT = 9;
+	protected const int	GAME_STATE_PLAY = 12;
 	protected const int	GAME_STATE_FEVER_TIME = 10;
 	protected const int	GAME_STATE_SPECIAL_TIME = 11;
 

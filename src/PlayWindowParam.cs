@@ -63,12 +63,12 @@ public abstract class PlayWindowParam : PlayWindowParts
     }
 
 	/// <summary>
-	/// Only init, play, fever and special states allow another move; every other state tells the
-	/// parent to block input.
+	/// A move in one of the GAME_STATE_ states counts as made after a clear; any other state (normal
+	/// play included) counts it toward the draw count and, at zero moves left, the game over.
 	/// </summary>
 	protected void updateMoveCount()
     {
-    	if ((nGameState == GAME_STATE_INIT) || (nGameState == GAME_PLAY) || (nGameState == GAME_STATE_FEVER_TIME) || (nGameState == GAME_STATE_SPECIAL_TIME))
+    	if ((nGameState == GAME_STATE_INIT) || (nGameState == GAME_STATE_PLAY) || (nGameState == GAME_STATE_FEVER_TIME) || (nGameState == GAME_STATE_SPECIAL_TIME))
     	{
     		cParent.setNextMove(true);
     	}

@@ -98,10 +98,10 @@ namespace UnityEngine {
 
 		/// <summary>The newest active-in-hierarchy scene object of that name, or null. "Parent/Name" asks
 		/// for the one under that parent (any depth of path).</summary>
-		public static GameObject FindActive(string name) {
+		public static GameObject FindActive(string name, string component = null) {
 			string[] path = name.Split('/');
 			for (int i = objects.Count - 1; i >= 0; i--) {
-				if (objects[i].activeInHierarchy && EndsWith(objects[i].transform, path)) {
+				if (objects[i].activeInHierarchy && EndsWith(objects[i].transform, path) && (component == null || objects[i].GetComponent(component) != null)) {
 					return objects[i];
 				}
 			}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The puzzle: play a level, the slot bonus, items, win, out of moves and give up, the story.</summary>
+public class PuzzleTests {
+	/// <summary>Title → licence → map → the level's Chip → StartWindow → StartButton; returns the board once play begins.</summary>
+	static string Start(Game game, int level) {
+		game.WaitFor("item0");
+		if (level > 1) {
+			game.SetPlayer("Level", level);
+		}
+		game.Do("wait 20", "click CloseButton", "wait 20", "click StartButton", "wait 10", "click Button1");
+		game.WaitFor("Button_015");
+		game.Do("wait 10", string.Format("click Button_{0:000}/Chip", level));
+		game.WaitFor("StartContents");
+		game.Do("wait 20", "click StartContents/StartButton");
+		if (level == 1) {
+			game.WaitFor("NextButton");
+			game.Do("wait 20", "click SkipButton");
+		}
+		game.WaitFor("MoveLabel");
+		return game.Do("wait 60", "screen");
+	}
+
+	/// <summary>The board from the screen: cell (row*9+col) → colour of its normal piece.</summary>
+	static Dictionary<int, int> Board(string screen) {
+		Dictionary<int, int> board = new Dictionary<int, int>();
+		foreach (Match m in Regex.Matches(screen, @"\n +(\d+)\n +NormalPiece\n +piece \[Ats04_Piece_(\d+)_")) {
+			board[int.Parse(m.Groups[1].Value)] = int.Parse(m.Groups[2].Value);
+		}
+		return board;
+	}
+
+	/// <summary>Screen pixels (y up) of a cell's centre: 64-pixel cells, left edge 64, bottom edge 89, row 0 at the top.</summary>
+	static string At(int cell) {
+		return (96 + 64 * (cell % 9)) + " " + (633 - 64 * (cell / 9));
+	}
+
+	/// <summary>Three cells of one colour, each next to the one before (diagonals count).</summary>
+	static int[] FindChain(Dictionary<int, int> board) {
+		foreach (int a in board.Keys) {
+			foreach (int b in board.Keys) {
+				foreach (int c in board.Keys) {
+					if (a != c && board[a] == board[b] && board[b] == board[c] && Next(a, b) && Next(b, c)) {
+						return new[] { a, b, c };
+					}
+				}
+			}
+		}
+		return null;
+	}
+
+	static bool Next(int a, int b) {
+		return a != b && Math.Abs(a % 9 - b % 9) <= 1 && Math.Abs(a / 9 - b / 9) <= 1;
+	}
+
+	static string Trace(Game game, params int[] cells) {
+		game.Do("down " + At(cells[0]), "wait 2");
+		for (int i = 1; i < cells.Length; i++) {
+			game.Do("move " + At(cells[i]), "wait 2");
+		}
+		return game.Do("up", "wait 20", "screen");
+	}
+
+	[Fact]
+	public void TracingThreePiecesClearsThemScoresAndSpendsAMove() {
+		using (Game game = new Game()) {
+			string screen = Start(game, 2);
+			Assert.Contains("MoveLabel \"20\"", screen);
+			Assert.Contains("ScoreLabel \"000000000000\"", screen);
+			Assert.Contains("Request   == getStartLevel", game.Log);
+			Assert.Contains("Request   == getItemList", game.Log);
+			Dictionary<int, int> board = Board(screen);
+			Assert.Equal(70, board.Count);
+			int[] chain = FindChain(board);
+			screen = Trace(game, chain);
+			// 20 a piece for a chain of 3, and each traced piece also counts as a special clear (250).
+			Assert.Contains("MoveLabel \"19\"", screen);
+			Assert.Contains("ScoreLabel \"000000000810\"", screen);
+			Assert.Equal(3, Regex.Matches(screen, "Label \"\\+270\"").Count);
+		}
+	}
+
+	[Fact]
+	public void ReachingTheGoalShowsTheResultAndOpensTheNextLevel() {
+		using (Game game = new Game()) {
+			Start(game, 1);
+			for (int i = 0; i < 3; i++) {
+				Trace(game, 57, 66, 75);
+				game.Do("wait 40");
+			}
+			string screen = game.Do("wait 200", "screen");
+			Trace(game, FindChain(Board(screen)));
+			screen = game.WaitFor("OkButton", 1500);
+			Assert.Contains("Title \"Level 1\"", screen);
+			Assert.Equal(3, Regex.Matches(screen, @"Star\d\n +Star \[").Count);
+			Assert.Matches("Score \"[1-9]\\d{3,}\"", screen);
+			Assert.Contains("Request   == setLevelResult", game.Log);
+			game.Do("wait 60", "click OkButton");
+			game.WaitFor("Button_015", 900);
+			screen = game.Do("wait 200", "screen");
+			Assert.Matches(@"Button_002\n +Chip \[LevelChip\] \*", screen);
+			Assert.Contains("\"user_level\":2", game.Log);
+		}
+	}
+
+	[Fact]
+	public void OutOfMovesOffersMovesThenFailsAndRetries() {
+		using (Game game = new Game()) {
+			string screen = Start(game, 2);
+			screen = game.Do("set ActionMain ActionMain.nMove 1", "wait 5", "screen");
+			Assert.Contains("MoveLabel \"01\"", screen);
+			Trace(game, FindChain(Board(screen)));
+			game.WaitFor("CheckFailContents", 900);
+			screen = game.Do("wait 30", "screen");
+			Assert.Contains("LabelTop \"Out of moves!\"", screen);
+			Assert.Matches("BuyDrowButton .*\\*", screen);
+			Assert.Matches("ContinuButton .*\\*\n +ContinuNum\n +Num \"1\"", screen);
+			// The owned Draw-3 adds 3 moves, once a play.
+			screen = game.Do("click ContinuButton", "wait 30", "screen");
+			Assert.Contains("MoveLabel \"03\"", screen);
+			Assert.DoesNotContain("CheckFailWindow", screen);
+			screen = game.Do("set ActionMain ActionMain.nMove 1", "wait 5", "screen");
+			Trace(game, FindChain(Board(screen)));
+			game.WaitFor("CheckFailContents", 900);
+			screen = game.Do("wait 30", "screen");
+			Assert.DoesNotMatch("ContinuButton .*\\*", screen);
+			Assert.DoesNotContain("Request   == setLevelResult", game.Log);
+			screen = game.Do("click GameEndButton", "wait 30", "screen");
+			Assert.Contains("Title \"Level 2\"", screen);
+			Assert.Matches("RetryButton .*\\*", screen);
+			Assert.Contains("Request   == setLevelResult", game.Log);
+			game.Do("click RetryButton");
+			Assert.Contains("Title \"Level 2\"", game.WaitFor("StartContents"));
+		}
+	}
+
+	[Fact]
+	public void GivingUpFromTheConfigWindow() {
+		using (Game game = new Game()) {
+			Start(game, 2);
+			game.Do("click ConfigButton", "wait 30", "click QUITButton", "wait 30");
+			string screen = game.Do("click ContinueButton", "wait 30", "screen");
+			Assert.DoesNotContain("GiveupWindow", screen);
+			game.Do("click ConfigButton", "wait 30", "click QUITButton", "wait 30");
+			Assert.Contains("LabelUnder \"If you give up now", game.Do("screen"));
+			screen = game.Do("click EndButton", "wait 30", "screen");
+			Assert.Contains("FailContents", screen);
+			Assert.Contains("Request   == setLevelResult", game.Log);
+		}
+	}
+}
