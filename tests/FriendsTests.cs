@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The friends' jobs: inbox, sending lives and help, inviting, sharing, friend ranking. The stand-in
@@ -11,6 +15,17 @@ public class FriendsTests {
 			"click StartButton", "wait 15", "click Button1");
 		game.WaitFor("RequestButton", 900);
 		return game.Do("wait 20", "screen");
+	}
+
+	/// <summary>Three neighbouring cells of one colour on the board the screen shows.</summary>
+	static int[] Chain(string screen) {
+		Dictionary<int, string> b = new Dictionary<int, string>();
+		foreach (Match m in Regex.Matches(screen, @"\n +(\d+)\n +NormalPiece\n +piece \[Ats04_Piece_(\d+)_")) {
+			b[int.Parse(m.Groups[1].Value)] = m.Groups[2].Value;
+		}
+		Func<int, int, bool> next = (x, y) => x != y && Math.Abs(x % 9 - y % 9) <= 1 && Math.Abs(x / 9 - y / 9) <= 1;
+		return (from x in b.Keys from y in b.Keys from z in b.Keys
+			where x != z && b[x] == b[y] && b[y] == b[z] && next(x, y) && next(y, z) select new[] { x, y, z }).First();
 	}
 
 	static int Count(string text, string part) {
@@ -136,6 +151,40 @@ public class FriendsTests {
 			Assert.Contains("Request   == setShareInfo", game.Log);
 			screen = game.Do("click PrevArrow", "wait 1", "screen");
 			Assert.Contains("Name \"Dan Stand-in\"", screen);
+		}
+	}
+
+	[Fact]
+	public void ShareTheWinAfterBeatingAFriend() {
+		using (Game game = new Game()) {
+			LoginToInbox(game, 5);
+			game.Do("click CloseButton");
+			game.WaitFor("CheckAllButton");
+			game.Do("wait 20", "click CloseButton", "wait 20", "click Button_001/Chip");
+			game.WaitFor("StartContents");
+			game.Do("wait 20", "click StartContents/StartButton");
+			game.WaitFor("NextButton");
+			game.Do("wait 20", "click SkipButton");
+			game.WaitFor("MoveLabel");
+			game.Do("wait 60");
+			for (int i = 0; i < 4; i++) {
+				// column 3, rows 6 to 8 (as PuzzleTests), then any chain of three
+				int[] chain = i < 3 ? new[] { 57, 66, 75 } : Chain(game.Do("wait 200", "screen"));
+				foreach (int cell in chain) {
+					game.Do((cell == chain[0] ? "down " : "move ") + (96 + 64 * (cell % 9)) + " " + (633 - 64 * (cell / 9)), "wait 2");
+				}
+				game.Do("up", "wait 60");
+			}
+			string screen = game.WaitFor("FreindRankWindow", 1500);
+			Assert.Contains("coment \"You beat Chika Stand-in's best score!\"", screen);
+			game.Do("wait 30", "click ShareButton", "wait 10");
+			Assert.Matches("FB.FeedShare https://\\S+ \"New best score!\" http://127.0.0.1:\\d+/res/share/beat_friend.png \"I beat Chika Stand-in with \\d+ points on Level 1!\"", game.Log);
+			Assert.Equal(1, Count(game.Log, "Request   == setShareInfo"));
+			screen = game.WaitFor("OkButton", 900);
+			Assert.Contains("TextName \"Chika Stand-in\"", screen);
+			game.Do("wait 60", "click ShareButton", "wait 10");
+			Assert.Matches("FB.FeedShare \\S+ \"Level cleared!\" \\S+ \"I cleared Level 1 with \\d+ points and 3 stars!\"", game.Log);
+			Assert.Equal(2, Count(game.Log, "Request   == setShareInfo"));
 		}
 	}
 
