@@ -74,10 +74,10 @@ public class DebugEditPieceOpWindow : WindowBase {
 		int btnType = BTN_CANCEL;
 		
 		switch ( name ) {
-		case "PieceOption":
+		case "Piece":
 			btnType = BTN_PIECE;
 			break;
-		case "SquareOption":
+		case "SquareState":
 			btnType = BTN_SQUARE_STATE;
 			break;
 		}

@@ -110,7 +110,9 @@ public class DebugGameSelect : SceneBase {
 		case "OkBtn":
 			ActionProcess.Param prm = new ActionProcess.Param();
 			prm.levelGameData = selectData;
+			prm.levelGameData.setStageId( ( nSelect - 1 ) / 15 + 1 );
 			prm.useItemList = null;
+			prm.levelDetail = new DataGetLevelDetail();
 			sceneChange( "DebugActionMain", true, prm );
 			break;
 		

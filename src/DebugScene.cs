@@ -214,6 +214,11 @@ public class DebugScene : SceneBase {
 			SlotBonusData.setData( dataList );
 		}
 	
+		jsonText = resMng.loadFileJson( "OpenStageData" );
+		if ( jsonText != null ) {
+			OpenStageData.setData( LitJson.JsonMapper.ToObject<OpenStageData.DataList>( jsonText ) );
+		}
+	
 		/* ------------ 配列インデックス&リールテーブル構築 ------------ */
 		ReelPatternData.createDataList();
 	}

@@ -11,7 +11,8 @@ namespace UnityEngine {
 		None = 0,
 		Return = 13,
 		Escape = 27,
-		F2 = 283
+		F2 = 283,
+		Mouse2 = 325
 	}
 
 	public enum TouchPhase {
@@ -126,8 +127,9 @@ namespace UnityEngine {
 			return button == 0 && held;
 		}
 
+		// The middle button (2) is the host's "key Mouse2".
 		public static bool GetMouseButtonDown(int button) {
-			return button == 0 && pressedNow;
+			return button == 0 ? pressedNow : button == 2 && keys.Contains(KeyCode.Mouse2);
 		}
 
 		public static bool GetMouseButtonUp(int button) {
