@@ -1,0 +1,105 @@
+using Xunit;
+
+/// <summary>The developer jobs: debug menu, level chooser and test play, level editor, slot and episode tests,
+/// console, switches, UIEditScene and TestScene.</summary>
+public class DebugToolsTests {
+	static Game Menu(params string[] args) {
+		Game game = new Game(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "firstScene=DebugScene", "bDummyData=true" }, args)));
+		game.WaitFor("LevelTest");
+		return game;
+	}
+
+	[Fact]
+	public void LevelChooserStepsByLevelAndStageAndGoesBack() {
+		using (Game game = Menu()) {
+			game.Do("click LevelTest", "wait 2");
+			Assert.Contains("Select \"Level:001\"", game.Do("screen"));
+			// A step past either end keeps the choice.
+			game.Do("click SubLevel", "wait 2", "click AddStage", "wait 2", "click AddLevel", "wait 2");
+			Assert.Contains("Select \"Level:017\"", game.Do("screen"));
+			game.Do("click AddStage", "wait 2");
+			Assert.Contains("Select \"Level:017\"", game.Do("screen"));
+			game.Do("click BackBtn", "wait 2");
+			string screen = game.Do("screen");
+			Assert.DoesNotContain("OkBtn", screen);
+			Assert.Matches("LevelEdit .*\\*", screen);
+		}
+	}
+
+	[Fact]
+	public void LevelEditorPaintsCellsAndDumpsTheGrid() {
+		using (Game game = Menu("platform=WebGL")) {
+			game.Do("click LevelEdit", "wait 2", "click Piece", "wait 10");
+			Assert.Contains("DebugPieceSelectWindow", game.Do("screen"));
+			game.Do("click Piece_2", "wait 10", "click Piece_9", "wait 2", "click Square", "wait 10", "click SquareBase", "wait 10",
+				"click Piece_10", "wait 2", "key Mouse2", "wait 2");
+			string screen = game.Do("screen");
+			Assert.Contains("Piece_9 *\n            PuzzleSp [Ats04_Piece_2_0_0]\n            Frame", screen);
+			Assert.Contains("Piece_10 *\n            Square [Ats04_PBase_0]\n            PuzzleSp [Ats04_Piece_2_0_0]", screen);
+			Assert.Contains("0, 1, 1, 0, 0, 0, 0, 0, \n", game.Log);
+		}
+	}
+
+	[Fact]
+	public void LevelEditorKettleTakesTwoByTwoOnce() {
+		using (Game game = Menu()) {
+			game.Do("click LevelEdit", "wait 2", "click Piece", "wait 10", "click PieceKettle", "wait 10", "click Piece_7", "wait 2");
+			Assert.Contains("その位置にケトルを配置することはできません。", game.Log);
+			game.Do("click Piece_0", "wait 2", "click Piece_20", "wait 2");
+			Assert.Contains("ケトルがすでに配置されています。", game.Log);
+			string screen = game.Do("screen");
+			Assert.Contains("Piece_0 *\n            PuzzleSp [Ats04_Gmk_4]", screen);
+			Assert.Contains("Piece_9 *\n            Frame", screen);
+		}
+	}
+
+	[Fact]
+	public void LevelEditorLongPressOpensTheOptionAndNumberWindows() {
+		using (Game game = Menu()) {
+			game.Do("click LevelEdit", "wait 2", "click Gimmick", "wait 10", "click WarpOut", "wait 10",
+				"click Piece", "wait 10", "click PieceTimer", "wait 10", "click Piece_11", "wait 2",
+				"press Piece_11", "wait 20", "release Piece_11", "wait 10");
+			string screen = game.Do("screen");
+			Assert.Contains("Label \"キッチンタイマーの値変更\"", screen);
+			Assert.Contains("Label \"ワープ出口の番号変更\"", screen);
+			game.Do("click Piece", "wait 15");
+			Assert.Contains("DebugNumberWindow", game.Do("screen"));
+			// The sample number window answers 0, which the timer refuses.
+			game.Do("click OkButton", "wait 10");
+			Assert.Contains("レベル1～8までの間で入力してください。", game.Log);
+		}
+	}
+
+	[Fact]
+	public void EpisodeTestTogglesTheChoiceAndExits() {
+		using (Game game = Menu()) {
+			game.Do("click EpisodeTest", "wait 30");
+			Assert.Contains("Prologue\n              CheckBox [CheckBox] *\n                Check", game.Do("screen"));
+			game.Do("click Input", "type 2", "wait 2", "click CheckBox", "wait 2");
+			string screen = game.Do("screen");
+			Assert.Contains("Epilogue\n              CheckBox [CheckBox] *\n                Check", screen);
+			Assert.Contains("Value \"2\"", screen);
+			game.Do("click ExitButton", "wait 40");
+			Assert.Matches("EpisodeTest .*\\*", game.Do("screen"));
+		}
+	}
+
+	[Fact]
+	public void SwitchesShowTheFpsLabelWithTheEnvironment() {
+		using (Game game = Menu("bShowFps=true", "bDbgLbl=true", "sEnviroment=xampp")) {
+			game.Do("wait 60");
+			Assert.Matches("fpsLabel \"FPS:[0-9.]+, J:\\d+MB N:\\d+MB Tex:0MB\nEnviroment:xampp\nUserID:0", game.Do("screen"));
+		}
+		using (Game game = Menu()) {
+			game.Do("wait 60");
+			Assert.Contains("fpsLabel\n", game.Do("screen"));
+		}
+	}
+
+	[Fact]
+	public void UIEditSceneClearsToSolidColour() {
+		using (Game game = new Game(new[] { "firstScene=UIEditScene" })) {
+			Assert.Contains("Camera (SolidColor)", game.WaitFor("Camera (SolidColor)", 30));
+		}
+	}
+}
