@@ -121,8 +121,9 @@ namespace GameServerStub
 				return r;
 			}
 			users.TryGetValue(id(q, "user_id"), out u);
-			if (u == null && func == "setLoginInfo" && id(q, "user_id") != 0) {
-				// Users live in memory only: an account the client kept from an earlier run is taken on.
+			if (u == null && str(q, "password") != string.Empty && id(q, "user_id") != 0) {
+				// Users live in memory only: an account the client kept from an earlier run is taken on
+				// (at sign-in, or at the first request of a debug scene that skips it).
 				u = newUser(id(q, "user_id"), string.Empty);
 				u.Password = str(q, "password");
 			}
