@@ -85,6 +85,54 @@ public class DebugToolsTests {
 	}
 
 	[Fact]
+	public void LevelTestStartsTheChosenLevelAsDebugActionMain() {
+		using (Game game = Menu()) {
+			game.Do("click LevelTest", "wait 2", "click AddStage", "wait 2", "click OkBtn");
+			game.WaitFor("Bg [PuzzleBg002]", 200);
+			// The debug scenes skip the sign-in, so the server has no account for the request.
+			Assert.Contains("res/and/kn_04prfpuzzlebg002", game.Log);
+			game.Do("wait 30");
+			Assert.Contains("Request   == getStartLevel", game.Log);
+		}
+	}
+
+	[Fact]
+	public void SlotTestSpinsWithTheForcedBonusAndCounts() {
+		using (Game game = Menu()) {
+			game.Do("click SlotTest", "wait 30", "click DrawNum/Input", "type 1", "click Stock/Input", "type 2", "wait 2",
+				"set SlotDebugUI SlotDebugMain.bonusType BONUS_BIG", "click PlayButton", "wait 5");
+			string screen = game.Do("screen");
+			Assert.Contains("Bonus\n                Value \"BIG\"", screen);
+			// A draw number of 3 or less is raised to 3.
+			Assert.Contains("DrawNum\n                Input *\n                  Value \"3\"", screen);
+			game.Do("click HistoryButton", "wait 2");
+			Assert.Contains("Big\n                Value \"1/1\"", game.Do("screen"));
+			game.Do("click ResetButton", "wait 2");
+			Assert.Contains("Stock\n                Input *\n                  Value \"\"", game.Do("screen"));
+			game.Do("click CloseButton", "wait 2", "click ExitButton", "wait 40");
+			Assert.Matches("SlotTest .*\\*", game.Do("screen"));
+		}
+	}
+
+	[Fact]
+	public void ConsoleDumpsAtTheTitleInADevelopmentBuildOnly() {
+		string[] console = { "key F2", "wait 2", "type /version", "wait 1", "key Return", "wait 3",
+			"key F2", "wait 2", "type /cmn -mes 400 1 -open", "wait 1", "key Return", "wait 3" };
+		using (Game game = new Game(null, "debugBuild=true")) {
+			game.WaitFor("StartButton");
+			game.Do(console);
+			Assert.Contains("リリースバージョン:1\nアプリバージョン:1.0.0", game.Log);
+			Assert.Contains("ファイル名:normal2", game.Log);
+			Assert.Contains("MessageData Category:400 MessageID:1", game.Log);
+		}
+		using (Game game = new Game()) {
+			game.WaitFor("StartButton");
+			game.Do(console);
+			Assert.DoesNotContain("リリースバージョン", game.Log);
+		}
+	}
+
+	[Fact]
 	public void SwitchesShowTheFpsLabelWithTheEnvironment() {
 		using (Game game = Menu("bShowFps=true", "bDbgLbl=true", "sEnviroment=xampp")) {
 			game.Do("wait 60");
