@@ -138,9 +138,12 @@ public class DebugToolsTests {
 			game.Do("wait 60");
 			Assert.Matches("fpsLabel \"FPS:[0-9.]+, J:\\d+MB N:\\d+MB Tex:0MB\nEnviroment:xampp\nUserID:0", game.Do("screen"));
 		}
-		using (Game game = Menu()) {
+		// Without bShowFps the label is off; bSlotStop keeps the slot from spinning.
+		using (Game game = Menu("bSlotStop=true")) {
 			game.Do("wait 60");
 			Assert.Contains("fpsLabel\n", game.Do("screen"));
+			game.Do("click SlotTest", "wait 30", "click PlayButton", "wait 5");
+			Assert.Contains("Bonus\n                Value \"\"", game.Do("screen"));
 		}
 	}
 
