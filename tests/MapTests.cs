@@ -168,4 +168,49 @@ public class MapTests {
 			Assert.DoesNotContain("AchievementWindow", screen);
 		}
 	}
+
+	[Fact]
+	public void WinterEvent() {
+		using (Game game = new Game()) {
+			game.SetEvents(2);
+			string screen = game.WaitFor("item0");
+			Assert.Contains("Logo [TitleLogoWinter]", screen);
+			game.SetPlayer("Level", 2);
+			game.SetPlayer("EraserRest", 987);
+			OpenMap(game);
+			screen = game.WaitFor("EventChristmasWindow");
+			screen = game.Do("wait 20", "screen");
+			Assert.Contains("LabelMessage1 \"The winter event has begun!\"", screen);
+			Assert.Contains("LabelNum \"987\"", screen);
+			screen = game.Do("click EndButton", "wait 30", "screen");
+			Assert.DoesNotContain("EventChristmasWindow", screen);
+			screen = Open(game, "click Evebt_btn", "LabelMessage2");
+			Assert.Contains("LabelMessage2 \"Collect snowflakes", screen);
+			game.Do("click EndButton", "wait 30");
+			Open(game, "click Button_002/Chip", "StartContents");
+			game.Do("click StartButton");
+			screen = game.WaitFor("ReelCapWinter", 300);
+			Assert.Contains("ReelCap [ReelCapWinter]", screen);
+		}
+	}
+
+	[Fact]
+	public void MapSettings() {
+		using (Game game = new Game()) {
+			OpenMap(game);
+			string screen = Open(game, "click config_btn", "HELPButton");
+			Assert.Matches("BGMButton \\[BGMButton\\] \\*\\n\\s+SEButton", screen);
+			screen = game.Do("click BGMButton", "wait 5", "screen");
+			Assert.Matches("BGMButton \\[BGMButton\\] \\*\\n\\s+Off \\[Off\\]", screen);
+			game.Do("click HELPButton", "wait 5");
+			Assert.Matches("OpenURL: https://example.com/\\S*help", game.Log);
+			game.Do("click CloseButton", "wait 20");
+			screen = Open(game, "click config_btn", "HELPButton");
+			Assert.Matches("BGMButton \\[BGMButton\\] \\*\\n\\s+Off \\[Off\\]", screen);
+			game.Do("click QUITButton");
+			screen = game.WaitFor("item0", 900);
+			Assert.Contains("StartButton", screen);
+			Assert.Equal(2, game.Log.Split(new[] { "Request   == setLoginInfo" }, System.StringSplitOptions.None).Length - 1);
+		}
+	}
 }
