@@ -109,7 +109,9 @@ public class DebugToolsTests {
 			Assert.Contains("Big\n                Value \"1/1\"", game.Do("screen"));
 			game.Do("click ResetButton", "wait 2");
 			Assert.Contains("Stock\n                Input *\n                  Value \"\"", game.Do("screen"));
-			game.Do("click CloseButton", "wait 2", "click ExitButton", "wait 40");
+			game.Do("click SlotResultWindow/CloseButton", "wait 2", "click Debug/ConfigButton", "wait 20");
+			Assert.Contains("QUITButton", game.Do("screen"));
+			game.Do("click WindowBase/CloseButton", "wait 20", "click ExitButton", "wait 40");
 			Assert.Matches("SlotTest .*\\*", game.Do("screen"));
 		}
 	}
