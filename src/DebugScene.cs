@@ -44,6 +44,12 @@ public class DebugScene : SceneBase {
 		
 		// The asset bundle list is set up in awake, before updateScene loads master data.
 		Singleton<AssetBundleManager>.getInstance().listInit();
+		
+		// The account kept by an earlier start is handed on here, as Title does, for the level test's requests.
+		if ( SystemData.loadAccount( 0 ) ) {
+			sys.GetUserId.user_id = SystemData.GameUserID;
+			sys.GetUserId.password = SystemData.GameAccountPassword;
+		}
 	}
 	
 	/// <summary>

@@ -85,14 +85,23 @@ public class DebugToolsTests {
 	}
 
 	[Fact]
-	public void LevelTestStartsTheChosenLevelAsDebugActionMain() {
-		using (Game game = Menu()) {
+	public void LevelTestPlaysTheChosenLevelWithTheInspectorCheats() {
+		// The debug scenes skip the sign-in: they use the account an earlier start kept.
+		string save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+		using (Game boot = new Game(save)) {
+			boot.WaitFor("StartButton");
+		}
+		using (Game game = new Game(save, "firstScene=DebugScene", "bDummyData=true")) {
+			game.WaitFor("LevelTest");
 			game.Do("click LevelTest", "wait 2", "click AddStage", "wait 2", "click OkBtn");
-			game.WaitFor("Bg [PuzzleBg002]", 200);
-			// The debug scenes skip the sign-in, so the server has no account for the request.
-			Assert.Contains("res/and/kn_04prfpuzzlebg002", game.Log);
-			game.Do("wait 30");
+			string screen = game.WaitFor("MoveLabel \"", 400);
+			Assert.Contains("Bg [PuzzleBg002]", screen);
 			Assert.Contains("Request   == getStartLevel", game.Log);
+			Assert.Contains("Request   == getItemList", game.Log);
+			game.Do("wait 120", "set DebugActionMain DebugActionMain.nMove 7", "wait 2");
+			Assert.Contains("MoveLabel \"07\"", game.Do("screen"));
+			game.Do("set DebugActionMain DebugActionMain.bClear true", "wait 30");
+			Assert.Contains("generateWindow type is RESULT_WINDOW", game.Log);
 		}
 	}
 
