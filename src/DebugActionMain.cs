@@ -24,7 +24,7 @@ public class DebugActionMain : ActionMain
 			if(paramWindow != null)
 			{
 				nextScene = "DebugActionMain";
-				paramter = gameData;
+				paramter = getIO<ActionProcess.Param>();
 				setBlackFadeOut(0.8f);
 				ePhase = E_Phase.FADE_OUT;
 			}

@@ -79,6 +79,14 @@ public class DebugToolsTests {
 			string screen = game.Do("screen");
 			Assert.Contains("Epilogue\n              CheckBox [CheckBox] *\n                Check", screen);
 			Assert.Contains("Value \"2\"", screen);
+			game.Do("click CheckButton");
+			string line = "Message \"The counter is clean and the kettles are cooling down.\"";
+			Assert.Contains(line, game.WaitFor(line));
+			game.Do("wait 20", "click SkipButton", "wait 20");
+			Assert.DoesNotContain("EpisodeWindow", game.Do("screen"));
+			// A stage with no lines opens nothing.
+			game.Do("click Input", "type 9", "wait 2", "click CheckButton", "wait 20");
+			Assert.Contains("Message is Nothing!", game.Log);
 			game.Do("click ExitButton", "wait 40");
 			Assert.Matches("EpisodeTest .*\\*", game.Do("screen"));
 		}
@@ -100,8 +108,18 @@ public class DebugToolsTests {
 			Assert.Contains("Request   == getItemList", game.Log);
 			game.Do("wait 120", "set DebugActionMain DebugActionMain.nMove 7", "wait 2");
 			Assert.Contains("MoveLabel \"07\"", game.Do("screen"));
-			game.Do("set DebugActionMain DebugActionMain.bClear true", "wait 30");
-			Assert.Contains("generateWindow type is RESULT_WINDOW", game.Log);
+			// A forced fail, then the retry plays the level again.
+			game.Do("set DebugActionMain DebugActionMain.bFail true");
+			game.WaitFor("RetryButton");
+			game.Do("wait 20", "click RetryButton");
+			game.WaitFor("MoveLabel \"20\"", 400);
+			Assert.Equal(2, game.Log.Split(new[] { "Request   == getStartLevel" }, System.StringSplitOptions.None).Length - 1);
+			// A forced clear, then the result's OK returns to the menu.
+			game.Do("wait 120", "set DebugActionMain DebugActionMain.bClear true");
+			game.WaitFor("OkButton");
+			game.Do("wait 20", "click OkButton");
+			Assert.Matches("LevelTest .*\\*", game.WaitFor("LevelTest", 200));
+			Assert.Contains("Request   == setLevelResult", game.Log);
 		}
 	}
 
@@ -162,6 +180,17 @@ public class DebugToolsTests {
 	public void UIEditSceneClearsToSolidColour() {
 		using (Game game = new Game(new[] { "firstScene=UIEditScene" })) {
 			Assert.Contains("Camera (SolidColor)", game.WaitFor("Camera (SolidColor)", 30));
+		}
+	}
+
+	[Fact]
+	public void TestScenePlaysTheHorizontalEffectOnAClick() {
+		using (Game game = new Game(new[] { "firstScene=TestScene" })) {
+			game.WaitFor("panel", 30);
+			game.Do("down 100 100", "wait 1", "up", "wait 2");
+			Assert.Contains("panel\n        Horizontal\n          EffHorizontalSet", game.Do("screen"));
+			game.Do("wait 40");
+			Assert.DoesNotContain("Horizontal", game.Do("screen"));
 		}
 	}
 }
