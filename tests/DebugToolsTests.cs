@@ -106,8 +106,10 @@ public class DebugToolsTests {
 			Assert.Contains("Bg [PuzzleBg002]", screen);
 			Assert.Contains("Request   == getStartLevel", game.Log);
 			Assert.Contains("Request   == getItemList", game.Log);
-			game.Do("wait 120", "set DebugActionMain DebugActionMain.nMove 7", "wait 2");
-			Assert.Contains("MoveLabel \"07\"", game.Do("screen"));
+			game.Do("wait 120", "set DebugActionMain DebugActionMain.nMove 7", "set DebugActionMain DebugActionMain.nShakeDebug 2", "wait 2");
+			screen = game.Do("screen");
+			Assert.Contains("MoveLabel \"07\"", screen);
+			Assert.Contains("shakeButton [Ats00_Item_04] *\n            Num \"3\"", screen);
 			// A forced fail, then the retry plays the level again.
 			game.Do("set DebugActionMain DebugActionMain.bFail true");
 			game.WaitFor("RetryButton");
@@ -119,7 +121,8 @@ public class DebugToolsTests {
 			game.WaitFor("OkButton");
 			game.Do("wait 20", "click OkButton");
 			Assert.Matches("LevelTest .*\\*", game.WaitFor("LevelTest", 200));
-			Assert.Contains("Request   == setLevelResult", game.Log);
+			// The added shakes went to the server as add_item_num.
+			Assert.Contains("{\"item_type_id\":15002,\"item_sprite_id\":4,\"item_num\":3}", game.Log);
 		}
 	}
 
