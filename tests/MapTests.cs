@@ -51,13 +51,17 @@ public class MapTests {
 	public void StartALevel() {
 		using (Game game = new Game()) {
 			game.WaitFor("item0");
-			game.SetPlayer("Level", 2);
+			game.SetPlayer("Level", 6);
 			OpenMap(game);
-			string screen = Open(game, "click Button_002/Chip", "StartContents");
-			Assert.Contains("Title \"Level 2\"", screen);
-			Assert.Contains("Score \"1000\"", screen);
-			Assert.Matches("Item0\\s+Icon \\[Ats00_Item_05\\]", screen);
+			string screen = Open(game, "click Button_006/Chip", "StartContents");
+			Assert.Contains("Title \"Level 6\"", screen);
+			Assert.Matches("Score \"\\d+\"", screen);
 			Assert.Contains("TextPoint \"0\"", screen);
+			// The first booster is open at level 6 (past its unlock level, not a tutorial level), the other two later.
+			Assert.Matches("Item0\\s+Icon \\[Ats00_Item_05\\]\\s+Badge\\s+Num \"1\"", screen);
+			Assert.Matches("Item1\\s+Icon \\[Ats00_Item_06\\]\\s+Lock", screen);
+			screen = game.Do("click Item0/ItemButton", "wait 2", "screen");
+			Assert.Matches("Item0\\s+Icon \\[Ats00_Item_05\\]\\s+Check \\[Check\\]", screen);
 			game.Do("click StartButton", "wait 40");
 			Assert.Contains("Request   == checkLife", game.Log);
 			Assert.Contains("Request   == getStartLevel", game.Log);
@@ -211,6 +215,44 @@ public class MapTests {
 			screen = game.WaitFor("item0", 900);
 			Assert.Contains("StartButton", screen);
 			Assert.Equal(2, game.Log.Split(new[] { "Request   == setLoginInfo" }, System.StringSplitOptions.None).Length - 1);
+		}
+	}
+
+	[Fact]
+	public void BrowseTheMapWithFacebookAndAskFriendsForLives() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.Do("wait 15", "click CloseButton", "wait 15", "click FBButton", "wait 20", "click DecideButton", "wait 15", "click StartButton", "wait 15", "click Button1");
+			// The inbox and the friends' help list open first, as after every start from the title.
+			game.WaitFor("InboxRequestWindow");
+			game.Do("wait 20", "click CloseButton");
+			game.WaitFor("InboxHelpWindow");
+			string screen = game.Do("wait 20", "click CloseButton", "wait 20", "screen");
+			Assert.Contains("Request   == getFriendLevelStatus", game.Log);
+			// The friends at levels 5 and 12 are on the first stage's map, the one at level 20 is not.
+			Assert.Equal(2, screen.Split(new[] { "KN_03PrfFriendIcon(Clone)" }, System.StringSplitOptions.None).Length - 1);
+			Assert.Matches("KN_03PrFaceBookIcon\\(Clone\\)\\s+Icon\\s+FaceIcon", screen);
+			screen = Open(game, "click heart_btn", "LifeFullContents");
+			Assert.Contains("PleaseButton [PleaseButton] *", screen);
+			screen = Open(game, "click PleaseButton", "SendButton");
+			Assert.Contains("InboxHelpWindow", screen);
+			Assert.Contains(" Stand-in\"", screen);
+		}
+	}
+
+	[Fact]
+	public void TheLastOpenStagesGateShowsComingSoon() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.SetPlayer("Level", 30);
+			game.SetPlayer("ClearF", 1);
+			OpenMap(game);
+			game.Do("wait 20", "click ArrowUp");
+			game.WaitFor("KN_03PrfSelectMap002");
+			game.WaitFor("Button_015");
+			string screen = Open(game, "click Button_UnLock/Chip", "CmgSnContents");
+			Assert.DoesNotContain("UnLockWin", screen);
+			Assert.DoesNotContain("checkLevelLock", game.Log);
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace GameServerStub
 		// friends, who are users here too.
 		public const string PLAYER_FB_ID = "100000000000001";
 		static readonly string[] FRIEND_FB_IDS = { "100000000000002", "100000000000003", "100000000000004" };
-		static readonly string[] FB_NAMES = { "Stand-in User", "Stand-in Friend 2", "Stand-in Friend 3", "Stand-in Friend 4" };
+		static readonly string[] FB_NAMES = { "Stand-in User", "Aoi Stand-in", "Ben Stand-in", "Chika Stand-in" };
 		static readonly int[] FRIEND_LEVELS = { 5, 12, 20 };
 
 		readonly object sync = new object();
@@ -143,7 +143,7 @@ namespace GameServerStub
 						if (str(q, "access_token") == string.Empty) {
 							return code(err(MSG_OLD_TOKEN));
 						}
-						link(u, f);
+						greet(u, f);
 					}
 					u.SessionId = str(q, "session_id");
 					r["user_id"] = u.Id;
@@ -167,7 +167,7 @@ namespace GameServerStub
 						if (str(q, "access_token") == string.Empty) {
 							return code(err(MSG_FB_INFO));
 						}
-						u = byFb(f) ?? link(u, f);
+						u = byFb(f) ?? greet(u, f);
 					} else if (u.FbId == f) {
 						link(u, string.Empty);
 					}
@@ -455,6 +455,22 @@ namespace GameServerStub
 			if (row.receive_type_id == 16 && !helpers(to, (int)(itemId % 1000)).Contains(from.Id)) {
 				helpers(to, (int)(itemId % 1000)).Add(from.Id);
 			}
+		}
+
+		// A player who links a Facebook account hears from the stand-in friends: Aoi sends a life,
+		// Ben asks for one and Chika sends a Draw 3.
+		User greet(User u, string fbId)
+		{
+			bool linked = u.FbId == string.Empty && fbId != string.Empty;
+			link(u, fbId);
+			if (linked) {
+				List<User> fr = friends(u);
+				uint[] sent = { 20014002, 20019001, 20013002 };
+				for (int i = 0; i < fr.Count && i < sent.Length; i++) {
+					deliver(fr[i], u, sent[i]);
+				}
+			}
+			return u;
 		}
 
 		User newUser(uint id, string fbId)
