@@ -165,17 +165,30 @@ public class DebugToolsTests {
 	}
 
 	[Fact]
-	public void SwitchesShowTheFpsLabelWithTheEnvironment() {
+	public void ConfigureSwitchesTakeEffect() {
 		using (Game game = Menu("bShowFps=true", "bDbgLbl=true", "sEnviroment=xampp")) {
 			game.Do("wait 60");
-			Assert.Matches("fpsLabel \"FPS:[0-9.]+, J:\\d+MB N:\\d+MB Tex:0MB\nEnviroment:xampp\nUserID:0", game.Do("screen"));
+			string screen = game.Do("screen");
+			Assert.Matches("fpsLabel \"FPS:[0-9.]+, J:\\d+MB N:\\d+MB Tex:0MB\nEnviroment:xampp\nUserID:0", screen);
+			Assert.Contains("dbgLabel \"", screen);
 		}
 		// Without bShowFps the label is off; bSlotStop keeps the slot from spinning.
 		using (Game game = Menu("bSlotStop=true")) {
 			game.Do("wait 60");
-			Assert.Contains("fpsLabel\n", game.Do("screen"));
+			string screen = game.Do("screen");
+			Assert.Contains("fpsLabel\n", screen);
+			Assert.Contains("dbgLabel\n", screen);
 			game.Do("click SlotTest", "wait 30", "click PlayButton", "wait 5");
 			Assert.Contains("Bonus\n                Value \"\"", game.Do("screen"));
+		}
+		// bThroughFBLogin: asking friends for lives without a Facebook login.
+		using (Game game = new Game(null, "bThroughFBLogin=true")) {
+			game.WaitFor("item0");
+			game.Do("wait 15", "click CloseButton", "wait 15", "click StartButton", "wait 15", "click Button1");
+			game.WaitFor("Button_015");
+			game.Do("click heart_btn");
+			game.WaitFor("LifeFullContents");
+			Assert.Contains("PleaseButton [PleaseButton] *", game.Do("wait 20", "screen"));
 		}
 	}
 
