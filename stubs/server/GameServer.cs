@@ -33,7 +33,7 @@ namespace GameServerStub
 		public string BaseUrl;		// http://127.0.0.1:port
 		public string ApiUrl;		// Configure.sApiUrl
 		public string ResUrl;		// Configure.sResUrl
-		public int ForcedCode;		// 0 normal; otherwise every API request is answered with this code (6002 maintenance, 6005 update)
+		public int ForcedCode;		// 0 normal; otherwise every API request is answered with this code (6002 maintenance, 6005 update); -1 starts each reply and stalls
 		public List<NewsItem> News = new List<NewsItem>();
 		public List<int> Events = new List<int>();	// event ids the login reply lists
 
@@ -97,6 +97,12 @@ namespace GameServerStub
 					ctx = listener.GetContext();
 				} catch (Exception) {
 					return;		// closed
+				}
+				if (ForcedCode < 0 && ctx.Request.Url.AbsolutePath == "/api") {
+					// A server that stops answering: the reply starts (no length) and never ends.
+					ctx.Response.SendChunked = true;
+					ctx.Response.OutputStream.Write(new byte[1], 0, 1);
+					continue;
 				}
 				try {
 					answer(ctx);

@@ -63,6 +63,9 @@ namespace UnityEngine {
 					}
 				}
 				using (HttpWebResponse res = (HttpWebResponse)req.GetResponse()) {
+					if (res.ContentLength < 0) {
+						finished.Set();		// a reply of no length does not hold the frames while it lasts
+					}
 					data = ReadAll(res);
 				}
 			} catch (WebException e) {
