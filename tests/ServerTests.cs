@@ -1,0 +1,94 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Server-driven jobs: maintenance, forced update, network errors and retries, the canvas start.</summary>
+public class ServerTests {
+	static int Count(string log, string request) {
+		return Regex.Matches(log, "Request   == " + request + "\n").Count;
+	}
+
+	[Fact]
+	public void MaintenanceWaitsForTheServer() {
+		using (Game game = new Game()) {
+			game.ForcedCode = 6002;
+			string screen = game.WaitFor("RetryButton");
+			Assert.Contains("Message \"The game is under maintenance.", screen);
+			Assert.Matches("NoticeButton .*\\*", screen);
+			Assert.DoesNotContain("CloseButton", screen);
+			game.Do("wait 20", "click NoticeButton", "click RetryButton", "wait 10");
+			Assert.Contains("OpenURL: https://", game.Log);
+			Assert.Equal(2, Count(game.Log, "getUserID"));
+			Assert.Contains("RetryButton", game.Do("screen"));
+			game.ForcedCode = 0;
+			game.Do("click RetryButton");
+			screen = game.WaitFor("StartButton");
+			Assert.DoesNotContain("Maintenance", screen);
+			Assert.Equal(3, Count(game.Log, "getUserID"));
+			Assert.Contains("Request   == getStoredRC", game.Log);
+		}
+	}
+
+	[Fact]
+	public void ForcedUpdate() {
+		using (Game game = new Game()) {
+			game.ForcedCode = 6005;
+			string screen = game.WaitFor("UpdateWindow");
+			Assert.Contains("Message \"A new version is available. Please update the game from Google Play.\"", screen);
+			Assert.DoesNotContain("UpdateButton", screen);
+			Assert.DoesNotContain("CloseButton", screen);
+		}
+		using (Game game = new Game(null, "platform=WebGL")) {
+			game.ForcedCode = 6005;
+			string screen = game.WaitFor("UpdateButton", 900);
+			Assert.Contains("Message \"A new version is available. Tap Update to get it.\"", screen);
+		}
+	}
+
+	[Fact]
+	public void AServerThatDoesNotAnswerEndsInTheNetworkErrorAndRetries() {
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		using (Game game = new Game(null, "sApiUrl=http://127.0.0.1:" + port + "/api")) {
+			string screen = game.WaitFor("Button1");
+			Assert.Contains("Message \"Could not connect to the server.", screen);
+			Assert.Contains("Code \"0010909\"", screen);
+			Assert.Equal(5, Count(game.Log, "getUserID"));
+			game.Do("wait 20", "click Button1", "wait 60");
+			Assert.Contains("Could not connect", game.WaitFor("Button1"));
+			Assert.Equal(10, Count(game.Log, "getUserID"));
+		}
+	}
+
+	[Fact]
+	public void ATimeoutShowsItsMessageAndRetries() {
+		using (Game game = new Game()) {
+			game.ForcedCode = -1;
+			string screen = game.WaitFor("Button1", 1500);
+			Assert.Contains("Title \"Timeout\"", screen);
+			Assert.Contains("Code \"0010911\"", screen);
+			Assert.Equal(1, Count(game.Log, "getUserID"));
+			game.ForcedCode = 0;
+			game.Do("wait 20", "click Button1");
+			screen = game.WaitFor("StartButton");
+			Assert.Equal(2, Count(game.Log, "getUserID"));
+		}
+	}
+
+	[Fact]
+	public void TheCanvasBuildSignsInToFacebookAndShowsTheLogo() {
+		using (Game game = new Game(null, "platform=WebGL")) {
+			string screen = game.WaitFor("LogoUI");
+			Assert.True(screen.Contains("LogoUI [Logo]"), screen);
+			Assert.DoesNotContain("getUserID", game.Log);
+			game.WaitFor("StartButton", 900);
+			Assert.Contains("res/face/RES", game.Log);
+			// signed in: the account is tied to the Facebook user, and the language (the profile's en_US) is English
+			Assert.Contains("\"facebook_id\":\"100000000000001\",\"img_url\"", game.Log);
+			Assert.Contains("\"name\":\"Stand-in User\"", game.Log);
+		}
+	}
+}
