@@ -91,4 +91,20 @@ public class ServerTests {
 			Assert.Contains("\"name\":\"Stand-in User\"", game.Log);
 		}
 	}
+
+	[Fact]
+	public void TheHourlyCheckRestartsThroughBoot() {
+		using (Game game = new Game(null, "nCheckInterval=1")) {
+			game.WaitFor("item0");
+			game.Do("wait 15", "click CloseButton", "wait 15", "click StartButton", "wait 15", "click Button1");
+			string screen = game.WaitFor("Message \"New game data");
+			Assert.Contains("Button_015", screen);
+			Assert.Equal(1, Regex.Matches(game.Log, "res/and/SOBAD0").Count);
+			game.Do("wait 20", "click Button1");
+			screen = game.WaitFor("StartButton");
+			Assert.DoesNotContain("Button_015", screen);
+			Assert.Equal(2, Regex.Matches(game.Log, "res/and/SOBAD0").Count);
+			Assert.Equal(2, Count(game.Log, "setLoginInfo"));
+		}
+	}
 }
