@@ -92,19 +92,51 @@ public class ServerTests {
 		}
 	}
 
+	static void OpenMap(Game game) {
+		game.WaitFor("item0");
+		game.Do("wait 15", "click CloseButton", "wait 15", "click StartButton", "wait 15", "click Button1");
+	}
+
+	/// <summary>Waits for the text, lets the window settle, clicks.</summary>
+	static void Click(Game game, string shows, string click) {
+		game.WaitFor(shows);
+		game.Do("wait 20", "click " + click);
+	}
+
 	[Fact]
 	public void TheHourlyCheckRestartsThroughBoot() {
 		using (Game game = new Game(null, "nCheckInterval=1")) {
-			game.WaitFor("item0");
-			game.Do("wait 15", "click CloseButton", "wait 15", "click StartButton", "wait 15", "click Button1");
+			OpenMap(game);
 			string screen = game.WaitFor("Message \"New game data");
 			Assert.Contains("Button_015", screen);
-			Assert.Equal(1, Regex.Matches(game.Log, "res/and/SOBAD0").Count);
+			Assert.Single(Regex.Matches(game.Log, "res/and/SOBAD0"));
 			game.Do("wait 20", "click Button1");
 			screen = game.WaitFor("StartButton");
 			Assert.DoesNotContain("Button_015", screen);
 			Assert.Equal(2, Regex.Matches(game.Log, "res/and/SOBAD0").Count);
 			Assert.Equal(2, Count(game.Log, "setLoginInfo"));
+		}
+	}
+
+	[Fact]
+	public void AnInterstitialShowsOnEverySecondReturnToTheMap() {
+		using (Game game = new Game()) {
+			OpenMap(game);
+			for (int round = 1; round <= 2; round++) {
+				Click(game, "Button_015", "Button_001/Chip");
+				Click(game, "StartContents", "StartButton");
+				Click(game, "SkipButton", "SkipButton");
+				game.WaitFor("MoveLabel");
+				game.Do("wait 100", "click ConfigButton");
+				Click(game, "QUITButton", "QUITButton");
+				Click(game, "EndButton", "EndButton");
+				Click(game, "FailContents", "CloseButton");
+				game.WaitFor("Button_015");
+				Assert.Equal(round, Count(game.Log, "getLevelInfo") - 1);
+				Assert.Single(Regex.Matches(game.Log, "Admob: interstitial shown"));
+				// preloaded at the start and again by the map once shown
+				Assert.Equal(2, Regex.Matches(game.Log, "Admob: interstitial loaded").Count);
+			}
 		}
 	}
 }

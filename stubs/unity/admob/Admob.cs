@@ -1,6 +1,6 @@
 // Stand-in for the unity-admob plug-in (Google's ad service is not part of this project): an
-// interstitial loads at once (onAdLoaded) and, when shown, closes at once (onAdClosed). Banners are
-// never shown.
+// interstitial loads at once (onAdLoaded) and, when shown, closes at once (onAdClosed); both are logged.
+// Banners are never shown.
 namespace admob
 {
 	public delegate void AdmobEventHandler(string eventName, string msg);
@@ -27,6 +27,7 @@ namespace admob
 
 		public void loadInterstitial()
 		{
+			UnityEngine.Debug.Log("Admob: interstitial loaded");
 			interstitialReady = true;
 			fire(AdmobEvent.onAdLoaded);
 		}
@@ -41,6 +42,7 @@ namespace admob
 			if (!interstitialReady) {
 				return;
 			}
+			UnityEngine.Debug.Log("Admob: interstitial shown");
 			interstitialReady = false;
 			fire(AdmobEvent.onAdClosed);
 		}
