@@ -3,7 +3,7 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Server-driven jobs: maintenance, forced update, network errors and retries, the canvas start.</summary>
+/// <summary>Server-driven jobs: maintenance, forced update, network errors and retries, hourly restart, interstitial ad, the canvas start.</summary>
 public class ServerTests {
 	static int Count(string log, string request) {
 		return Regex.Matches(log, "Request   == " + request + "\n").Count;
@@ -86,7 +86,7 @@ public class ServerTests {
 			Assert.DoesNotContain("getUserID", game.Log);
 			game.WaitFor("StartButton", 900);
 			Assert.Contains("res/face/RES", game.Log);
-			// signed in: the account is tied to the Facebook user, and the language (the profile's en_US) is English
+			// signed in: the account is tied to the Facebook user
 			Assert.Contains("\"facebook_id\":\"100000000000001\",\"img_url\"", game.Log);
 			Assert.Contains("\"name\":\"Stand-in User\"", game.Log);
 		}
