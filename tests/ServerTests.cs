@@ -32,14 +32,15 @@ public class ServerTests {
 
 	[Fact]
 	public void ForcedUpdate() {
-		using (Game game = new Game()) {
+		// a Japanese device: the phone build speaks its language, the canvas build the Facebook profile's (en_US)
+		using (Game game = new Game(null, "language=Japanese")) {
 			game.ForcedCode = 6005;
 			string screen = game.WaitFor("UpdateWindow");
-			Assert.Contains("Message \"A new version is available. Please update the game from Google Play.\"", screen);
+			Assert.Contains("Message \"新しいバージョンがあります。Google Playからアップデートしてください。\"", screen);
 			Assert.DoesNotContain("UpdateButton", screen);
 			Assert.DoesNotContain("CloseButton", screen);
 		}
-		using (Game game = new Game(null, "platform=WebGL")) {
+		using (Game game = new Game(null, "platform=WebGL", "language=Japanese")) {
 			game.ForcedCode = 6005;
 			string screen = game.WaitFor("UpdateButton", 900);
 			Assert.Contains("Message \"A new version is available. Tap Update to get it.\"", screen);
