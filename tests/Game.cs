@@ -52,6 +52,11 @@ public class Game : IDisposable {
 		driver.SetEvents(ids);
 	}
 
+	/// <summary>The billing stand-in's answer to a purchase: paid, or unpaid (the default).</summary>
+	public bool StorePays {
+		set { driver.SetStorePays(value); }
+	}
+
 	public void Dispose() {
 		driver.Dispose();
 		AppDomain.Unload(domain);
@@ -95,6 +100,10 @@ public class Driver : MarshalByRefObject {
 	public void SetEvents(int[] ids) {
 		session.Server.Events.Clear();
 		session.Server.Events.AddRange(ids);
+	}
+
+	public void SetStorePays(bool pays) {
+		Prime31.GoogleIAB.testPays = pays;
 	}
 
 	public void Dispose() {
