@@ -102,4 +102,29 @@ public class ShopTests {
 			Assert.Contains("\"stored_paid_rc_value\":80", game.Log);
 		}
 	}
+
+	[Fact]
+	public void APendingPurchaseIsSettledWhenTheShopOpensAgain() {
+		using (Game game = new Game()) {
+			OpenStartWindow(game);
+			game.SetPlayer("FreeCoins", 5u);
+			Open(game, "click Item0/BuyButton", "Text \"5\"");
+			Open(game, "click BuyItem/BuyButton", "item2");
+			game.StorePays = true;
+			Open(game, "click item1", "NoButton");
+			// The server answers "pending" to the paid purchase: it is not consumed, and no coins come.
+			game.ForcedCode = 6301;
+			game.Do("click OkButton");
+			for (int i = 0; i < 300 && !game.Log.Contains("\"response_code\":6301"); i++) {
+				game.Do("wait 1");
+			}
+			game.ForcedCode = 0;
+			// The coin shop opens again, finds the purchase in the store's inventory and settles it: the
+			// server adds the coins, and only after the consume does the shop show the balance.
+			string screen = game.WaitFor("Num \"x555\"");
+			Assert.Contains("item2", screen);
+			Assert.Equal(2, game.Log.Split(new[] { "Request   == setBuyRC" }, System.StringSplitOptions.None).Length - 1);
+			Assert.DoesNotContain("BoughtItemWindow", screen);
+		}
+	}
 }
