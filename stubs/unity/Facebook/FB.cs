@@ -3,10 +3,11 @@
 // (me, me/permissions, me/friends, me/invitable_friends) answer for that user, three stand-in friends
 // who play and six who do not (invitable), in the Graph JSON shape; FeedShare and AppRequest log what
 // they post and succeed with new ids; Canvas.Pay answers unpaid.
-// As in the SDK, every callback comes on a later frame (FacebookGameObject), never inside the call.
+// As in the SDK, every callback comes on a later frame (EngineLoop.Later), never inside the call.
 using System;
 using System.Collections.Generic;
 using Facebook.MiniJSON;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -44,7 +45,7 @@ namespace Facebook.Unity
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
-			FacebookGameObject.later(() => {
+			EngineLoop.Later(() => {
 				if (onInitComplete != null) {
 					onInitComplete();
 				}
@@ -145,7 +146,7 @@ namespace Facebook.Unity
 
 		static void answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
 		{
-			FacebookGameObject.later(() => {
+			EngineLoop.Later(() => {
 				if (callback != null) {
 					callback(result);
 				}

@@ -3,8 +3,9 @@
 // (price "¥120") and the purchases not yet consumed; purchaseProduct answers unpaid
 // (purchaseFailedEvent) unless a test set GoogleIAB.testPays = true, then it pays
 // (purchaseCompleteAwaitingVerificationEvent, purchaseSucceededEvent); consumeProduct consumes an
-// owned purchase. The events come on a later frame (GoogleIABManager), as from the store.
+// owned purchase. The events come on a later frame (EngineLoop.Later), as from the store.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -20,7 +21,7 @@ namespace Prime31
 
 		public static void init(string publicKey)
 		{
-			GoogleIABManager.later(() => GoogleIABManager.billingSupported());
+			EngineLoop.Later(() => GoogleIABManager.billingSupported());
 		}
 
 		public static void unbindService()
@@ -42,7 +43,7 @@ namespace Prime31
 			foreach (string sku in skus) {
 				infos.Add(new GoogleSkuInfo(sku, "¥120"));
 			}
-			GoogleIABManager.later(() => GoogleIABManager.queryInventorySucceeded(purchases, infos));
+			EngineLoop.Later(() => GoogleIABManager.queryInventorySucceeded(purchases, infos));
 		}
 
 		public static void purchaseProduct(string sku)
@@ -53,23 +54,23 @@ namespace Prime31
 		public static void purchaseProduct(string sku, string developerPayload)
 		{
 			if (!testPays) {
-				GoogleIABManager.later(() => GoogleIABManager.purchaseFailed("Purchase failed: not paid", 1));
+				EngineLoop.Later(() => GoogleIABManager.purchaseFailed("Purchase failed: not paid", 1));
 				return;
 			}
 			GooglePurchase purchase = new GooglePurchase(++lastOrder, sku, developerPayload);
 			owned.Add(purchase);
-			GoogleIABManager.later(() => GoogleIABManager.purchaseSucceeded(purchase));
+			EngineLoop.Later(() => GoogleIABManager.purchaseSucceeded(purchase));
 		}
 
 		public static void consumeProduct(string sku)
 		{
 			GooglePurchase purchase = owned.Find(p => p.productId == sku);
 			if (purchase == null) {
-				GoogleIABManager.later(() => GoogleIABManager.consumePurchaseFailed("Item not owned: " + sku));
+				EngineLoop.Later(() => GoogleIABManager.consumePurchaseFailed("Item not owned: " + sku));
 				return;
 			}
 			owned.Remove(purchase);
-			GoogleIABManager.later(() => GoogleIABManager.consumePurchaseSucceeded(purchase));
+			EngineLoop.Later(() => GoogleIABManager.consumePurchaseSucceeded(purchase));
 		}
 
 		public static void consumeProducts(string[] skus)

@@ -1,6 +1,5 @@
 // Stand-in for the Prime31 Google Play in-app billing plug-in (Google's store is not part of this
-// project): the plug-in's scene object with the store events; it raises the events GoogleIAB queued
-// on the next frame.
+// project): the plug-in's store events; GoogleIAB raises them at the next frame (EngineLoop.Later).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,30 +17,6 @@ namespace Prime31
 		public static event Action<string, int> purchaseFailedEvent;
 		public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 		public static event Action<string> consumePurchaseFailedEvent;
-
-		static GoogleIABManager instance;
-		List<Action> pending = new List<Action>();
-
-		internal static void later(Action action)
-		{
-			if (instance == null) {
-				GameObject go = new GameObject("GoogleIABManager");
-				UnityEngine.Object.DontDestroyOnLoad(go);
-				instance = go.AddComponent<GoogleIABManager>();
-			}
-			instance.pending.Add(action);
-		}
-
-		void Update()
-		{
-			// what these callbacks queue waits for the next frame
-			int n = pending.Count;
-			while (n-- > 0) {
-				Action action = pending[0];
-				pending.RemoveAt(0);
-				action();
-			}
-		}
 
 		internal static void billingSupported()
 		{

@@ -21,6 +21,7 @@ namespace UnityEngine {
 		static List<Object> toDestroy = new List<Object>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static List<Action> later = new List<Action>();
 		internal static string pendingScene;
 		internal static AsyncOperation pendingSceneOp;
 
@@ -37,6 +38,7 @@ namespace UnityEngine {
 			comps.Clear();
 			toDestroy.Clear();
 			coroutines.Clear();
+			later.Clear();
 			Log.Clear();
 			pendingScene = null;
 			pendingSceneOp = null;
@@ -49,11 +51,26 @@ namespace UnityEngine {
 			Application.Reset(persistentDataPath);
 		}
 
+		/// <summary>A plug-in's answer from the platform (sign-in, billing): it arrives at the next frame,
+		/// never inside the call that asked for it.</summary>
+		public static void Later(Action action) {
+			later.Add(action);
+		}
+
 		/// <summary>Runs one frame.</summary>
 		public static void Frame() {
 			WWW.WaitForPending();
 			Time.Advance();
 			Input.BeginFrame();
+			List<Action> answers = new List<Action>(later);
+			later.Clear();
+			foreach (Action action in answers) {
+				try {
+					action();
+				} catch (Exception e) {
+					Debug.LogException(e);
+				}
+			}
 			foreach (MonoBehaviour m in Behaviours()) {
 				if (Runs(m) && !m.started) {
 					m.started = true;
