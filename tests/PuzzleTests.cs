@@ -86,14 +86,18 @@ public class PuzzleTests {
 	[Fact]
 	public void ReachingTheGoalShowsTheResultAndOpensTheNextLevel() {
 		using (Game game = new Game()) {
-			Start(game, 1);
+			// Level 1 is a tutorial: the overlay lets only the lowest three pieces of column 3 be traced.
+			Assert.Contains("TutorialFilter [Filter]\n            Message \"Trace three or more", Start(game, 1));
 			for (int i = 0; i < 3; i++) {
 				Trace(game, 57, 66, 75);
 				game.Do("wait 40");
 			}
+			// The tutorial over, the goal (800, no missions) is reached; the clear plays after the next move.
 			string screen = game.Do("wait 200", "screen");
-			Trace(game, FindChain(Board(screen)));
-			screen = game.WaitFor("OkButton", 1500);
+			for (int i = 0; i < 3 && !screen.Contains("ResultWindow"); i++) {
+				Trace(game, FindChain(Board(game.Do("screen"))));
+				screen = game.WaitFor("OkButton", 900);
+			}
 			Assert.Contains("Title \"Level 1\"", screen);
 			Assert.Equal(3, Regex.Matches(screen, @"Star\d\n +Star \[").Count);
 			Assert.Matches("Score \"[1-9]\\d{3,}\"", screen);
@@ -149,6 +153,58 @@ public class PuzzleTests {
 			screen = game.Do("click EndButton", "wait 30", "screen");
 			Assert.Contains("FailContents", screen);
 			Assert.Contains("Request   == setLevelResult", game.Log);
+		}
+	}
+
+	/// <summary>Level 9 (the slot runs from level 7), the next spin's miss forced to a reach ("Slot.bHazureLizhi"), one chain traced.</summary>
+	static string StartReach(Game game) {
+		Start(game, 9);
+		game.Do("set Slot Slot.bHazureLizhi true");
+		Trace(game, FindChain(Board(game.Do("screen"))));
+		return game.WaitFor("SkipButton", 600);
+	}
+
+	/// <summary>Frames until the reach slot has slid out and reset; returns every screen seen.</summary>
+	static string UntilReachEnds(Game game) {
+		string all = "";
+		for (int i = 0; i < 120; i++) {
+			string screen = game.Do("wait 10", "screen");
+			all += screen;
+			if (screen.Contains("Window01 [HunterWindow] *")) {
+				game.Do("click Window01");
+			}
+			if (!screen.Contains("Slot_L")) {
+				return all;
+			}
+		}
+		return all;
+	}
+
+	[Fact]
+	public void AMoveStocksASpinAndTheReachPlaysToItsEnd() {
+		using (Game game = new Game()) {
+			string screen = StartReach(game);
+			Assert.Matches("ChanceText0 \\[", screen);
+			string all = game.WaitFor("Slot_L", 300) + UntilReachEnds(game);
+			Assert.Matches("Molly|KettleSet|KN_04PrfSlotLizhi03_Start", all);
+			Assert.Contains("ResultLabel", all);
+			screen = game.Do("screen");
+			Assert.DoesNotContain("Slot_L", screen);
+			Assert.DoesNotContain("SkipButton", screen);
+			// The board takes moves again.
+			string moves = Regex.Match(screen, "MoveLabel \"(\\d+)\"").Groups[1].Value;
+			screen = Trace(game, FindChain(Board(screen)));
+			Assert.DoesNotContain("MoveLabel \"" + moves + "\"", screen);
+		}
+	}
+
+	[Fact]
+	public void TheReachCanBeSkipped() {
+		using (Game game = new Game()) {
+			StartReach(game);
+			string screen = game.Do("click SkipButton", "wait 60", "screen");
+			Assert.DoesNotContain("Slot_L", screen);
+			Assert.DoesNotContain("SkipButton", screen);
 		}
 	}
 }
