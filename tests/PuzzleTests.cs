@@ -13,7 +13,7 @@ public class PuzzleTests {
 		}
 		game.Do("wait 20", "click CloseButton", "wait 20", "click StartButton", "wait 10", "click Button1");
 		game.WaitFor("Button_015");
-		game.Do("wait 10", string.Format("click Button_{0:000}/Chip", level));
+		game.Do("wait 10", string.Format("click Button_{0:000}/Chip", (level - 1) % 15 + 1));
 		game.WaitFor("StartContents");
 		game.Do("wait 20", "click StartContents/StartButton");
 		if (level == 1) {
@@ -205,6 +205,31 @@ public class PuzzleTests {
 			string screen = game.Do("click SkipButton", "wait 60", "screen");
 			Assert.DoesNotContain("Slot_L", screen);
 			Assert.DoesNotContain("SkipButton", screen);
+		}
+	}
+
+	[Fact]
+	public void CrossfireIsChosenCancelledAndAppliedAndShakeMixesTheBoard() {
+		using (Game game = new Game()) {
+			// Level 19: Crossfire (unlocked after 11) and Shake (after 7); the server gives one of each.
+			Start(game, 19);
+			string screen = game.Do("click ItemBase0/ItemButton", "wait 10", "screen");
+			Assert.Matches(@"ItemBase0\n +Icon .*\n +Check \[Check\]", screen);
+			Assert.Contains("ExplanationLabel \"Tap a piece to clear its whole row and column.\"", screen);
+			screen = game.Do("click ItemBase0/ItemButton", "wait 10", "screen");
+			Assert.DoesNotContain("Explanation", screen);
+			Assert.DoesNotMatch(@"ItemBase0\n +Icon .*\n +Check", screen);
+			game.Do("click ItemBase0/ItemButton", "wait 10");
+			screen = game.Do("down " + At(40), "wait 2", "up", "wait 60", "screen");
+			Assert.DoesNotContain("Explanation", screen);
+			Assert.Matches(@"ItemBase0\n( .*\n)*? +BuyButton \[BuyButton\] \*\n +ItemBase1", screen);
+			Assert.DoesNotContain("ScoreLabel \"000000000000\"", screen);
+			screen = game.Do("click shakeButton", "wait 20", "screen");
+			Assert.Contains("Message \"Use one Shake to mix up the pieces on the board?\"", screen);
+			screen = game.Do("click Button2", "wait 20", "screen");
+			Assert.Matches("shakeButton .*\\*\n +Num \"0\"", screen);
+			Assert.Contains("ShakeIcon", game.WaitFor("ShakeIcon", 200));
+			Assert.DoesNotContain("ShakeIcon", game.Do("wait 150", "screen"));
 		}
 	}
 }
