@@ -232,4 +232,38 @@ public class PuzzleTests {
 			Assert.DoesNotContain("ShakeIcon", game.Do("wait 150", "screen"));
 		}
 	}
+
+	[Fact]
+	public void PrologueBeforeAStageAndEpilogueAfterItsLastLevel() {
+		using (Game game = new Game()) {
+			game.WaitFor("item0");
+			game.Do("wait 20", "click CloseButton", "wait 20", "click StartButton", "wait 10", "click Button1");
+			game.WaitFor("Button_015");
+			game.Do("wait 10", "click Button_001/Chip");
+			game.WaitFor("StartContents");
+			game.Do("wait 20", "click StartContents/StartButton");
+			game.WaitFor("NextButton");
+			Assert.Contains("Message \"Welcome to my cafe!", game.Do("wait 30", "screen"));
+			Assert.Contains("res/and/kn_prf04_prologue_guest_001", game.Log);
+			Assert.Contains("Bgm/KN_Snd038_Story", game.Log);
+			string screen = game.Do("click NextButton", "wait 30", "screen");
+			Assert.Matches("Guest_001\n( .*\n)+ +Message \"Molly, the kitchen is a mess!", screen);
+			Assert.DoesNotContain("Request   == getStartLevel", game.Log);
+			game.Do("click SkipButton");
+			Assert.Contains("MoveLabel \"20\"", game.WaitFor("MoveLabel"));
+		}
+		using (Game game = new Game()) {
+			// Level 15 cleared for the first time (the inspector's debug clear of ActionMain).
+			Start(game, 15);
+			game.Do("set ActionMain ActionMain.bClear true");
+			game.WaitFor("OkButton", 600);
+			game.Do("wait 30", "click OkButton");
+			game.WaitFor("NextButton", 600);
+			Assert.Contains("Message \"Everything is tidy again.", game.Do("wait 30", "screen"));
+			Assert.Contains("res/and/kn_prf04_epilogue_guest_001", game.Log);
+			Assert.Contains("Message \"Thank you for helping!", game.Do("click NextButton", "wait 30", "screen"));
+			Assert.DoesNotContain("EpisodeWindow", game.Do("click SkipButton", "wait 30", "screen"));
+			Assert.Contains("\"clear_f\":1", game.Log);
+		}
+	}
 }
