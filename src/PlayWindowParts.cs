@@ -37,8 +37,9 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 		aryPiece[nCheckDelY][nCheckDelX].changeVecter(new Vector2(nCheckDelX, nCheckDelY));
 		Vector2 v = new Vector2( nCheckDelX, nCheckDelY );
 		aryPiece[nCheckDelY][nCheckDelX].setFallPeace( v );
-		// The name is the row-major index for a 12-wide grid, for example cell (3,2) becomes "27".
-		aryPiece[nCheckDelY][nCheckDelX].changeName( (nCheckDelY * 12 + nCheckDelX).ToString() );
+		// The name is the row-major index with 9 a row, as the board names its cells, for example
+		// cell (3,2) becomes "21".
+		aryPiece[nCheckDelY][nCheckDelX].changeName( (nCheckDelY * 9 + nCheckDelX).ToString() );
 		aryFallPieace.Add( aryPiece[nCheckDelY][nCheckDelX] );
 		aryPiece[y][x].changeVecter(new Vector2(x, y));
 	}
@@ -53,8 +54,6 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
 		aryPiece[nChangeY][nChangeX].setPosition(new Vector2(nChangeX, nChangeY - 1));
 		Vector2 v = new Vector2( nChangeX, nChangeY );
 		aryPiece[nChangeY][nChangeX].setFallPeace( v );
-		// The name here uses a width of 9, not the 12 used in changePeace, so the same cell gets a
-		// different name on this path.
 		aryPiece[nChangeY][nChangeX].changeName( (nChangeY * 9 + nChangeX).ToString() );
 		aryFallPieace.Add( aryPiece[nChangeY][nChangeX] );
 		aryPiece[y][x].changeVecter(new Vector2(x, y));

@@ -122,8 +122,19 @@ public class PuzzleTests {
 			Assert.Contains("LabelTop \"Out of moves!\"", screen);
 			Assert.Matches("BuyDrowButton .*\\*", screen);
 			Assert.Matches("ContinuButton .*\\*\n +ContinuNum\n +Num \"1\"", screen);
-			// The owned Draw-3 adds 3 moves, once a play.
-			screen = game.Do("click ContinuButton", "wait 30", "screen");
+			// +5 moves bought with coins (the item buy window), then the owned Draw-3: +3, once a play.
+			game.Do("click BuyDrowButton");
+			game.WaitFor("UseRcText");
+			game.Do("wait 20", "click BuyItem/BuyButton");
+			game.WaitFor("NoButton");
+			game.Do("wait 20", "click OkButton");
+			game.WaitFor("Bought");
+			screen = game.Do("wait 20", "click OkButton", "wait 20", "screen");
+			Assert.Contains("MoveLabel \"05\"", screen);
+			screen = game.Do("set ActionMain ActionMain.nMove 1", "wait 5", "screen");
+			Trace(game, FindChain(Board(screen)));
+			game.WaitFor("CheckFailContents", 900);
+			screen = game.Do("wait 30", "click ContinuButton", "wait 30", "screen");
 			Assert.Contains("MoveLabel \"03\"", screen);
 			Assert.DoesNotContain("CheckFailWindow", screen);
 			screen = game.Do("set ActionMain ActionMain.nMove 1", "wait 5", "screen");
@@ -138,6 +149,8 @@ public class PuzzleTests {
 			Assert.Contains("Request   == setLevelResult", game.Log);
 			game.Do("click RetryButton");
 			Assert.Contains("Title \"Level 2\"", game.WaitFor("StartContents"));
+			game.Do("wait 20", "click StartContents/StartButton");
+			Assert.Contains("MoveLabel \"20\"", game.WaitFor("MoveLabel \"20\"", 900));
 		}
 	}
 
