@@ -24,22 +24,13 @@ public class PuzzleTests {
 		return game.Do("wait 60", "screen");
 	}
 
-	/// <summary>The board from the screen: cell (row*9+col) → colour of its normal piece.</summary>
-	static Dictionary<int, int> Board(string screen) {
+	/// <summary>Three cells (row*9+col, the names of the piece objects) of one colour, each next to the one
+	/// before (diagonals count).</summary>
+	static int[] Chain(string screen) {
 		Dictionary<int, int> board = new Dictionary<int, int>();
 		foreach (Match m in Regex.Matches(screen, @"\n +(\d+)\n +NormalPiece\n +piece \[Ats04_Piece_(\d+)_")) {
 			board[int.Parse(m.Groups[1].Value)] = int.Parse(m.Groups[2].Value);
 		}
-		return board;
-	}
-
-	/// <summary>Screen pixels (y up) of a cell's centre: 64-pixel cells, left edge 64, bottom edge 89, row 0 at the top.</summary>
-	static string At(int cell) {
-		return (96 + 64 * (cell % 9)) + " " + (633 - 64 * (cell / 9));
-	}
-
-	/// <summary>Three cells of one colour, each next to the one before (diagonals count).</summary>
-	static int[] FindChain(Dictionary<int, int> board) {
 		foreach (int a in board.Keys) {
 			foreach (int b in board.Keys) {
 				foreach (int c in board.Keys) {
@@ -50,6 +41,11 @@ public class PuzzleTests {
 			}
 		}
 		return null;
+	}
+
+	/// <summary>Screen pixels (y up) of a cell's centre: 64-pixel cells, left edge 64, bottom edge 89, row 0 at the top.</summary>
+	static string At(int cell) {
+		return (96 + 64 * (cell % 9)) + " " + (633 - 64 * (cell / 9));
 	}
 
 	static bool Next(int a, int b) {
@@ -70,12 +66,9 @@ public class PuzzleTests {
 			string screen = Start(game, 2);
 			Assert.Contains("MoveLabel \"20\"", screen);
 			Assert.Contains("ScoreLabel \"000000000000\"", screen);
-			Assert.Contains("Request   == getStartLevel", game.Log);
-			Assert.Contains("Request   == getItemList", game.Log);
-			Dictionary<int, int> board = Board(screen);
-			Assert.Equal(70, board.Count);
-			int[] chain = FindChain(board);
-			screen = Trace(game, chain);
+			Assert.Matches("getStartLevel(.|\n)*Request   == getItemList", game.Log);
+			Assert.Equal(70, Regex.Matches(screen, "NormalPiece").Count);
+			screen = Trace(game, Chain(screen));
 			// 20 a piece for a chain of 3, and each traced piece also counts as a special clear (250).
 			Assert.Contains("MoveLabel \"19\"", screen);
 			Assert.Contains("ScoreLabel \"000000000810\"", screen);
@@ -95,7 +88,7 @@ public class PuzzleTests {
 			// The tutorial over, the goal (800, no missions) is reached; the clear plays after the next move.
 			string screen = game.Do("wait 200", "screen");
 			for (int i = 0; i < 3 && !screen.Contains("ResultWindow"); i++) {
-				Trace(game, FindChain(Board(game.Do("screen"))));
+				Trace(game, Chain(game.Do("screen")));
 				screen = game.WaitFor("OkButton", 900);
 			}
 			Assert.Contains("Title \"Level 1\"", screen);
@@ -116,7 +109,7 @@ public class PuzzleTests {
 			string screen = Start(game, 2);
 			screen = game.Do("set ActionMain ActionMain.nMove 1", "wait 5", "screen");
 			Assert.Contains("MoveLabel \"01\"", screen);
-			Trace(game, FindChain(Board(screen)));
+			Trace(game, Chain(screen));
 			game.WaitFor("CheckFailContents", 900);
 			screen = game.Do("wait 30", "screen");
 			Assert.Contains("LabelTop \"Out of moves!\"", screen);
@@ -132,13 +125,13 @@ public class PuzzleTests {
 			screen = game.Do("wait 20", "click OkButton", "wait 20", "screen");
 			Assert.Contains("MoveLabel \"05\"", screen);
 			screen = game.Do("set ActionMain ActionMain.nMove 1", "wait 5", "screen");
-			Trace(game, FindChain(Board(screen)));
+			Trace(game, Chain(screen));
 			game.WaitFor("CheckFailContents", 900);
 			screen = game.Do("wait 30", "click ContinuButton", "wait 30", "screen");
 			Assert.Contains("MoveLabel \"03\"", screen);
 			Assert.DoesNotContain("CheckFailWindow", screen);
 			screen = game.Do("set ActionMain ActionMain.nMove 1", "wait 5", "screen");
-			Trace(game, FindChain(Board(screen)));
+			Trace(game, Chain(screen));
 			game.WaitFor("CheckFailContents", 900);
 			screen = game.Do("wait 30", "screen");
 			Assert.DoesNotMatch("ContinuButton .*\\*", screen);
@@ -173,7 +166,7 @@ public class PuzzleTests {
 	static string StartReach(Game game) {
 		Start(game, 9);
 		game.Do("set Slot Slot.bHazureLizhi true");
-		Trace(game, FindChain(Board(game.Do("screen"))));
+		Trace(game, Chain(game.Do("screen")));
 		return game.WaitFor("SkipButton", 600);
 	}
 
@@ -206,7 +199,7 @@ public class PuzzleTests {
 			Assert.DoesNotContain("SkipButton", screen);
 			// The board takes moves again.
 			string moves = Regex.Match(screen, "MoveLabel \"(\\d+)\"").Groups[1].Value;
-			screen = Trace(game, FindChain(Board(screen)));
+			screen = Trace(game, Chain(screen));
 			Assert.DoesNotContain("MoveLabel \"" + moves + "\"", screen);
 		}
 	}
