@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>The puzzle: play a level, the slot bonus, items, win, out of moves and give up, the story.</summary>
 public class PuzzleTests {
-	/// <summary>Title → licence → map → the level's Chip → StartWindow → StartButton; returns the board once play begins.</summary>
+	/// <summary>Title → map → the level's Chip → StartWindow → StartButton; returns the board once play begins.</summary>
 	static string Start(Game game, int level) {
 		game.WaitFor("item0");
 		if (level > 1) {
@@ -172,15 +172,11 @@ public class PuzzleTests {
 
 	/// <summary>Frames until the reach slot has slid out and reset; returns every screen seen.</summary>
 	static string UntilReachEnds(Game game) {
-		string all = "";
-		for (int i = 0; i < 120; i++) {
-			string screen = game.Do("wait 10", "screen");
-			all += screen;
+		string all = "", screen = "Slot_L";
+		for (int i = 0; i < 120 && screen.Contains("Slot_L"); i++) {
+			all += screen = game.Do("wait 10", "screen");
 			if (screen.Contains("Window01 [HunterWindow] *")) {
 				game.Do("click Window01");
-			}
-			if (!screen.Contains("Slot_L")) {
-				return all;
 			}
 		}
 		return all;
@@ -195,8 +191,7 @@ public class PuzzleTests {
 			Assert.Matches("Molly|KettleSet|KN_04PrfSlotLizhi03_Start", all);
 			Assert.Contains("ResultLabel", all);
 			screen = game.Do("screen");
-			Assert.DoesNotContain("Slot_L", screen);
-			Assert.DoesNotContain("SkipButton", screen);
+			Assert.DoesNotMatch("Slot_L|SkipButton", screen);
 			// The board takes moves again.
 			string moves = Regex.Match(screen, "MoveLabel \"(\\d+)\"").Groups[1].Value;
 			screen = Trace(game, Chain(screen));
@@ -208,9 +203,7 @@ public class PuzzleTests {
 	public void TheReachCanBeSkipped() {
 		using (Game game = new Game()) {
 			StartReach(game);
-			string screen = game.Do("click SkipButton", "wait 60", "screen");
-			Assert.DoesNotContain("Slot_L", screen);
-			Assert.DoesNotContain("SkipButton", screen);
+			Assert.DoesNotMatch("Slot_L|SkipButton", game.Do("click SkipButton", "wait 60", "screen"));
 		}
 	}
 
@@ -222,16 +215,13 @@ public class PuzzleTests {
 			string screen = game.Do("click ItemBase0/ItemButton", "wait 10", "screen");
 			Assert.Matches(@"ItemBase0\n +Icon .*\n +Check \[Check\]", screen);
 			Assert.Contains("ExplanationLabel \"Tap a piece to clear its whole row and column.\"", screen);
-			screen = game.Do("click ItemBase0/ItemButton", "wait 10", "screen");
-			Assert.DoesNotContain("Explanation", screen);
-			Assert.DoesNotMatch(@"ItemBase0\n +Icon .*\n +Check", screen);
+			Assert.DoesNotMatch(@"Explanation|ItemBase0\n +Icon .*\n +Check", game.Do("click ItemBase0/ItemButton", "wait 10", "screen"));
 			game.Do("click ItemBase0/ItemButton", "wait 10");
 			screen = game.Do("down " + At(40), "wait 2", "up", "wait 60", "screen");
 			Assert.DoesNotContain("Explanation", screen);
 			Assert.Matches(@"ItemBase0\n( .*\n)*? +BuyButton \[BuyButton\] \*\n +ItemBase1", screen);
 			Assert.DoesNotContain("ScoreLabel \"000000000000\"", screen);
-			screen = game.Do("click shakeButton", "wait 20", "screen");
-			Assert.Contains("Message \"Use one Shake to mix up the pieces on the board?\"", screen);
+			Assert.Contains("Message \"Use one Shake to mix up the pieces on the board?\"", game.Do("click shakeButton", "wait 20", "screen"));
 			screen = game.Do("click Button2", "wait 20", "screen");
 			Assert.Matches("shakeButton .*\\*\n +Num \"0\"", screen);
 			Assert.Contains("ShakeIcon", game.WaitFor("ShakeIcon", 200));
@@ -270,6 +260,19 @@ public class PuzzleTests {
 			Assert.Contains("Message \"Thank you for helping!", game.Do("click NextButton", "wait 30", "screen"));
 			Assert.DoesNotContain("EpisodeWindow", game.Do("click SkipButton", "wait 30", "screen"));
 			Assert.Contains("\"clear_f\":1", game.Log);
+		}
+	}
+
+	[Fact]
+	public void ASlotWinPaysItsScoreAndTurnsPiecesIntoSpecials() {
+		using (Game game = new Game()) {
+			// Level 7's tutorial makes its first spin a big win; it asks for the chain after its first step.
+			Start(game, 7);
+			game.Do("wait 130");
+			Trace(game, 57, 66, 75);
+			string screen = game.WaitFor("Label \"+2000\"", 600);
+			Assert.Contains("ScoreLabel \"000000002810\"", screen);
+			Assert.Contains("piece [Ats00_Item_00]", game.WaitFor("piece [Ats00_Item_00]", 300));
 		}
 	}
 }
