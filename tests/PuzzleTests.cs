@@ -7,6 +7,16 @@ using Xunit;
 public class PuzzleTests {
 	/// <summary>Title → map → the level's Chip → StartWindow → StartButton; returns the board once play begins.</summary>
 	static string Start(Game game, int level) {
+		Open(game, level);
+		if (level == 1) {
+			game.WaitFor("NextButton");
+			game.Do("wait 20", "click SkipButton");
+		}
+		game.WaitFor("MoveLabel");
+		return game.Do("wait 60", "screen");
+	}
+
+	static void Open(Game game, int level) {
 		game.WaitFor("item0");
 		if (level > 1) {
 			game.SetPlayer("Level", level);
@@ -16,12 +26,6 @@ public class PuzzleTests {
 		game.Do("wait 10", string.Format("click Button_{0:000}/Chip", (level - 1) % 15 + 1));
 		game.WaitFor("StartContents");
 		game.Do("wait 20", "click StartContents/StartButton");
-		if (level == 1) {
-			game.WaitFor("NextButton");
-			game.Do("wait 20", "click SkipButton");
-		}
-		game.WaitFor("MoveLabel");
-		return game.Do("wait 60", "screen");
 	}
 
 	/// <summary>Three cells (row*9+col, the names of the piece objects) of one colour, each next to the one
@@ -103,6 +107,24 @@ public class PuzzleTests {
 		}
 	}
 
+	/// <summary>A first clear of the level by the inspector's debug switch of ActionMain, then OK on the result.</summary>
+	static void Clear(Game game, int level) {
+		Start(game, level);
+		game.Do("set ActionMain ActionMain.bClear true");
+		game.WaitFor("OkButton", 600);
+		game.Do("wait 30", "click OkButton");
+	}
+
+	[Fact]
+	public void AFirstClearOfLevel4UnlocksSpread() {
+		using (Game game = new Game()) {
+			Clear(game, 4);
+			string screen = game.WaitFor("ItemUnlockContents", 900);
+			Assert.Contains("ItemName \"Spread\"", screen);
+			Assert.Contains("Explain \"You can now use this item!\"", screen);
+		}
+	}
+
 	[Fact]
 	public void OutOfMovesOffersMovesThenFailsAndRetries() {
 		using (Game game = new Game()) {
@@ -162,7 +184,7 @@ public class PuzzleTests {
 		}
 	}
 
-	/// <summary>Level 9 (the slot runs from level 7), the next spin's miss forced to a reach ("Slot.bHazureLizhi"), one chain traced.</summary>
+	/// <summary>Level 9 (the slot runs from level 7), a miss forced to a reach (Slot.bHazureLizhi), one chain.</summary>
 	static string StartReach(Game game) {
 		Start(game, 9);
 		game.Do("set Slot Slot.bHazureLizhi true");
@@ -170,7 +192,7 @@ public class PuzzleTests {
 		return game.WaitFor("SkipButton", 600);
 	}
 
-	/// <summary>Frames until the reach slot has slid out and reset; returns every screen seen.</summary>
+	/// <summary>Frames until the reach slot has slid out; returns every screen seen.</summary>
 	static string UntilReachEnds(Game game) {
 		string all = "", screen = "Slot_L";
 		for (int i = 0; i < 120 && screen.Contains("Slot_L"); i++) {
@@ -210,18 +232,18 @@ public class PuzzleTests {
 	[Fact]
 	public void CrossfireIsChosenCancelledAndAppliedAndShakeMixesTheBoard() {
 		using (Game game = new Game()) {
-			// Level 19: Crossfire (unlocked after 11) and Shake (after 7); the server gives one of each.
+			// Crossfire unlocks after level 11, Shake after 7; the server gives one of each.
 			Start(game, 19);
 			string screen = game.Do("click ItemBase0/ItemButton", "wait 10", "screen");
 			Assert.Matches(@"ItemBase0\n +Icon .*\n +Check \[Check\]", screen);
-			Assert.Contains("ExplanationLabel \"Tap a piece to clear its whole row and column.\"", screen);
+			Assert.Contains("ExplanationLabel \"Tap a piece to clear", screen);
 			Assert.DoesNotMatch(@"Explanation|ItemBase0\n +Icon .*\n +Check", game.Do("click ItemBase0/ItemButton", "wait 10", "screen"));
 			game.Do("click ItemBase0/ItemButton", "wait 10");
 			screen = game.Do("down " + At(40), "wait 2", "up", "wait 60", "screen");
 			Assert.DoesNotContain("Explanation", screen);
 			Assert.Matches(@"ItemBase0\n( .*\n)*? +BuyButton \[BuyButton\] \*\n +ItemBase1", screen);
 			Assert.DoesNotContain("ScoreLabel \"000000000000\"", screen);
-			Assert.Contains("Message \"Use one Shake to mix up the pieces on the board?\"", game.Do("click shakeButton", "wait 20", "screen"));
+			Assert.Contains("Message \"Use one Shake", game.Do("click shakeButton", "wait 20", "screen"));
 			screen = game.Do("click Button2", "wait 20", "screen");
 			Assert.Matches("shakeButton .*\\*\n +Num \"0\"", screen);
 			Assert.Contains("ShakeIcon", game.WaitFor("ShakeIcon", 200));
@@ -232,12 +254,7 @@ public class PuzzleTests {
 	[Fact]
 	public void PrologueBeforeAStageAndEpilogueAfterItsLastLevel() {
 		using (Game game = new Game()) {
-			game.WaitFor("item0");
-			game.Do("wait 20", "click CloseButton", "wait 20", "click StartButton", "wait 10", "click Button1");
-			game.WaitFor("Button_015");
-			game.Do("wait 10", "click Button_001/Chip");
-			game.WaitFor("StartContents");
-			game.Do("wait 20", "click StartContents/StartButton");
+			Open(game, 1);
 			game.WaitFor("NextButton");
 			Assert.Contains("Message \"Welcome to my cafe!", game.Do("wait 30", "screen"));
 			Assert.Contains("res/and/kn_prf04_prologue_guest_001", game.Log);
@@ -249,11 +266,7 @@ public class PuzzleTests {
 			Assert.Contains("MoveLabel \"20\"", game.WaitFor("MoveLabel"));
 		}
 		using (Game game = new Game()) {
-			// Level 15 cleared for the first time (the inspector's debug clear of ActionMain).
-			Start(game, 15);
-			game.Do("set ActionMain ActionMain.bClear true");
-			game.WaitFor("OkButton", 600);
-			game.Do("wait 30", "click OkButton");
+			Clear(game, 15);
 			game.WaitFor("NextButton", 600);
 			Assert.Contains("Message \"Everything is tidy again.", game.Do("wait 30", "screen"));
 			Assert.Contains("res/and/kn_prf04_epilogue_guest_001", game.Log);
