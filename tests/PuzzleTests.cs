@@ -28,8 +28,7 @@ public class PuzzleTests {
 		game.Do("wait 20", "click StartContents/StartButton");
 	}
 
-	/// <summary>Three cells (row*9+col, the names of the piece objects) of one colour, each next to the one
-	/// before (diagonals count).</summary>
+	/// <summary>Three same-coloured cells (row*9+col, the pieces' names), each next to the one before.</summary>
 	static int[] Chain(string screen) {
 		Dictionary<int, int> board = new Dictionary<int, int>();
 		foreach (Match m in Regex.Matches(screen, @"\n +(\d+)\n +NormalPiece\n +piece \[Ats04_Piece_(\d+)_")) {
@@ -107,7 +106,7 @@ public class PuzzleTests {
 		}
 	}
 
-	/// <summary>A first clear of the level by the inspector's debug switch of ActionMain, then OK on the result.</summary>
+	/// <summary>A first clear by ActionMain's debug switch (bClear), then OK on the result.</summary>
 	static void Clear(Game game, int level) {
 		Start(game, level);
 		game.Do("set ActionMain ActionMain.bClear true");
@@ -188,8 +187,14 @@ public class PuzzleTests {
 	static string StartReach(Game game) {
 		Start(game, 9);
 		game.Do("set Slot Slot.bHazureLizhi true");
-		Trace(game, Chain(game.Do("screen")));
-		return game.WaitFor("SkipButton", 600);
+		string screen = "";
+		// A spin that wins (about 1 in 11) has no reach: another chain spins again.
+		for (int i = 0; i < 3 && !screen.Contains("SkipButton"); i++) {
+			Trace(game, Chain(game.Do("screen")));
+			screen = game.WaitFor("SkipButton", 400);
+		}
+		game.Do("set Slot Slot.bHazureLizhi false");
+		return screen;
 	}
 
 	/// <summary>Frames until the reach slot has slid out; returns every screen seen.</summary>
@@ -214,7 +219,6 @@ public class PuzzleTests {
 			Assert.Contains("ResultLabel", all);
 			screen = game.Do("screen");
 			Assert.DoesNotMatch("Slot_L|SkipButton", screen);
-			// The board takes moves again.
 			string moves = Regex.Match(screen, "MoveLabel \"(\\d+)\"").Groups[1].Value;
 			screen = Trace(game, Chain(screen));
 			Assert.DoesNotContain("MoveLabel \"" + moves + "\"", screen);
@@ -224,8 +228,10 @@ public class PuzzleTests {
 	[Fact]
 	public void TheReachCanBeSkipped() {
 		using (Game game = new Game()) {
-			StartReach(game);
-			Assert.DoesNotMatch("Slot_L|SkipButton", game.Do("click SkipButton", "wait 60", "screen"));
+			Assert.Contains("SkipButton [SkipButton] *", StartReach(game));
+			game.Do("click SkipButton");
+			Assert.DoesNotMatch("Molly|KettleSet|Lizhi03_Start", UntilReachEnds(game));
+			Assert.DoesNotMatch("Slot_L|SkipButton", game.Do("screen"));
 		}
 	}
 
