@@ -408,7 +408,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                                 {
                                     nDeleteRainbowNum++;
                                 }
-                                aryScore[SCORE_TYPE_SPECIAL].Add(aryPiece[xx][yy].vec2Peace);
+                                aryScore[SCORE_TYPE_DEL].Add(aryPiece[xx][yy].vec2Peace);
                                 // Pieces on a big obstacle do not count toward the colour mission.
                                 if(!bBigFlag)
                                 {
@@ -569,7 +569,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
         // Only rarities above NONE score as specials and count for the per-type special missions.
         if (obj.nPieceRarity > PeaceObj.RARITY_NORMAL)
         {
-            aryScore[SCORE_TYPE_DEL].Add(obj.vec2Peace);
+            aryScore[SCORE_TYPE_SPECIAL].Add(obj.vec2Peace);
             //ミッションスペシャル
             if (obj.nPieceRarity == PeaceObj.RARITY_RED)
             {

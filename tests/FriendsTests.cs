@@ -197,7 +197,7 @@ public class FriendsTests {
 			game.Do("wait 20", "click CloseButton", "wait 20", "click Button_001/Chip");
 			game.WaitFor("StartContents");
 			string screen = game.Do("wait 30", "screen");
-			Assert.Matches("Ranking0\\s+TextOrder \"1\"\\s+TextName \"Chika Stand-in\"\\s+TextPoint \"1290\"\\s+face\\s+Ranking1\\s+TextOrder \"2\"\\s+TextName \"Ben Stand-in\"", screen);
+			Assert.Matches("Ranking0\\s+TextOrder \"1\"\\s+TextName \"Chika Stand-in\"\\s+TextPoint \"129\"\\s+face\\s+Ranking1\\s+TextOrder \"2\"\\s+TextName \"Ben Stand-in\"", screen);
 			Assert.Contains("TextName \"Aoi Stand-in\"\n", screen);
 			Assert.DoesNotMatch("\\sload\\n", screen);
 			Assert.Contains("Request   == getLevelDetail", game.Log);

@@ -72,10 +72,10 @@ public class PuzzleTests {
 			Assert.Matches("getStartLevel(.|\n)*Request   == getItemList", game.Log);
 			Assert.Equal(70, Regex.Matches(screen, "NormalPiece").Count);
 			screen = Trace(game, Chain(screen));
-			// 20 a piece for a chain of 3, and each traced piece also counts as a special clear (250).
+			// 20 a piece for a chain of 3.
 			Assert.Contains("MoveLabel \"19\"", screen);
-			Assert.Contains("ScoreLabel \"000000000810\"", screen);
-			Assert.Equal(3, Regex.Matches(screen, "Label \"\\+270\"").Count);
+			Assert.Contains("ScoreLabel \"000000000060\"", screen);
+			Assert.Equal(3, Regex.Matches(screen, "Label \"\\+20\"").Count);
 		}
 	}
 
@@ -88,7 +88,7 @@ public class PuzzleTests {
 				Trace(game, 57, 66, 75);
 				game.Do("wait 40");
 			}
-			// The tutorial over, the goal (800, no missions) is reached; the clear plays after the next move.
+			// The tutorial over, the goal (80, no missions) is reached; the clear plays after the next move.
 			string screen = game.Do("wait 200", "screen");
 			for (int i = 0; i < 3 && !screen.Contains("ResultWindow"); i++) {
 				Trace(game, Chain(game.Do("screen")));
@@ -96,7 +96,7 @@ public class PuzzleTests {
 			}
 			Assert.Contains("Title \"Level 1\"", screen);
 			Assert.Equal(3, Regex.Matches(screen, @"Star\d\n +Star \[").Count);
-			Assert.Matches("Score \"[1-9]\\d{3,}\"", screen);
+			Assert.Matches("Score \"[1-9]\\d{2,}\"", screen);
 			Assert.Contains("Request   == setLevelResult", game.Log);
 			game.Do("wait 60", "click OkButton");
 			game.WaitFor("Button_015", 900);
@@ -290,7 +290,7 @@ public class PuzzleTests {
 			game.Do("wait 130");
 			Trace(game, 57, 66, 75);
 			string screen = game.WaitFor("Label \"+2000\"", 600);
-			Assert.Contains("ScoreLabel \"000000002810\"", screen);
+			Assert.Contains("ScoreLabel \"000000002060\"", screen);
 			Assert.Contains("piece [Ats00_Item_00]", game.WaitFor("piece [Ats00_Item_00]", 300));
 		}
 	}

@@ -83,7 +83,7 @@ namespace GameServerStub
 				User f = newUser(0, FRIEND_FB_IDS[i]);
 				f.Level = FRIEND_LEVELS[i];
 				for (int level = 1; level < f.Level; level++) {
-					f.Scores[level] = 1000 + level * 150 + i * 70;
+					f.Scores[level] = 100 + level * 15 + i * 7;
 					f.Stars[level] = 1 + (level + i) % 3;
 				}
 			}
