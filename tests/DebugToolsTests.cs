@@ -95,11 +95,12 @@ public class DebugToolsTests {
 	[Fact]
 	public void LevelTestPlaysTheChosenLevelWithTheInspectorCheats() {
 		// The debug scenes skip the sign-in: they use the account an earlier start kept.
-		string save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
-		using (Game boot = new Game(save)) {
+		string save;
+		using (Game boot = new Game()) {
 			boot.WaitFor("StartButton");
+			save = boot.SaveFolder;
 		}
-		using (Game game = new Game(save, "firstScene=DebugScene", "bDummyData=true")) {
+		using (Game game = new Game("save=" + save, "firstScene=DebugScene", "bDummyData=true")) {
 			game.WaitFor("LevelTest");
 			game.Do("click LevelTest", "wait 2", "click AddStage", "wait 2", "click OkBtn");
 			string screen = game.WaitFor("MoveLabel \"", 400);
@@ -150,7 +151,7 @@ public class DebugToolsTests {
 	public void ConsoleDumpsAtTheTitleInADevelopmentBuildOnly() {
 		string[] console = { "key F2", "wait 2", "type /version", "wait 1", "key Return", "wait 3",
 			"key F2", "wait 2", "type /cmn -mes 400 1 -open", "wait 1", "key Return", "wait 3" };
-		using (Game game = new Game(null, "debugBuild=true")) {
+		using (Game game = new Game("debugBuild=true")) {
 			game.WaitFor("StartButton");
 			game.Do(console);
 			Assert.Contains("リリースバージョン:1\nアプリバージョン:1.0.0", game.Log);
@@ -182,7 +183,7 @@ public class DebugToolsTests {
 			Assert.Contains("Bonus\n                Value \"\"", game.Do("screen"));
 		}
 		// bThroughFBLogin: asking friends for lives without a Facebook login.
-		using (Game game = new Game(null, "bThroughFBLogin=true")) {
+		using (Game game = new Game("bThroughFBLogin=true")) {
 			game.WaitFor("item0");
 			game.Do("wait 15", "click CloseButton", "wait 15", "click StartButton", "wait 15", "click Button1");
 			game.WaitFor("Button_015");
@@ -194,14 +195,14 @@ public class DebugToolsTests {
 
 	[Fact]
 	public void UIEditSceneClearsToSolidColour() {
-		using (Game game = new Game(new[] { "firstScene=UIEditScene" })) {
+		using (Game game = new Game("firstScene=UIEditScene")) {
 			Assert.Contains("Camera (SolidColor)", game.WaitFor("Camera (SolidColor)", 30));
 		}
 	}
 
 	[Fact]
 	public void TestScenePlaysTheHorizontalEffectOnAClick() {
-		using (Game game = new Game(new[] { "firstScene=TestScene" })) {
+		using (Game game = new Game("firstScene=TestScene")) {
 			game.WaitFor("panel", 30);
 			game.Do("down 100 100", "wait 1", "up", "wait 2");
 			Assert.Contains("panel\n        Horizontal\n          EffHorizontalSet", game.Do("screen"));

@@ -12,16 +12,16 @@ public class Game : IDisposable {
 	private readonly Driver driver;
 	public readonly string SaveFolder;
 
-	public Game(params string[] args) : this(null, args) {
-	}
-
-	public Game(string saveFolder, params string[] args) {
-		SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		string[] all = new string[args.Length + 1];
-		args.CopyTo(all, 0);
-		all[args.Length] = "save=" + SaveFolder;
+	/// <param name="args">The host's arguments; "save=DIR" starts on a kept save folder, else a new one is made.</param>
+	public Game(params string[] args) {
+		string save = Array.Find(args, arg => arg.StartsWith("save="));
+		SaveFolder = save != null ? save.Substring(5) : Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		if (save == null) {
+			Array.Resize(ref args, args.Length + 1);
+			args[args.Length - 1] = "save=" + SaveFolder;
+		}
 		domain = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
-		driver = (Driver)domain.CreateInstanceAndUnwrap(typeof(Driver).Assembly.FullName, typeof(Driver).FullName, false, 0, null, new object[] { all }, null, null);
+		driver = (Driver)domain.CreateInstanceAndUnwrap(typeof(Driver).Assembly.FullName, typeof(Driver).FullName, false, 0, null, new object[] { args }, null, null);
 	}
 
 	/// <summary>Typed commands, each followed by the frames it asks for; returns what they print.</summary>

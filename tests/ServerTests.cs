@@ -33,14 +33,14 @@ public class ServerTests {
 	[Fact]
 	public void ForcedUpdate() {
 		// a Japanese device: the phone build speaks its language, the canvas build the Facebook profile's (en_US)
-		using (Game game = new Game(null, "language=Japanese")) {
+		using (Game game = new Game("language=Japanese")) {
 			game.ForcedCode = 6005;
 			string screen = game.WaitFor("UpdateWindow");
 			Assert.Contains("Message \"新しいバージョンがあります。Google Playからアップデートしてください。\"", screen);
 			Assert.DoesNotContain("UpdateButton", screen);
 			Assert.DoesNotContain("CloseButton", screen);
 		}
-		using (Game game = new Game(null, "platform=WebGL", "language=Japanese")) {
+		using (Game game = new Game("platform=WebGL", "language=Japanese")) {
 			game.ForcedCode = 6005;
 			string screen = game.WaitFor("UpdateButton", 900);
 			Assert.Contains("Message \"A new version is available. Tap Update to get it.\"", screen);
@@ -53,7 +53,7 @@ public class ServerTests {
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		using (Game game = new Game(null, "sApiUrl=http://127.0.0.1:" + port + "/api")) {
+		using (Game game = new Game("sApiUrl=http://127.0.0.1:" + port + "/api")) {
 			string screen = game.WaitFor("Button1");
 			Assert.Contains("Message \"Could not connect to the server.", screen);
 			Assert.Contains("Code \"0010909\"", screen);
@@ -81,7 +81,7 @@ public class ServerTests {
 
 	[Fact]
 	public void TheCanvasBuildSignsInToFacebookAndShowsTheLogo() {
-		using (Game game = new Game(null, "platform=WebGL")) {
+		using (Game game = new Game("platform=WebGL")) {
 			string screen = game.WaitFor("LogoUI");
 			Assert.True(screen.Contains("LogoUI [Logo]"), screen);
 			Assert.DoesNotContain("getUserID", game.Log);
@@ -106,7 +106,7 @@ public class ServerTests {
 
 	[Fact]
 	public void TheHourlyCheckRestartsThroughBoot() {
-		using (Game game = new Game(null, "nCheckInterval=1")) {
+		using (Game game = new Game("nCheckInterval=1")) {
 			OpenMap(game);
 			string screen = game.WaitFor("Message \"New game data");
 			Assert.Contains("Button_015", screen);

@@ -25,7 +25,7 @@ public class StartTests {
 			folder = game.SaveFolder;
 			code = Regex.Match(game.WaitFor("StartButton"), "Code \"([^\"]*)\"").Groups[1].Value;
 		}
-		using (Game game = new Game(folder)) {
+		using (Game game = new Game("save=" + folder)) {
 			Assert.Contains("Code \"" + code + "\"", game.WaitFor("StartButton"));
 			Assert.DoesNotContain("Request   == getUserID", game.Log);
 			Assert.Contains("Request   == setLoginInfo", game.Log);

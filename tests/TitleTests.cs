@@ -36,7 +36,7 @@ public class TitleTests {
 			Assert.Contains("Request   == getLevelInfo", game.Log);
 			Assert.DoesNotContain("StartButton", game.Do("screen"));
 		}
-		using (Game game = new Game(folder)) {
+		using (Game game = new Game("save=" + folder)) {
 			game.WaitFor("item0");
 			string screen = game.Do("wait 10", "click CloseButton", "wait 15", "click StartButton", "wait 2", "screen");
 			Assert.DoesNotContain("MessageWindow", screen);
@@ -84,7 +84,7 @@ public class TitleTests {
 			Assert.Contains("OpenURL: https://example.com/policy", game.Log);
 			Assert.Contains("OpenURL: https://example.com/terms", game.Log);
 		}
-		using (Game game = new Game(folder)) {
+		using (Game game = new Game("save=" + folder)) {
 			game.WaitFor("item0");
 			string screen = game.Do("wait 10", "click CloseButton", "wait 15", "click ConfigButton", "wait 15", "screen");
 			Assert.Matches("BGMButton .*\\n *Off \\[Off\\]", screen);
