@@ -285,11 +285,11 @@ public abstract class PlayWindowParts : PlayWindowDeclaration
     		nSceanOld = nScean;
     		if (nSlotBonus == 1)
     		{
-    			nScean = SCEAN_WAIT;
+    			nScean = SCEAN_WIN_SLOT_DESTROY;
     		}
     		else if (nSlotBonus == 2)
     		{
-    			nScean = SCEAN_WAIT;
+    			nScean = SCEAN_WIN_SLOT_CHANGE;
     		}
     	}
     }
