@@ -88,10 +88,10 @@ public abstract class PlayWindowDeclaration
 
 	// Direction of the next selected piece (bit flags)
 	protected const int DIRECTION_FLAG_NONE = 0;
-	protected const int DIRECTION_FLAG_LEFT = 1;
-	protected const int DIRECTION_FLAG_RIGHT = 2;
-	protected const int DIRECTION_FLAG_UP = 4;
-	protected const int DIRECTION_FLAG_DOWN = 8;
+	protected const int DIRECTION_FLAG_LEFT = 2;
+	protected const int DIRECTION_FLAG_RIGHT = 1;
+	protected const int DIRECTION_FLAG_UP = 8;
+	protected const int DIRECTION_FLAG_DOWN = 4;
 
 	// Square kinds of an older board format read by deleteSelectPieace; no square takes these values.
 	protected static class SquareSet {
