@@ -40,7 +40,7 @@ public abstract class PlayWindowDeclaration
 	protected const int SCEAN_WAIT = 18;		//何もしないシーン
 	protected const int SCEAN_DOUBLE_SELECT_WAIT = 19;	// idle while two specials are selected
 	protected const int SCEAN_WIN_PIECE_SLOT = 20;	// idle
-	protected const int SCEAN_SHAKE_END = 21;	// idle until the shake or shuffle effect has ended
+	protected const int SCEAN_SHAKE_END = SCEAN_WAIT;	// idle: a shake or shuffle ends in it, and a kettle effect that ends in it (actionUpdateDestroy waits in 18) starts the fall
 
 	//ゲーム状態
 	protected const int	GAME_PLAY = 0;			//ゲーム中
