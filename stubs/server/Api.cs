@@ -145,7 +145,6 @@ namespace GameServerStub
 						}
 						greet(u, f);
 					}
-					u.SessionId = str(q, "session_id");
 					r["user_id"] = u.Id;
 					r["password"] = u.Password;
 					r["user_level"] = u.Level;
@@ -373,7 +372,6 @@ namespace GameServerStub
 					break;
 				}
 			case "setShareInfo":
-				u.Shares.Add(str(q, "share_id") + ":" + str(q, "receive_id"));
 				break;
 			case "setUnlock": {
 					int level = num(q, "level_id");

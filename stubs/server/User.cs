@@ -12,7 +12,6 @@ namespace GameServerStub
 		public string Password = string.Empty;
 		public string FbId = string.Empty;		// "" when no Facebook account is linked
 		public string Name = string.Empty;
-		public string SessionId = string.Empty;
 		public int Level = 1;					// level reached
 		public int ClearF;						// 1: the gate level (every 15th) is cleared but not unlocked
 		public Dictionary<int, int> Stars = new Dictionary<int, int>();		// level -> best stars
@@ -30,7 +29,6 @@ namespace GameServerStub
 		public uint GameId;						// level play under way (getStartLevel)
 		public int EraserRest = 1000;			// event counter of rainbow pieces still to delete
 		public List<string> Orders = new List<string>();	// purchase order ids already credited
-		public List<string> Shares = new List<string>();	// "share_id:receive_id"
 		public HashSet<string> Sent = new HashSet<string>();	// "yyyyMMdd:friend:kind" sent today
 	}
 

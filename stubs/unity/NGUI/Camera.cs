@@ -57,7 +57,7 @@ public class UICamera : MonoBehaviour {
 
 	static void Notify(GameObject go, string message, object arg) {
 		if (go != null && go.activeInHierarchy) {
-			go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+			EngineLoop.SendMessage(go, message, arg, true);
 		}
 	}
 }

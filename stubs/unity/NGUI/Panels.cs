@@ -85,7 +85,7 @@ public class UIScrollView : MonoBehaviour {
 		MoveRelative(new Vector3(dx, dy, 0f));
 	}
 
-	/// <summary>Sets the scroll bar's value (0 = content at its top) and size from the content and clip region.</summary>
+	/// <summary>Sets the scroll bar's value (0 = content at its top) from the content and clip region.</summary>
 	public void UpdateScrollbars() {
 		UIPanel p = panel;
 		Vector2 min, max, amin, amax;
@@ -95,10 +95,6 @@ public class UIScrollView : MonoBehaviour {
 		p.GetArea(out amin, out amax);
 		float above = max.y - amax.y, below = amin.y - min.y;
 		verticalScrollBar.value = above + below > 0.001f ? Clamp01(above / (above + below)) : 0f;
-		UIScrollBar sb = verticalScrollBar as UIScrollBar;
-		if (sb != null) {
-			sb.barSize = Clamp01((amax.y - amin.y) / (max.y - min.y));
-		}
 	}
 
 	public void Press(bool pressed) {
@@ -209,5 +205,4 @@ public class UIProgressBar : MonoBehaviour {
 }
 
 public class UIScrollBar : UIProgressBar {
-	public float barSize = 1f;
 }

@@ -2,7 +2,7 @@
 // UILabel, UITexture, UIAtlas, UIFont, UIButton. Nothing is drawn; widgets hold what the game sets.
 // A label whose overflow is ResizeFreely/ResizeHeight sizes itself from its text, counting an ASCII
 // character as half the font size wide, any other as the font size, and a line as the font size high.
-// An atlas answers GetSprite for any name: a sprite it does not list is a blank 0x0 placeholder.
+// An atlas answers GetSprite for any name with a blank 0x0 placeholder (the art is not part of the project).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -69,13 +69,8 @@ public class UISprite : UIBasicSprite {
 	public UIAtlas atlas;
 	public string spriteName;
 
-	/// <summary>Sizes the widget to its sprite's size in the atlas.</summary>
+	/// <summary>As NGUI sizes the widget to its sprite; every sprite is a blank 0x0 placeholder, which NGUI leaves as it is.</summary>
 	public void MakePixelPerfect() {
-		UISpriteData sd = atlas != null ? atlas.GetSprite(spriteName) : null;
-		if (sd != null && sd.width > 0 && sd.height > 0) {
-			width = sd.width;
-			height = sd.height;
-		}
 	}
 }
 
@@ -86,14 +81,7 @@ public class UISpriteData {
 }
 
 public class UIAtlas : MonoBehaviour {
-	public List<UISpriteData> spriteList = new List<UISpriteData>();
-
 	public UISpriteData GetSprite(string name) {
-		foreach (UISpriteData sd in spriteList) {
-			if (sd.name == name) {
-				return sd;
-			}
-		}
 		return new UISpriteData { name = name };
 	}
 }

@@ -5,11 +5,6 @@ using System;
 using System.Collections;
 
 namespace UnityEngine {
-	public enum SendMessageOptions {
-		RequireReceiver,
-		DontRequireReceiver
-	}
-
 	public class Component : Object {
 		internal GameObject go;
 		internal bool awoken;

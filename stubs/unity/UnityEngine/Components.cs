@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's built-in components (the Unity engine is not part of this project):
 // Camera (a plain orthographic mapping: its position is the centre of the screen, orthographicSize
-// world units are half the screen height), colliders and Physics2D (a point hits a 2D collider of an
-// active object; sizes in world units scaled by lossyScale, rotation ignored), renderers, and an
+// world units are half the screen height), colliders and Physics2D (no view or script makes a 2D
+// collider, so a 2D query hits nothing), renderers, and an
 // AudioSource that plays silently for its clip's length (clocked on Time.realtimeSinceStartup).
 using System;
 
@@ -66,35 +66,6 @@ namespace UnityEngine {
 	}
 
 	public class Collider2D : Component {
-		public bool enabled = true;
-		public Vector2 offset;
-
-		internal virtual bool Contains(Vector2 point) {
-			return false;
-		}
-
-		internal Vector2 Centre {
-			get { return transform.position + Vector3.Scale(offset, transform.lossyScale); }
-		}
-	}
-
-	public class BoxCollider2D : Collider2D {
-		public Vector2 size = Vector2.one;
-
-		internal override bool Contains(Vector2 point) {
-			Vector3 s = transform.lossyScale;
-			Vector2 c = Centre;
-			return Math.Abs(point.x - c.x) <= Math.Abs(size.x * s.x) / 2f && Math.Abs(point.y - c.y) <= Math.Abs(size.y * s.y) / 2f;
-		}
-	}
-
-	public class CircleCollider2D : Collider2D {
-		public float radius = 0.5f;
-
-		internal override bool Contains(Vector2 point) {
-			Vector3 s = transform.lossyScale;
-			return Vector2.Distance(point, Centre) <= radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y));
-		}
 	}
 
 	public struct RaycastHit2D {
@@ -103,28 +74,11 @@ namespace UnityEngine {
 
 	public static class Physics2D {
 		public static Collider2D OverlapPoint(Vector2 point) {
-			return Hit(point, -1);
-		}
-
-		// Only colliders that contain the origin are hit (the ray starts inside them).
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
-			RaycastHit2D hit = new RaycastHit2D();
-			hit.collider = Hit(origin, layerMask);
-			return hit;
-		}
-
-		static Collider2D Hit(Vector2 point, int layerMask) {
-			foreach (GameObject go in EngineLoop.AllObjects()) {
-				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) {
-					continue;
-				}
-				foreach (Component c in go.components) {
-					if (c is Collider2D && ((Collider2D)c).enabled && ((Collider2D)c).Contains(point)) {
-						return (Collider2D)c;
-					}
-				}
-			}
 			return null;
+		}
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
+			return new RaycastHit2D();
 		}
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.GameObject (the Unity engine is not part of this project): a named object
 // with a Transform and components, active state, layer and tag; Find by name or path among the active
-// scene objects; SendMessage to every component that has the method (any visibility).
+// scene objects.
 // A "template" object (a parsed prefab view) is not in the scene and gets no messages.
 using System;
 using System.Collections.Generic;
@@ -158,10 +158,6 @@ namespace UnityEngine {
 			foreach (Transform t in trans.children.ToArray()) {
 				t.gameObject.Collect(list, includeInactive);
 			}
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) {
-			EngineLoop.SendMessage(this, methodName, value, true);
 		}
 	}
 }

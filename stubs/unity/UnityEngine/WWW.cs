@@ -157,16 +157,10 @@ namespace UnityEngine {
 		}
 
 		public T LoadAsset<T>(string name) where T : Object {
-			if (typeof(T).IsAssignableFrom(typeof(GameObject))) {
-				if ((object)prefab == null) {
-					prefab = PrefabView.Parse(Encoding.UTF8.GetString(data), name);
-				}
-				return prefab as T;
+			if ((object)prefab == null) {
+				prefab = PrefabView.Parse(Encoding.UTF8.GetString(data), name);
 			}
-			if (typeof(T) == typeof(TextAsset)) {
-				return new TextAsset(data) as T;
-			}
-			return Resources.Blank(typeof(T), name) as T;
+			return prefab as T;
 		}
 
 		public void Unload(bool unloadAllLoadedObjects) {
