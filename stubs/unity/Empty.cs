@@ -1,6 +1,6 @@
 // Stand-in for namespaces the scripts import but take nothing from: tk2dRuntime (2D Toolkit, a
-// third-party plug-in) and the studio's shared libraries UDT, CS.IO and ProjectCommon (not part of
-// this project). Each only has to exist.
+// third-party plug-in), the studio's shared libraries UDT, CS.IO and ProjectCommon, and the engine's
+// UnityEngine.Events (not part of this project). Each only has to exist.
 namespace tk2dRuntime
 {
 }
@@ -14,5 +14,9 @@ namespace CS.IO
 }
 
 namespace ProjectCommon
+{
+}
+
+namespace UnityEngine.Events
 {
 }

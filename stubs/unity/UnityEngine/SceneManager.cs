@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager (the Unity engine is not part of this
 // project): every scene is empty (the host builds the boot scene itself); a load happens at the end
 // of the frame (see EngineLoop), LoadSceneAsync's operation is done once it has happened.
-// Also the namespace UnityEngine.Events, which a script imports without using anything from it.
 namespace UnityEngine.SceneManagement {
 	public static class SceneManager {
 		public static void LoadScene(string sceneName) {
@@ -14,7 +13,4 @@ namespace UnityEngine.SceneManagement {
 			return EngineLoop.pendingSceneOp;
 		}
 	}
-}
-
-namespace UnityEngine.Events {
 }
