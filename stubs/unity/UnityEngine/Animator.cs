@@ -1,9 +1,9 @@
 // Stand-in for UnityEngine.Animator and AnimatorStateInfo (the Unity engine is not part of this
 // project). The states come from the prefab view, one component argument a state:
-//   Animator(Stop=0.5 loop, Play00=0.5 onHit@0.25 onEnd(2)@0.5 >Stop, Win=1.0, any=Play00>Play00 Start[Jadge=1]>Win)
-//   "Name=<seconds>" then, in any order: "loop" (repeats; events fire every cycle), "method@t" or
-//   "method(arg)@t" (SendMessage to the components of this object when the state's time passes t
-//   seconds), ">Next" (when it ends, go to Next), "Trigger>Target" or "Trigger[Param=int]>Target"
+//   Animator(Stop=0.5 loop, Play00=0.5 onHit@0.25 onEnd@0.5 >Stop, Win=1.0, any=Play00>Play00 Start[Jadge=1]>Win)
+//   "Name=<seconds>" then, in any order: "loop" (repeats; events fire every cycle), "method@t"
+//   (SendMessage to the components of this object when the state's time passes t seconds),
+//   ">Next" (when it ends, go to Next), "Trigger>Target" or "Trigger[Param=int]>Target"
 //   (a set trigger moves to Target). Transitions under "any" apply in every state.
 // The first state is the default. Triggers queue until a transition uses them; if the view defines
 // no transition at all, a trigger naming a state goes to it, and with no states at all any trigger
@@ -203,31 +203,13 @@ namespace UnityEngine {
 					fire = (t > prev || (prev == 0f && t == 0f)) && t <= elapsed;
 				}
 				if (fire) {
-					SendEvent(ev[0]);
+					EngineLoop.SendMessage(go, ev[0], null, false);
 				}
 			}
 			if (!s.loop && s.next != null && elapsed >= s.length && current == s.name) {
 				current = s.next;
 				elapsed = 0f;
 			}
-		}
-
-		void SendEvent(string ev) {
-			int p = ev.IndexOf('(');
-			if (p < 0) {
-				EngineLoop.SendMessage(go, ev, null, false);
-				return;
-			}
-			string arg = ev.Substring(p + 1).TrimEnd(')');
-			int i;
-			float f;
-			object value = arg;
-			if (int.TryParse(arg, out i)) {
-				value = i;
-			} else if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) {
-				value = f;
-			}
-			EngineLoop.SendMessage(go, ev.Substring(0, p), value, true);
 		}
 	}
 }

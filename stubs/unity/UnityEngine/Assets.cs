@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's asset types (the Unity engine is not part of this project): TextAsset
 // holds the file's text and bytes; art (AudioClip, Texture, Texture2D, Sprite, Material) is blank,
-// as the art is not part of the project; ScriptableObject is created with CreateInstance.
+// as the art is not part of the project; ScriptableObject is created with CreateInstance;
+// AsyncOperation (a scene load, an unload) is done or not.
 using System;
 using System.Text;
 

@@ -32,7 +32,6 @@ namespace UnityEngine {
 			GameObject go = new GameObject(src.name, true);
 			go.activeFlag = src.activeFlag;
 			go.layer = src.layer;
-			go.tag = src.tag;
 			map[src] = go;
 			Transform st = src.transform;
 			map[st] = go.transform;

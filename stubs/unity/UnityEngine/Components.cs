@@ -20,19 +20,13 @@ namespace UnityEngine {
 
 		public static Camera main {
 			get {
-				Camera first = null;
 				foreach (GameObject go in EngineLoop.AllObjects()) {
 					Camera c = go.GetComponent<Camera>();
 					if (c != null && c.enabled && go.activeInHierarchy) {
-						if (go.tag == "MainCamera") {
-							return c;
-						}
-						if (first == null) {
-							first = c;
-						}
+						return c;
 					}
 				}
-				return first;
+				return null;
 			}
 		}
 

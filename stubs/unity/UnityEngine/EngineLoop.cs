@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's player loop (the Unity engine is not part of this project); this
 // class exists only in the stand-in: the host program and the tests drive the game through it.
-// A frame: Time advances 1/30 s, input, Start (before a component's first Update), Update,
-// coroutines, Animators, LateUpdate, OnGUI, end-of-frame destroys (OnDisable, OnDestroy), then a
-// pending scene load (roots not kept by DontDestroyOnLoad are destroyed, OnLevelWasLoaded follows).
+// A frame: Time advances 1/30 s, input, the plug-ins' answers queued by Later, Start (before a
+// component's first Update), Update, coroutines, Animators, LateUpdate, OnGUI, end-of-frame destroys
+// (OnDisable, OnDestroy), then a pending scene load (roots not kept by DontDestroyOnLoad are
+// destroyed, OnLevelWasLoaded follows).
 // Messages are found by name on the class and its bases, any visibility; an exception thrown by one
 // is logged (as Unity does) and the frame goes on. Before a frame, downloads still in flight are
 // waited for (so tests do not depend on the machine's speed).

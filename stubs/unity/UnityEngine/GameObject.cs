@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (the Unity engine is not part of this project): a named object
-// with a Transform and components, active state, layer and tag; Find by name or path among the active
+// with a Transform and components, active state and layer; Find by name or path among the active
 // scene objects.
 // A "template" object (a parsed prefab view) is not in the scene and gets no messages.
 using System;
@@ -14,7 +14,6 @@ namespace UnityEngine {
 		Transform trans;
 
 		public int layer;
-		internal string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") {
 		}

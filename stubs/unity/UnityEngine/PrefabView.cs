@@ -6,19 +6,16 @@
 //   "name" may contain spaces; the " : components" part is optional. A leading "-" before the name
 //   marks an object that starts inactive. Empty lines and lines starting with "#" are skipped.
 //   Components are found by simple type name among every Component type loaded (the game's, NGUI's,
-//   UnityEngine's). "Transform(localPosition=(0,1,0), localScale=(1,1,1), localRotation=(0,0,90))"
-//   sets the object's own transform (rotation in Euler degrees); "GameObject(layer=KannaUI, tag=T)"
-//   sets the object itself. Animator arguments are its states (format in Animator.cs).
+//   UnityEngine's). "Transform(localPosition=(0,1,0))" sets the object's own transform. Animator
+//   arguments are its states (format in Animator.cs).
 //   A field is any instance field or settable property, public or private. Values:
 //     int, float, bool, enum member name, string (put it in "quotes" if it holds , ; ) ] or spaces
-//     at its ends), Vector2/Vector3 "(x,y[,z])", Color "(r,g,b[,a])", Rect "(x,y,w,h)", null;
+//     at its ends), Vector2/Vector3 "(x,y[,z])";
 //     "@Path/Below/Root" a reference to an object of this view ("@" alone is the root; the root's
 //     own name may lead the path): a GameObject field gets the object, a Component field its
 //     component of that type; other asset fields (Sprite, Texture, AudioClip, UIFont, UIAtlas ...)
-//     take a resource path, loaded with Resources.Load (a blank asset if there is no file);
-//     arrays and List<T> "[a;b;c]" of any of these.
+//     take a resource path, loaded with Resources.Load (a blank asset if there is no file).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
@@ -74,18 +71,13 @@ namespace UnityEngine {
 		static void AddComponent(GameObject go, string spec, List<Action> refs, string where) {
 			int p = spec.IndexOf('(');
 			string typeName = p < 0 ? spec : spec.Substring(0, p);
-			object target;
-			if (typeName == "GameObject") {
-				target = go;
-			} else {
-				Type t = FindType(typeName);
-				if (t == null) {
-					Debug.LogError("Prefab view " + where + ": no component type " + typeName);
-					return;
-				}
-				Component c = go.GetComponent(t);
-				target = c != null && c.GetType() == t ? c : go.AddComponent(t);
+			Type t = FindType(typeName);
+			if (t == null) {
+				Debug.LogError("Prefab view " + where + ": no component type " + typeName);
+				return;
 			}
+			Component c = go.GetComponent(t);
+			Component target = c != null && c.GetType() == t ? c : go.AddComponent(t);
 			if (p < 0) {
 				return;
 			}
@@ -98,7 +90,7 @@ namespace UnityEngine {
 				}
 				string field = arg.Substring(0, eq).Trim();
 				string value = arg.Substring(eq + 1).Trim();
-				if (target is Animator && !(field == "speed" || field == "enabled")) {
+				if (target is Animator) {
 					((Animator)target).Define(field, value);
 				} else if (!Set(target, field, value, go, refs)) {
 					Debug.LogError("Prefab view " + where + ": " + typeName + " has no field " + field);
@@ -160,23 +152,6 @@ namespace UnityEngine {
 			if (value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"') {
 				return value.Substring(1, value.Length - 2);
 			}
-			if (value == "null" && !type.IsValueType) {
-				return null;
-			}
-			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))) {
-				Type elem = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-				List<string> items = Split(value.Trim('[', ']'), ';');
-				IList list = type.IsArray ? (IList)Array.CreateInstance(elem, items.Count) : (IList)Activator.CreateInstance(type);
-				for (int i = 0; i < items.Count; i++) {
-					object item = Convert(elem, items[i], root);
-					if (type.IsArray) {
-						list[i] = item;
-					} else {
-						list.Add(item);
-					}
-				}
-				return list;
-			}
 			if (type == typeof(string)) {
 				return value;
 			}
@@ -186,31 +161,19 @@ namespace UnityEngine {
 			if (type == typeof(bool)) {
 				return bool.Parse(value);
 			}
-			if (type == typeof(int) && !char.IsDigit(value[value.Length - 1])) {
-				return LayerMask.NameToLayer(value);
-			}
 			if (type.IsPrimitive) {
 				return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 			}
-			if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color) || type == typeof(Rect) || type == typeof(Quaternion)) {
-				float[] n = new float[4];
+			if (type == typeof(Vector2) || type == typeof(Vector3)) {
+				float[] n = new float[3];
 				string[] parts = value.Trim('(', ')').Split(',');
-				for (int i = 0; i < parts.Length && i < 4; i++) {
+				for (int i = 0; i < parts.Length && i < 3; i++) {
 					n[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
 				}
 				if (type == typeof(Vector2)) {
 					return new Vector2(n[0], n[1]);
 				}
-				if (type == typeof(Vector3)) {
-					return new Vector3(n[0], n[1], n[2]);
-				}
-				if (type == typeof(Quaternion)) {
-					return Quaternion.Euler(n[0], n[1], n[2]);
-				}
-				if (type == typeof(Rect)) {
-					return new Rect(n[0], n[1], n[2], n[3]);
-				}
-				return new Color(n[0], n[1], n[2], parts.Length > 3 ? n[3] : 1f);
+				return new Vector3(n[0], n[1], n[2]);
 			}
 			if (value.StartsWith("@")) {
 				GameObject go = FindPath(root, value.Substring(1));
