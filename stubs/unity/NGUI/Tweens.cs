@@ -2,7 +2,7 @@
 // TweenPosition, TweenScale. As in NGUI: a tween starts counting on its first update (so delay and
 // method may be set after Begin), advances by Time.deltaTime, applies its value to the transform or
 // widget, and a Once tween, on reaching its end, disables itself and runs onFinished (oneShot entries
-// are dropped). Loop and PingPong run until disabled.
+// are dropped). PingPong runs until disabled. Of the easing methods only Linear and EaseIn are used.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,11 +40,7 @@ public abstract class UITweener : MonoBehaviour {
 		float step = duration > 0f ? delta / duration : 1f;
 		mFactor += mForward ? step : -step;
 
-		if (style == Style.Loop) {
-			if (mFactor > 1f) {
-				mFactor -= (float)Math.Floor(mFactor);
-			}
-		} else if (style == Style.PingPong) {
+		if (style == Style.PingPong) {
 			if (mFactor > 1f) {
 				mFactor = 1f - (mFactor - (float)Math.Floor(mFactor));
 				mForward = !mForward;
@@ -95,10 +91,6 @@ public abstract class UITweener : MonoBehaviour {
 		float val = factor < 0f ? 0f : factor > 1f ? 1f : factor;
 		if (method == Method.EaseIn) {
 			val = 1f - (float)Math.Sin(0.5 * Math.PI * (1f - val));
-		} else if (method == Method.EaseOut) {
-			val = (float)Math.Sin(0.5 * Math.PI * val);
-		} else if (method == Method.EaseInOut) {
-			val = val - (float)(Math.Sin(val * 2.0 * Math.PI) / (2.0 * Math.PI));
 		}
 		OnUpdate(val, isFinished);
 	}

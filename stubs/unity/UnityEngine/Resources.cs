@@ -1,10 +1,10 @@
 // Stand-in for UnityEngine.Resources (the Unity engine is not part of this project): Load reads
 // <resources root>/<path>.<ext>, the path matched without regard to case as Unity does:
 // .prefab gives a prefab (a template GameObject parsed from the view, see PrefabView.cs, cached;
-// Instantiate puts copies in the scene); .json .csv .txt .bytes give a TextAsset; .png .jpg give a
-// Texture2D, .wav .mp3 .ogg an AudioClip. Art is a blank asset of the asked type even with no file;
-// when only Object is asked, paths under Sound/ give a blank AudioClip and paths under Font/ and
-// Prefabs/Atlas/ a blank prefab carrying UIFont / UIAtlas. Nothing found gives null.
+// Instantiate puts copies in the scene); .json .csv .txt .bytes give a TextAsset. Art is not part of
+// the project (no file): it is a blank asset of the asked type; when only Object is asked, paths
+// under Sound/ give a blank AudioClip and paths under Font/ and Prefabs/Atlas/ a blank prefab
+// carrying UIFont / UIAtlas. Nothing found gives null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,10 +52,7 @@ namespace UnityEngine {
 			if (type != typeof(Object)) {
 				return Blank(type, path);
 			}
-			if (ext == ".png" || ext == ".jpg") {
-				return new Texture2D();
-			}
-			if (ext == ".wav" || ext == ".mp3" || ext == ".ogg" || path.StartsWith("Sound/")) {
+			if (path.StartsWith("Sound/")) {
 				return new AudioClip();
 			}
 			if (path.StartsWith("Font/")) {
