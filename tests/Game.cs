@@ -47,11 +47,6 @@ public class Game : IDisposable {
 		driver.SetPlayer(field, value);
 	}
 
-	/// <summary>The event ids the server's login reply lists (event 2: the winter event).</summary>
-	public void SetEvents(params int[] ids) {
-		driver.SetEvents(ids);
-	}
-
 	/// <summary>The billing stand-in's answer to a purchase: paid, or unpaid (the default).</summary>
 	public bool StorePays {
 		set { driver.SetStorePays(value); }
@@ -95,11 +90,6 @@ public class Driver : MarshalByRefObject {
 	public void SetPlayer(string field, object value) {
 		User user = session.Server.FindUser(AccessInstance<SystemInstance>.getComponent().GetUserId.user_id);
 		typeof(User).GetField(field).SetValue(user, value);
-	}
-
-	public void SetEvents(int[] ids) {
-		session.Server.Events.Clear();
-		session.Server.Events.AddRange(ids);
 	}
 
 	public void SetStorePays(bool pays) {

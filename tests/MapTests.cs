@@ -175,8 +175,7 @@ public class MapTests {
 
 	[Fact]
 	public void WinterEvent() {
-		using (Game game = new Game()) {
-			game.SetEvents(2);
+		using (Game game = new Game("events=2")) {
 			string screen = game.WaitFor("item0");
 			Assert.Contains("Logo [TitleLogoWinter]", screen);
 			game.SetPlayer("Level", 2);
