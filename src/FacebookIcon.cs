@@ -32,17 +32,8 @@ public class FacebookIcon : MonoBehaviour {
 
 	public void setDepth(int baseDepth)
 	{
-		UIWidget[] widgets = gameObject.GetComponentsInChildren<UIWidget>(true);
-		if(widgets != null)
-		{
-			foreach(UIWidget widget in widgets)
-			{
-				if(widget == null)
-				{
-					continue;
-				}
-				widget.depth = baseDepth + widget.depth;
-			}
-		}
+		GUIManager gui = Singleton<GUIManager>.getInstance();
+		gui.setWidgetDepth(gameObject, baseDepth);
+		gui.setLabelDepth(gameObject, baseDepth);
 	}
 }
