@@ -17,6 +17,14 @@ public class FriendsTests {
 		return game.Do("wait 20", "screen");
 	}
 
+	/// <summary>Past the inbox and the help window that follows it, back on the map.</summary>
+	static void LoginToMap(Game game, int life) {
+		LoginToInbox(game, life);
+		game.Do("click CloseButton", "wait 20");
+		game.WaitFor("CheckAllButton");
+		game.Do("wait 20", "click CloseButton", "wait 20");
+	}
+
 	/// <summary>Three neighbouring cells of one colour on the board the screen shows.</summary>
 	static int[] Chain(string screen) {
 		Dictionary<int, string> b = new Dictionary<int, string>();
@@ -90,10 +98,8 @@ public class FriendsTests {
 	[Fact]
 	public void AskFriendsForLivesFromTheLifeWindow() {
 		using (Game game = new Game()) {
-			LoginToInbox(game, 4);
-			game.Do("click CloseButton");
-			game.WaitFor("CheckAllButton");
-			game.Do("wait 20", "click CloseButton", "wait 20", "click heart_btn");
+			LoginToMap(game, 4);
+			game.Do("click heart_btn");
 			game.WaitFor("PleaseButton");
 			game.Do("wait 20", "click PleaseButton");
 			game.WaitFor("Ask your friends for a life!");
@@ -112,10 +118,8 @@ public class FriendsTests {
 			game.WaitFor("item0");
 			game.SetPlayer("Level", 15);
 			game.SetPlayer("ClearF", 1);
-			LoginToInbox(game, 5);
-			game.Do("click CloseButton");
-			game.WaitFor("CheckAllButton");
-			game.Do("wait 20", "click CloseButton", "wait 20", "click Button_UnLock/Chip");
+			LoginToMap(game, 5);
+			game.Do("click Button_UnLock/Chip");
 			game.WaitFor("UnLockWin");
 			game.Do("wait 20", "click FriendButton");
 			game.WaitFor("Ask your friends to help you open the next area!");
@@ -157,10 +161,8 @@ public class FriendsTests {
 	[Fact]
 	public void ShareTheWinAfterBeatingAFriend() {
 		using (Game game = new Game()) {
-			LoginToInbox(game, 5);
-			game.Do("click CloseButton");
-			game.WaitFor("CheckAllButton");
-			game.Do("wait 20", "click CloseButton", "wait 20", "click Button_001/Chip");
+			LoginToMap(game, 5);
+			game.Do("click Button_001/Chip");
 			game.WaitFor("StartContents");
 			game.Do("wait 20", "click StartContents/StartButton");
 			game.WaitFor("NextButton");
@@ -191,10 +193,8 @@ public class FriendsTests {
 	[Fact]
 	public void StartWindowRanksTheFriendsWithTheirFaces() {
 		using (Game game = new Game()) {
-			LoginToInbox(game, 5);
-			game.Do("click CloseButton", "wait 20");
-			game.WaitFor("CheckAllButton");
-			game.Do("wait 20", "click CloseButton", "wait 20", "click Button_001/Chip");
+			LoginToMap(game, 5);
+			game.Do("click Button_001/Chip");
 			game.WaitFor("StartContents");
 			string screen = game.Do("wait 30", "screen");
 			Assert.Matches("Ranking0\\s+TextOrder \"1\"\\s+TextName \"Chika Stand-in\"\\s+TextPoint \"129\"\\s+face\\s+Ranking1\\s+TextOrder \"2\"\\s+TextName \"Ben Stand-in\"", screen);
