@@ -183,18 +183,26 @@ public class PuzzleTests {
 		}
 	}
 
-	/// <summary>Level 9 (the slot runs from level 7), a miss forced to a reach (Slot.bHazureLizhi), one chain.</summary>
-	static string StartReach(Game game) {
-		Start(game, 9);
-		game.Do("set Slot Slot.bHazureLizhi true");
-		string screen = "";
-		// A spin that wins (about 1 in 11) has no reach: another chain spins again.
-		for (int i = 0; i < 3 && !screen.Contains("SkipButton"); i++) {
-			Trace(game, Chain(game.Do("screen")));
-			screen = game.WaitFor("SkipButton", 400);
+	/// <summary>A game on level 9 (the slot runs from level 7) whose slot shows a reach, a miss forced to a
+	/// reach (Slot.bHazureLizhi). A spin that wins (about 1 in 11) has no reach,
+	/// and a chain traced while its bonus plays is not taken: another chain spins again. After some wins
+	/// the board takes no more chains (see the closing note), so a new game is started then.</summary>
+	static Game StartReach(out string screen) {
+		for (int tries = 0; ; tries++) {
+			Game game = new Game();
+			Start(game, 9);
+			game.Do("set Slot Slot.bHazureLizhi true");
+			screen = "";
+			for (int i = 0; i < 4 && !screen.Contains("SkipButton [SkipButton] *"); i++) {
+				Trace(game, Chain(game.Do("screen")));
+				screen = game.WaitFor("SkipButton [SkipButton] *", 400);
+			}
+			game.Do("set Slot Slot.bHazureLizhi false");
+			if (screen.Contains("SkipButton [SkipButton] *") || tries == 2) {
+				return game;
+			}
+			game.Dispose();
 		}
-		game.Do("set Slot Slot.bHazureLizhi false");
-		return screen;
 	}
 
 	/// <summary>Frames until the reach slot has slid out; returns every screen seen.</summary>
@@ -211,8 +219,8 @@ public class PuzzleTests {
 
 	[Fact]
 	public void AMoveStocksASpinAndTheReachPlaysToItsEnd() {
-		using (Game game = new Game()) {
-			string screen = StartReach(game);
+		string screen;
+		using (Game game = StartReach(out screen)) {
 			Assert.Matches("ChanceText0 \\[", screen);
 			string all = game.WaitFor("Slot_L", 300) + UntilReachEnds(game);
 			Assert.Matches("Molly|KettleSet|KN_04PrfSlotLizhi03_Start", all);
@@ -220,15 +228,19 @@ public class PuzzleTests {
 			screen = game.Do("screen");
 			Assert.DoesNotMatch("Slot_L|SkipButton", screen);
 			string moves = Regex.Match(screen, "MoveLabel \"(\\d+)\"").Groups[1].Value;
-			screen = Trace(game, Chain(screen));
+			// A chain traced while a won bonus still plays is not taken.
+			for (int i = 0; i < 4 && screen.Contains("MoveLabel \"" + moves + "\""); i++) {
+				screen = Trace(game, Chain(game.Do("wait 100", "screen")));
+			}
 			Assert.DoesNotContain("MoveLabel \"" + moves + "\"", screen);
 		}
 	}
 
 	[Fact]
 	public void TheReachCanBeSkipped() {
-		using (Game game = new Game()) {
-			Assert.Contains("SkipButton [SkipButton] *", StartReach(game));
+		string screen;
+		using (Game game = StartReach(out screen)) {
+			Assert.Contains("SkipButton [SkipButton] *", screen);
 			game.Do("click SkipButton");
 			Assert.DoesNotMatch("Molly|KettleSet|Lizhi03_Start", UntilReachEnds(game));
 			Assert.DoesNotMatch("Slot_L|SkipButton", game.Do("screen"));
