@@ -17,15 +17,18 @@ public class StartTests {
 		}
 	}
 
-	[Fact]
-	public void SecondStartLogsInWithTheSavedAccount() {
+	// The phone build keeps the account in files, the canvas build in PlayerPrefs.
+	[Theory]
+	[InlineData("platform=Android")]
+	[InlineData("platform=WebGL")]
+	public void SecondStartLogsInWithTheSavedAccount(string platform) {
 		string folder;
 		string code;
-		using (Game game = new Game()) {
+		using (Game game = new Game(platform)) {
 			folder = game.SaveFolder;
 			code = Regex.Match(game.WaitFor("StartButton"), "Code \"([^\"]*)\"").Groups[1].Value;
 		}
-		using (Game game = new Game("save=" + folder)) {
+		using (Game game = new Game(platform, "save=" + folder)) {
 			Assert.Contains("Code \"" + code + "\"", game.WaitFor("StartButton"));
 			Assert.DoesNotContain("Request   == getUserID", game.Log);
 			Assert.Contains("Request   == setLoginInfo", game.Log);

@@ -3,17 +3,21 @@ using Xunit;
 
 /// <summary>The title's jobs: news, licence and start, Facebook connect, settings.</summary>
 public class TitleTests {
-	[Fact]
-	public void NewsOpensAfterTheFadeInAndShowsAnItem() {
-		using (Game game = new Game()) {
+	// The news in the device's language: two items, the second opens its own page.
+	[Theory]
+	[InlineData("English", "Welcome", "Lives", "Lives from friends", "Friends can send you lives")]
+	[InlineData("Japanese", "ようこそ", "ライフ", "フレンドからライフ", "フレンドから届いたライフ")]
+	public void NewsOpensAfterTheFadeInAndShowsItsItemsInTheDevicesLanguage(string language, string first, string second, string title, string text) {
+		using (Game game = new Game("language=" + language)) {
 			string screen = game.WaitFor("item0");
-			Assert.Matches("Date \"\\d{4}/\\d{2}/\\d{2}\"", screen);
-			Assert.Contains("Message \"Welcome\"", screen);
-			screen = game.Do("click item0", "wait 15", "screen");
-			Assert.Contains("Title \"Welcome to the game\"", screen);
-			Assert.Contains("Message \"Trace chains", screen);
+			string row = " *Date \"\\d{4}/\\d{2}/\\d{2}\"\\n *Message \"";
+			Assert.Matches("item0 .*\\n" + row + first + "\"\\n *item1 .*\\n" + row + second + "\"\\n", screen);
+			Assert.DoesNotContain("item2", screen);
+			screen = game.Do("click item1", "wait 15", "screen");
+			Assert.Contains("Title \"" + title + "\"", screen);
+			Assert.Contains("Message \"" + text, screen);
 			game.Do("click DetailButton", "wait 1");
-			Assert.Contains("OpenURL: https://example.com/news/1", game.Log);
+			Assert.Contains("OpenURL: https://example.com/news/2", game.Log);
 			screen = game.Do("click CloseButton", "wait 15", "click CloseButton", "wait 15", "screen");
 			Assert.DoesNotContain("InfoListWindow", screen);
 			Assert.Contains("StartButton", screen);

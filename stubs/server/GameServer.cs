@@ -66,15 +66,11 @@ namespace GameServerStub
 			listPack = ServerCipher.encrypt(pack(files), PACK_KEY);
 
 			loadData(resourcesRoot);
-			NewsItem news = new NewsItem();
-			news.info_id = 1;
-			news.lang_id = 2;
-			news.info_list_subject = "Welcome";
-			news.info_subject = "Welcome to the game";
-			news.info_text = "Trace chains of pieces of the same colour to clear them.";
-			news.display_date = DateTime.Now.ToString("yyyy/MM/dd");
-			news.link_url = "https://example.com/news/1";
-			News.Add(news);
+			// Two news items, each in English (lang_id 2, every language but Japanese) and Japanese (1).
+			addNews(1, 2, "Welcome", "Welcome to the game", "Trace chains of pieces of the same colour to clear them.");
+			addNews(1, 1, "ようこそ", "ゲームへようこそ", "同じ色のピースをつなげて消しましょう。");
+			addNews(2, 2, "Lives", "Lives from friends", "Friends can send you lives; they wait in your inbox.");
+			addNews(2, 1, "ライフ", "フレンドからライフ", "フレンドから届いたライフは受信箱で受け取れます。");
 
 			listener = new HttpListener();
 			listener.Prefixes.Add(BaseUrl + "/");
@@ -82,6 +78,19 @@ namespace GameServerStub
 			Thread thread = new Thread(serve);
 			thread.IsBackground = true;
 			thread.Start();
+		}
+
+		void addNews(uint id, uint lang, string listSubject, string subject, string text)
+		{
+			NewsItem item = new NewsItem();
+			item.info_id = id;
+			item.lang_id = lang;
+			item.info_list_subject = listSubject;
+			item.info_subject = subject;
+			item.info_text = text;
+			item.display_date = DateTime.Now.ToString("yyyy/MM/dd");
+			item.link_url = "https://example.com/news/" + id;
+			News.Add(item);
 		}
 
 		public void Dispose()

@@ -26,8 +26,8 @@ namespace UnityEngine {
 		internal static string pendingScene;
 		internal static AsyncOperation pendingSceneOp;
 
-		/// <summary>Drops every object at once (no messages) and every cache; Time, Input, Screen,
-		/// PlayerPrefs and Application (Android, English) start afresh.</summary>
+		/// <summary>Drops every object at once (no messages) and every cache; Time, Input, Screen and
+		/// Application (Android, English) start afresh; PlayerPrefs are read again from the save folder.</summary>
 		public static void Reset(string resourcesRoot, string persistentDataPath) {
 			foreach (GameObject go in objects) {
 				go.destroyed = true;
@@ -44,7 +44,7 @@ namespace UnityEngine {
 			pendingScene = null;
 			pendingSceneOp = null;
 			Resources.Reset(resourcesRoot);
-			PlayerPrefs.Reset();
+			PlayerPrefs.Reset(persistentDataPath);
 			Time.Reset();
 			Input.Reset();
 			Screen.width = 640;

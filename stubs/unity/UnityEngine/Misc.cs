@@ -1,9 +1,11 @@
 // Stand-ins for small UnityEngine services (the Unity engine is not part of this project): Screen
-// (640x960 unless set), PlayerPrefs (in memory), Random (System.Random), LayerMask (the project's
-// layer names), and device queries with plain values: SystemInfo, Profiler, AndroidJavaObject,
-// Caching, Hash128.
+// (640x960 unless set), PlayerPrefs (a file in the save folder), Random (System.Random), LayerMask
+// (the project's layer names), and device queries with plain values: SystemInfo, Profiler,
+// AndroidJavaObject, Caching, Hash128.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 
 namespace UnityEngine {
 	public static class Screen {
@@ -11,11 +13,25 @@ namespace UnityEngine {
 		public static int height = 960;
 	}
 
+	// Kept across starts as Unity keeps them: "key=value" lines in PlayerPrefs.txt in the save folder
+	// (persistentDataPath), read at start and written at each SetString (the game never calls Save, and
+	// the stand-in has no quit, where Unity writes them). The game's keys are file names and its values
+	// Base64, so no key holds '=' and no value a line break.
 	public static class PlayerPrefs {
 		static Dictionary<string, string> values = new Dictionary<string, string>();
+		static string file;
 
-		internal static void Reset() {
+		internal static void Reset(string folder) {
 			values.Clear();
+			file = string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "PlayerPrefs.txt");
+			if (file != null && File.Exists(file)) {
+				foreach (string line in File.ReadAllLines(file)) {
+					int eq = line.IndexOf('=');
+					if (eq > 0) {
+						values[line.Substring(0, eq)] = line.Substring(eq + 1);
+					}
+				}
+			}
 		}
 
 		public static string GetString(string key) {
@@ -25,6 +41,13 @@ namespace UnityEngine {
 
 		public static void SetString(string key, string value) {
 			values[key] = value;
+			if (file != null) {
+				StringBuilder text = new StringBuilder();
+				foreach (KeyValuePair<string, string> pair in values) {
+					text.Append(pair.Key).Append('=').Append(pair.Value).Append('\n');
+				}
+				File.WriteAllText(file, text.ToString());
+			}
 		}
 	}
 
