@@ -23,7 +23,12 @@ public class SlotBonusData
 		BONUS_SMALL_SEED,	// SD
 		BONUS_SMALL_LEEF,	// LF
 		BONUS_MAX,			// 抽選内のボーナス
-		BONUS_DIARY, BONUS_LUCkY, BONUS_SPECIAL, BONUS_JACKPOT, BONUS_RIGHT,	// named only by the slot code; BonusData holds none of them
+		// スロットの旧名
+		BONUS_DIARY = BONUS_BIG,
+		BONUS_LUCkY = BONUS_MEDIUM,
+		BONUS_RIGHT = BONUS_MEDIUM,
+		BONUS_JACKPOT = BONUS_PREMIUM,
+		BONUS_SPECIAL = BONUS_SMALL_LEEF,
 	}
 
 	// ボーナスの列挙子

@@ -30,8 +30,8 @@ public class StepEffectManager
   /// </summary>
   public void generateEffect( int type, GameObject prefabGo, object param )
   {
-    // An unknown type or type 3 leaves no effect, so updateEffect does nothing and the finish
-    // callback never fires.
+    // An unknown type leaves no effect, so updateEffect does nothing and the finish callback
+    // never fires.
     currentEffect = null;
     switch ( type )
     {
@@ -51,9 +51,11 @@ public class StepEffectManager
         }
         break;
 
-      // 同時停止
+      // 同時停止 (動きはなく、バウンドと同じく次の更新で終わる)
       case 3:
         {
+          currentEffect = new StepEffectBounce();
+          currentEffect.initialize( prefabGo, param );
         }
         break;
     }    

@@ -35,7 +35,7 @@ public class TutorialWindow
 	}
 
 	/// <summary>
-	/// チュートリアルの準備. フィルターを作成し、ステップ1にする
+	/// チュートリアルの準備. フィルターを作成する. ステップはsetTutorialで1から進む
 	/// </summary>
 	public void setupTutorial(GameObject parent, int depth, int nTutorialLevel)
 	{
@@ -47,14 +47,15 @@ public class TutorialWindow
 		guiMng.setLabelDepth(filterGo, depth);
 		filterGo.SetActive(false);
 		msgList = MessageData.getMessageByGroup(MESSAGE_CATEGORY, nTutorialLevel);
-		nSean = 1;
+		nSean = 0;
 	}
 
 	/// <summary>
-	/// 今のステップでなぞるマス
+	/// 次のステップへ進み、そのステップでなぞるマスを返す
 	/// </summary>
 	public List<Vector2> setTutorial()
 	{
+		nSean++;
 		return new List<Vector2>(TOUCH_CELLS);
 	}
 
@@ -94,7 +95,7 @@ public class TutorialWindow
 	}
 
 	/// <summary>
-	/// フィルターを隠して次のステップへ. ステップが残っていればtrue
+	/// フィルターを隠す. 次のステップが残っていればtrue
 	/// </summary>
 	public bool noShowFilter()
 	{
@@ -103,8 +104,7 @@ public class TutorialWindow
 			filterGo.SetActive(false);
 		}
 		bShow = false;
-		nSean++;
-		return msgList != null && nSean <= msgList.Count;
+		return msgList != null && nSean < msgList.Count;
 	}
 
 	/// <summary>

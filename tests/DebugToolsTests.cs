@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The developer jobs: debug menu, level chooser and test play, level editor, slot and episode tests,
@@ -138,6 +139,15 @@ public class DebugToolsTests {
 			Assert.Contains("DrawNum\n                Input *\n                  Value \"3\"", screen);
 			game.Do("click HistoryButton", "wait 2");
 			Assert.Contains("Big\n                Value \"1/1\"", game.Do("screen"));
+			// Both spins play their step effect (flash or chance) and their reach to the end; the reels stop on BIG.
+			screen = game.WaitFor("Big\n                Value \"2/2\"", 1500);
+			Assert.Contains("Big\n                Value \"2/2\"", screen);
+			Assert.Equal(2, int.Parse(Regex.Match(screen, "Flash\n +Value \"(\\d)").Groups[1].Value) + int.Parse(Regex.Match(screen, "Chance\n +Value \"(\\d)").Groups[1].Value));
+			Assert.Equal(3, Regex.Matches(game.Do("wait 600", "screen"), "Image \\[ats04_ReelPanel_01\\]").Count);
+			// PREMIUM plays the chance effect and stops on its own picture.
+			game.Do("set SlotDebugUI SlotDebugMain.bonusType BONUS_PREMIUM", "click Stock/Input", "type 1", "click PlayButton");
+			Assert.Contains("Chance\n                Value \"", game.WaitFor("Premire\n                Value \"1/3\"", 300));
+			Assert.Equal(3, Regex.Matches(game.Do("wait 400", "screen"), "Image \\[ats04_ReelPanel_00\\]").Count);
 			game.Do("click ResetButton", "wait 2");
 			Assert.Contains("Stock\n                Input *\n                  Value \"\"", game.Do("screen"));
 			game.Do("click SlotResultWindow/CloseButton", "wait 2", "click Debug/ConfigButton", "wait 20");

@@ -76,6 +76,8 @@ public class PuzzleTests {
 			Assert.Contains("MoveLabel \"19\"", screen);
 			Assert.Contains("ScoreLabel \"000000000060\"", screen);
 			Assert.Equal(3, Regex.Matches(screen, "Label \"\\+20\"").Count);
+			// The top row's squares make new pieces: the board is full again.
+			Assert.Equal(70, Regex.Matches(game.Do("wait 60", "screen"), "NormalPiece").Count);
 		}
 	}
 
@@ -184,25 +186,19 @@ public class PuzzleTests {
 	}
 
 	/// <summary>A game on level 9 (the slot runs from level 7) whose slot shows a reach, a miss forced to a
-	/// reach (Slot.bHazureLizhi). A spin that wins (about 1 in 11) has no reach,
-	/// and a chain traced while its bonus plays is not taken: another chain spins again. After some wins
-	/// the board takes no more chains (see the closing note), so a new game is started then.</summary>
+	/// reach (Slot.bHazureLizhi). A spin that wins (about 1 in 11) may have no reach,
+	/// and a chain traced while its bonus plays is not taken: another chain spins again.</summary>
 	static Game StartReach(out string screen) {
-		for (int tries = 0; ; tries++) {
-			Game game = new Game();
-			Start(game, 9);
-			game.Do("set Slot Slot.bHazureLizhi true");
-			screen = "";
-			for (int i = 0; i < 4 && !screen.Contains("SkipButton [SkipButton] *"); i++) {
-				Trace(game, Chain(game.Do("screen")));
-				screen = game.WaitFor("SkipButton [SkipButton] *", 400);
-			}
-			game.Do("set Slot Slot.bHazureLizhi false");
-			if (screen.Contains("SkipButton [SkipButton] *") || tries == 2) {
-				return game;
-			}
-			game.Dispose();
+		Game game = new Game();
+		Start(game, 9);
+		game.Do("set Slot Slot.bHazureLizhi true");
+		screen = "";
+		for (int i = 0; i < 4 && !screen.Contains("SkipButton [SkipButton] *"); i++) {
+			Trace(game, Chain(game.Do("screen")));
+			screen = game.WaitFor("SkipButton [SkipButton] *", 400);
 		}
+		game.Do("set Slot Slot.bHazureLizhi false");
+		return game;
 	}
 
 	/// <summary>Frames until the reach slot has slid out; returns every screen seen.</summary>
@@ -304,6 +300,14 @@ public class PuzzleTests {
 			string screen = game.WaitFor("Label \"+2000\"", 600);
 			Assert.Contains("ScoreLabel \"000000002060\"", screen);
 			Assert.Contains("piece [Ats00_Item_00]", game.WaitFor("piece [Ats00_Item_00]", 300));
+			// The tutorial goes on: the crossfire pieces are shown, go off and score, then the shake is shown.
+			Assert.Contains("Crossfire pieces!", game.WaitFor("Crossfire pieces!", 300));
+			Assert.Contains("They go off by themselves", game.WaitFor("They go off by themselves", 600));
+			screen = game.WaitFor("the Shake button", 600);
+			Assert.Contains("the Shake button", screen);
+			Assert.DoesNotContain("ScoreLabel \"000000002060\"", screen);
+			// The score is past the first star: the level is cleared and its result shows.
+			Assert.Contains("Title \"Level 7\"", game.WaitFor("OkButton", 1800));
 		}
 	}
 }
