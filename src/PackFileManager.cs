@@ -154,7 +154,7 @@ public class PackFileManager :	Singleton<PackFileManager>, ISingleTon
 	public bool download( int nIndex )
 	{
 		// Refused while a download is in flight, because bIsDownloaded is cleared until
-		// WAIT_DOWNLOAD finishes.
+		// WAIT_DOWNLOAD finishes or the download fails to start.
 		if( (0 > nIndex) || 
 			(PACK_INVALID <= nIndex) || 
 			(!CanDownload) ) {
@@ -255,6 +255,7 @@ public class PackFileManager :	Singleton<PackFileManager>, ISingleTon
 		if( !downloader.download( FILE_LIST[ nIndex ]  ) ) {
 			DebugUtil.LogError( "Pack File ダウンロード開始エラー" );
 			ePhase = E_PHASE.ERROR;
+			bIsDownloaded = true;
 		} else {
 			ePhase = E_PHASE.WAIT_DOWNLOAD;
 		}

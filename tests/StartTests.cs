@@ -31,4 +31,12 @@ public class StartTests {
 			Assert.Contains("Request   == setLoginInfo", game.Log);
 		}
 	}
+
+	[Fact]
+	public void DummyDataStartReadsTheTablesFromResourcesAndShowsTheTitle() {
+		using (Game game = new Game("bDummyData=true")) {
+			Assert.Matches("StartButton .*\\*", game.WaitFor("StartButton"));
+			Assert.DoesNotContain("res/and/SOBAD", game.Log);
+		}
+	}
 }
