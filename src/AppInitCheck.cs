@@ -121,7 +121,7 @@ public class AppInitCheck : SceneBase
 	/// <summary>
 	/// アプリ同梱TextDataAssetのロード
 	/// </summary>
-	private void loadTextDataApp()
+	public static void loadTextDataApp()
 	{
 		string jsonData = string.Empty;
 		ResourceManager res = Singleton<ResourceManager>.getInstance();
@@ -158,7 +158,7 @@ public class AppInitCheck : SceneBase
 	/// <summary>
 	/// メッセージデータロード
 	/// </summary>
-	private void loadMessageData()
+	private static void loadMessageData()
 	{
 		string jsonData = string.Empty;
 		ResourceManager res = Singleton<ResourceManager>.getInstance();
@@ -273,7 +273,7 @@ public class AppInitCheck : SceneBase
 	/// <summary>
 	/// アイテムのデータを読み込む
 	/// </summary>
-	private void loadItemData()
+	public static void loadItemData()
 	{
 		string jsonData = string.Empty;
 		ResourceManager res = Singleton<ResourceManager>.getInstance();

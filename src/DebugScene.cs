@@ -227,5 +227,10 @@ public class DebugScene : SceneBase {
 	
 		/* ------------ 配列インデックス&リールテーブル構築 ------------ */
 		ReelPatternData.createDataList();
+		
+		// The messages, the item unlock levels and ItemData that the level test's screens read load as at
+		// the normal start.
+		AppInitCheck.loadTextDataApp();
+		AppInitCheck.loadItemData();
 	}
 }

@@ -10,7 +10,7 @@ public class DebugToolsTests {
 	}
 
 	[Fact]
-	public void LevelChooserStepsByLevelAndStageAndGoesBack() {
+	public void LevelChooserStepsByLevelAndStageGoesBackAndNeedsAnAccount() {
 		using (Game game = Menu()) {
 			game.Do("click LevelTest", "wait 2");
 			Assert.Contains("Select \"Level:001\"", game.Do("screen"));
@@ -23,6 +23,9 @@ public class DebugToolsTests {
 			string screen = game.Do("screen");
 			Assert.DoesNotContain("OkBtn", screen);
 			Assert.Matches("LevelEdit .*\\*", screen);
+			// Without an account kept by an earlier start, the server refuses the level.
+			game.Do("click LevelTest", "wait 2", "click OkBtn");
+			Assert.Contains("Message \"Your account could not be verified. Please try again.\"", game.WaitFor("MessageWindow", 400));
 		}
 	}
 
@@ -102,7 +105,8 @@ public class DebugToolsTests {
 		}
 		using (Game game = new Game("save=" + save, "firstScene=DebugScene", "bDummyData=true")) {
 			game.WaitFor("LevelTest");
-			game.Do("click LevelTest", "wait 2", "click AddStage", "wait 2", "click OkBtn");
+			// Level 17, past level 16's tutorial.
+			game.Do("click LevelTest", "wait 2", "click AddStage", "wait 2", "click AddLevel", "wait 2", "click OkBtn");
 			string screen = game.WaitFor("MoveLabel \"", 400);
 			Assert.Contains("Bg [PuzzleBg002]", screen);
 			Assert.Contains("Request   == getStartLevel", game.Log);
@@ -110,12 +114,17 @@ public class DebugToolsTests {
 			game.Do("wait 120", "set DebugActionMain DebugActionMain.nMove 7", "set DebugActionMain DebugActionMain.nShakeDebug 2", "wait 2");
 			screen = game.Do("screen");
 			Assert.Contains("MoveLabel \"07\"", screen);
-			Assert.Contains("shakeButton [Ats00_Item_04] *\n            Num \"3\"", screen);
+			// The debug scene does not sign in, so at player level 0 the items and the shake stay locked.
+			Assert.Contains("ItemBase1\n            Icon [Ats00_Item_01]\n            Lock [Lock]", screen);
+			Assert.Contains("shakeButton [Ats00_Item_04]\n            Mask []\n        MorryMetter", screen);
+			screen = game.Do("click ConfigButton", "wait 20", "click QUITButton", "wait 20", "screen");
+			Assert.Contains("LabelUnder \"If you give up now, you will lose a life.\"", screen);
+			game.Do("click ContinueButton", "wait 20");
 			// A forced fail, then the retry plays the level again.
 			game.Do("set DebugActionMain DebugActionMain.bFail true");
 			game.WaitFor("RetryButton");
 			game.Do("wait 20", "click RetryButton");
-			game.WaitFor("MoveLabel \"20\"", 400);
+			game.WaitFor("MoveLabel \"25\"", 400);
 			Assert.Equal(2, game.Log.Split(new[] { "Request   == getStartLevel" }, System.StringSplitOptions.None).Length - 1);
 			// A forced clear, then the result's OK returns to the menu.
 			game.Do("wait 120", "set DebugActionMain DebugActionMain.bClear true");
@@ -124,6 +133,12 @@ public class DebugToolsTests {
 			Assert.Matches("LevelTest .*\\*", game.WaitFor("LevelTest", 200));
 			// The added shakes went to the server as add_item_num.
 			Assert.Contains("{\"item_type_id\":15002,\"item_sprite_id\":4,\"item_num\":3}", game.Log);
+			// Level 7's tutorial shows its first step.
+			game.Do("click LevelTest", "wait 2", "click AddLevel", "wait 2", "click AddLevel", "wait 2", "click AddLevel", "wait 2",
+				"click AddLevel", "wait 2", "click AddLevel", "wait 2", "click AddLevel", "wait 2", "click OkBtn");
+			string tutorial = "TutorialFilter [Filter]\n            Message \"Trace the glowing pieces to spin the slot!\"";
+			Assert.Contains(tutorial, game.WaitFor(tutorial, 600));
+			Assert.DoesNotContain("Exception", game.Do("wait 60", "screen") + game.Log);
 		}
 	}
 
