@@ -154,11 +154,17 @@ public class DebugToolsTests {
 			Assert.Contains("DrawNum\n                Input *\n                  Value \"3\"", screen);
 			game.Do("click HistoryButton", "wait 2");
 			Assert.Contains("Big\n                Value \"1/1\"", game.Do("screen"));
-			// Both spins play their step effect (flash or chance) and their reach to the end; the reels stop on BIG.
-			screen = game.WaitFor("Big\n                Value \"2/2\"", 1500);
+			// Both spins play their step effect (flash or chance) and their reach to the end (the hunter's window
+			// takes a click); the reels stop on BIG.
+			for (int i = 0; i < 180; i++) {
+				screen = game.Do("wait 10", "screen");
+				if (screen.Contains("Window01 [HunterWindow] *")) {
+					game.Do("click Window01");
+				}
+			}
 			Assert.Contains("Big\n                Value \"2/2\"", screen);
 			Assert.Equal(2, int.Parse(Regex.Match(screen, "Flash\n +Value \"(\\d)").Groups[1].Value) + int.Parse(Regex.Match(screen, "Chance\n +Value \"(\\d)").Groups[1].Value));
-			Assert.Equal(3, Regex.Matches(game.Do("wait 600", "screen"), "Image \\[ats04_ReelPanel_01\\]").Count);
+			Assert.Equal(3, Regex.Matches(screen, "Image \\[ats04_ReelPanel_01\\]").Count);
 			// PREMIUM plays the chance effect and stops on its own picture.
 			game.Do("set SlotDebugUI SlotDebugMain.bonusType BONUS_PREMIUM", "click Stock/Input", "type 1", "click PlayButton");
 			Assert.Contains("Chance\n                Value \"", game.WaitFor("Premire\n                Value \"1/3\"", 300));
