@@ -111,7 +111,7 @@ public class DebugGameSelect : SceneBase {
 			ActionProcess.Param prm = new ActionProcess.Param();
 			prm.levelGameData = selectData;
 			prm.levelGameData.setStageId( ( nSelect - 1 ) / 15 + 1 );
-			prm.useItemList = null;
+			prm.useItemList = new System.Collections.Generic.List<DataItem>();
 			prm.levelDetail = new DataGetLevelDetail();
 			sceneChange( "DebugActionMain", true, prm );
 			break;

@@ -134,12 +134,14 @@ public class DebugToolsTests {
 			Assert.Matches("LevelTest .*\\*", game.WaitFor("LevelTest", 200));
 			// The added shakes went to the server as add_item_num.
 			Assert.Contains("{\"item_type_id\":15002,\"item_sprite_id\":4,\"item_num\":3}", game.Log);
-			// Level 7's tutorial shows its first step.
+			// Level 7's tutorial shows its steps; its slot win turns pieces into crossfire as in a normal game.
 			game.Do("click LevelTest", "wait 2", "click AddLevel", "wait 2", "click AddLevel", "wait 2", "click AddLevel", "wait 2",
 				"click AddLevel", "wait 2", "click AddLevel", "wait 2", "click AddLevel", "wait 2", "click OkBtn");
 			string tutorial = "TutorialFilter [Filter]\n            Message \"Trace the glowing pieces to spin the slot!\"";
 			Assert.Contains(tutorial, game.WaitFor(tutorial, 600));
-			Assert.DoesNotContain("Exception", game.Do("wait 60", "screen") + game.Log);
+			game.Do("down 288 249", "wait 2", "move 288 185", "wait 2", "move 288 121", "wait 2", "up");
+			Assert.Contains("Crossfire pieces!", game.WaitFor("Crossfire pieces!", 900));
+			Assert.DoesNotContain("Exception", game.Log);
 		}
 	}
 
