@@ -139,7 +139,7 @@ public class DebugToolsTests {
 				"click AddLevel", "wait 2", "click AddLevel", "wait 2", "click AddLevel", "wait 2", "click OkBtn");
 			string tutorial = "TutorialFilter [Filter]\n            Message \"Trace the glowing pieces to spin the slot!\"";
 			Assert.Contains(tutorial, game.WaitFor(tutorial, 600));
-			game.Do("down 288 249", "wait 2", "move 288 185", "wait 2", "move 288 121", "wait 2", "up");
+			PuzzleTests.Trace(game, 57, 66, 75);
 			Assert.Contains("Crossfire pieces!", game.WaitFor("Crossfire pieces!", 900));
 			Assert.DoesNotContain("Exception", game.Log);
 		}
@@ -165,11 +165,12 @@ public class DebugToolsTests {
 				}
 			}
 			Assert.Contains("Big\n                Value \"2/2\"", screen);
-			Assert.Equal(2, int.Parse(Regex.Match(screen, "Flash\n +Value \"(\\d)").Groups[1].Value) + int.Parse(Regex.Match(screen, "Chance\n +Value \"(\\d)").Groups[1].Value));
+			int chance = int.Parse(Regex.Match(screen, "Chance\n +Value \"(\\d)").Groups[1].Value);
+			Assert.Equal(2, int.Parse(Regex.Match(screen, "Flash\n +Value \"(\\d)").Groups[1].Value) + chance);
 			Assert.Equal(3, Regex.Matches(screen, "Image \\[ats04_ReelPanel_01\\]").Count);
 			// PREMIUM plays the chance effect and stops on its own picture.
 			game.Do("set SlotDebugUI SlotDebugMain.bonusType BONUS_PREMIUM", "click Stock/Input", "type 1", "click PlayButton");
-			Assert.Contains("Chance\n                Value \"", game.WaitFor("Premire\n                Value \"1/3\"", 300));
+			Assert.Contains("Chance\n                Value \"" + (chance + 1) + "/3\"", game.WaitFor("Premire\n                Value \"1/3\"", 300));
 			Assert.Equal(3, Regex.Matches(game.Do("wait 400", "screen"), "Image \\[ats04_ReelPanel_00\\]").Count);
 			game.Do("click ResetButton", "wait 2");
 			Assert.Contains("Stock\n                Input *\n                  Value \"\"", game.Do("screen"));

@@ -55,7 +55,7 @@ public class PuzzleTests {
 		return a != b && Math.Abs(a % 9 - b % 9) <= 1 && Math.Abs(a / 9 - b / 9) <= 1;
 	}
 
-	static string Trace(Game game, params int[] cells) {
+	internal static string Trace(Game game, params int[] cells) {
 		game.Do("down " + At(cells[0]), "wait 2");
 		for (int i = 1; i < cells.Length; i++) {
 			game.Do("move " + At(cells[i]), "wait 2");
