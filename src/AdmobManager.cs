@@ -233,6 +233,8 @@ public class AdmobManager : Singleton<AdmobManager>, ISingleTon
     public static void prepareInterstitialAd()
     {
         DebugUtil.LogWarning("AdmobManager::prepareInterstitialAd");
+        if (sys == null)
+            sys = AccessInstance<SystemInstance>.getComponent();
         ++sys.AdmobDrawCount;
         if (SystemInstance.ADMOB_DRAW_INTERVAL <= sys.AdmobDrawCount)
             sys.AdmobDrawCount = 0;
