@@ -102,9 +102,11 @@ public class AssetBundleDownloader : DownloaderBase
 			yield return null;
 		}
 		dictInfo.Clear();
-		// This does nothing unless isLoaded is true and the phase is IDLE or DOWN_LIST; after an
-		// error isLoaded is false, so bundles from before the error stay in dictBundle.
-		removeAllAssetBundle( false );
+		// Bundles are unloaded here directly, whatever isLoaded and the phase are.
+		foreach( KeyValuePair<string, AssetBundle> pair in dictBundle ) {
+			pair.Value.Unload( false );
+		}
+		dictBundle.Clear();
 		Singleton<ResourceManager>.getInstance().unLoadAssets();
 		isLoaded = false;
 		StartCoroutine( connect( sUrl + sFileName, sFileName, new DownloaderBase.ConnectDelegate( listDelegate ), false, 1 ) );
