@@ -234,7 +234,13 @@ public class CipherAES
 		MemoryStream msCrypt = new MemoryStream( bData );
 		CryptoStream csDeCrypt = new CryptoStream( msCrypt , decryptor , CryptoStreamMode.Read );
 
-		csDeCrypt.Read(byteDeCryptData, 0, byteDeCryptData.Length);
+		int nTotal = 0;
+		int nRead;
+		while( ( nRead = csDeCrypt.Read( byteDeCryptData, nTotal, byteDeCryptData.Length - nTotal ) ) > 0 )
+		{
+			nTotal += nRead;
+		}
+		Array.Resize( ref byteDeCryptData, nTotal );
 
 		// 複号化された文字列を取り出す
 		return byteDeCryptData;
