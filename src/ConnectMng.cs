@@ -988,7 +988,10 @@ public class ConnectMng : BaseConnect
 				{
 					// nReqNum is set before the request because the reply handlers index paramList
 					// with it.
-					nReqNum = (int)ConnectMng.Request.J_REQUEST_SET_SHARE_INFO;
+					if (bConnect == false)
+					{
+						nReqNum = (int)ConnectMng.Request.J_REQUEST_SET_SHARE_INFO;
+					}
 					setParamRequest((int)Request.J_REQUEST_SET_SHARE_INFO, argumentList, del);
 				}
 		});
@@ -1226,8 +1229,8 @@ public class ConnectMng : BaseConnect
 
 		if (data[0].response_code == 0)
 		{
-			sys.UserInfo.storedFreeRcValue = data[0].stored_paid_rc_value;
-			sys.UserInfo.storedPaidRcValue = data[0].stored_free_rc_value;
+			sys.UserInfo.storedFreeRcValue = data[0].stored_free_rc_value;
+			sys.UserInfo.storedPaidRcValue = data[0].stored_paid_rc_value;
 		}
 
 		paramList[nReqNum].del(nReqNum, data[0]);
@@ -1243,8 +1246,8 @@ public class ConnectMng : BaseConnect
 
 		if (data[0].response_code == 0)
 		{
-			sys.UserInfo.storedFreeRcValue = data[0].stored_paid_rc_value;
-			sys.UserInfo.storedPaidRcValue = data[0].stored_free_rc_value;
+			sys.UserInfo.storedFreeRcValue = data[0].stored_free_rc_value;
+			sys.UserInfo.storedPaidRcValue = data[0].stored_paid_rc_value;
 			sys.formatItemList(data[0].item_info);
 			sys.setBuyItemInfo(data[0].store_item_info);
 		}
@@ -1261,8 +1264,8 @@ public class ConnectMng : BaseConnect
 
 		if (data[0].response_code == 0)
 		{
-			sys.UserInfo.storedFreeRcValue = data[0].stored_paid_rc_value;
-			sys.UserInfo.storedPaidRcValue = data[0].stored_free_rc_value;
+			sys.UserInfo.storedFreeRcValue = data[0].stored_free_rc_value;
+			sys.UserInfo.storedPaidRcValue = data[0].stored_paid_rc_value;
 			sys.setOrderItem(data[0].item_info);			
 		}
 
@@ -1495,9 +1498,12 @@ public class ConnectMng : BaseConnect
 		}
 		
 		paramList.Add(nRequest, param);
-		// nReqNum is set now because the validation lambda reads it later and uses it to pick the
-		// stored form.
-		nReqNum = nRequest;
+		// nReqNum is set now only when no request is running. The validation lambda uses
+		// nRequest to pick the stored form.
+		if (bConnect == false)
+		{
+			nReqNum = nRequest;
+		}
 
 		if (Singleton<FacebookManager>.getInstance().isLogin == true)
 		{
@@ -1508,11 +1514,11 @@ public class ConnectMng : BaseConnect
 					{
 						// A refused token calls back with null and sends nothing, so the handler
 						// must accept null.
-						del(nReqNum, null);
+						del(nRequest, null);
 					}
 					else 
 					{
-						createRequest(nReqNum, paramList[nReqNum].form);
+						createRequest(nRequest, paramList[nRequest].form);
 					}
 				});
 		}
@@ -1520,7 +1526,7 @@ public class ConnectMng : BaseConnect
 		{
 			// When not logged in to Facebook, the callback gets null at once and no request is
 			// made.
-			del(nReqNum, null);
+			del(nRequest, null);
 		}
 	}
 

@@ -143,7 +143,7 @@ public class MapTests {
 			Assert.Contains("Request   == setUnlock", game.Log);
 			Assert.Matches(Button(1, "star01\\s+star02\\s+star03\\s", true), screen);
 			Assert.Matches(Button(2, "star01\\s+star02\\s+star03\\s", false), screen);
-			Assert.Matches("\"stored_paid_rc_value\":70", game.Log);
+			Assert.Matches("\"stored_free_rc_value\":70", game.Log);
 		}
 	}
 

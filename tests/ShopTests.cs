@@ -41,8 +41,8 @@ public class ShopTests {
 			Assert.Contains("OkButton *", screen);
 			screen = Open(game, "click OkButton", "Bought");
 			Assert.Contains("Text \"You bought Spread!\"", screen);
-			// The server took 10 of the 100 free coins (reply 12 carries the free coins under the paid name).
-			Assert.Contains("\"stored_paid_rc_value\":90,\"stored_free_rc_value\":0,\"item_info\":[{\"item_type_id\":11001", game.Log);
+			// The server took 10 of the 100 free coins.
+			Assert.Contains("\"stored_paid_rc_value\":0,\"stored_free_rc_value\":90,\"item_info\":[{\"item_type_id\":11001", game.Log);
 			screen = game.Do("click OkButton", "wait 20", "screen");
 			Assert.DoesNotContain("BoughtItemWindow", screen);
 			Assert.Matches("Item0\\s+Icon \\[Ats00_Item_05\\]\\s+Badge\\s+Num \"1\"", screen);
@@ -99,7 +99,7 @@ public class ShopTests {
 			screen = Open(game, "click OkButton", "Bought");
 			Assert.Contains("Text \"You bought Life Refill!\"", screen);
 			Assert.Contains("lifeNum \"5\"", screen);
-			Assert.Contains("\"stored_paid_rc_value\":80", game.Log);
+			Assert.Contains("\"stored_free_rc_value\":80", game.Log);
 		}
 	}
 

@@ -210,8 +210,7 @@ namespace GameServerStub
 					break;
 				}
 			case "getStoredRC":
-				r["stored_paid_rc_value"] = u.PaidCoins;
-				r["stored_free_rc_value"] = u.FreeCoins;
+				balances(r, u);
 				break;
 			case "setBuyRC": {
 					// reciept_info is Google's purchase JSON (productId, orderId).
@@ -547,12 +546,11 @@ namespace GameServerStub
 			return true;
 		}
 
-		// Replies 10, 11 and 12: the client reads the free balance from stored_paid_rc_value and the
-		// paid one from stored_free_rc_value (ConnectMng.returnSetBuyRC/GetItemList/SetOrderItem).
+		// The balances of replies 9 to 12.
 		static void balances(Dictionary<string, object> r, User u)
 		{
-			r["stored_paid_rc_value"] = u.FreeCoins;
-			r["stored_free_rc_value"] = u.PaidCoins;
+			r["stored_paid_rc_value"] = u.PaidCoins;
+			r["stored_free_rc_value"] = u.FreeCoins;
 		}
 
 		static List<object> items(User u)
