@@ -106,9 +106,9 @@ public class DebugScene : SceneBase {
 	public override void endSubSceneNotify ( SceneBase scene, EndResult result ) {
 		System.Type subType = scene.GetType();
 		
-		// DebugGameSelect returns without a fade, while the slot and episode tests faded out
+		// DebugGameSelect and DebugLevelEditor return without a fade, while the slot and episode tests faded out
 		// themselves and so need a fade in. Any other sub-scene leaves the menu hidden.
-		if ( typeof( DebugGameSelect ) == subType ) {
+		if ( typeof( DebugGameSelect ) == subType || typeof( DebugLevelEditor ) == subType ) {
 			showMenuUI();
 		}
 		else
