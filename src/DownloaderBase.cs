@@ -73,16 +73,17 @@ public class DownloaderBase : MonoBehaviour
             fProgress = www.progress;
         }
 
-        // On error isDownloading stays true and the delegate still runs, with every payload field
+        // On error isDownloading is cleared and the delegate still runs, with every payload field
         // null.
         if (!string.IsNullOrEmpty(www.error))
         {
             DebugUtil.LogError(www.error);
+            isDownloading = false;
             this.del(E_ERROR.NETWORK, new ReceiveData(sFileName, null,null,null));
             yield break;
         }
 
-        // Cleared only on success, so IsDownloading never returns to false after a failed request.
+        // Cleared on success as well as on a failed request.
         isDownloading = false;
         if (isBundle)
         {
@@ -126,6 +127,7 @@ public class DownloaderBase : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             DebugUtil.LogError(www.error);
+            isDownloading = false;
             this.del(E_ERROR.NETWORK, new ReceiveData(sFileName, null, null, null));
             yield break;
         }
