@@ -159,8 +159,8 @@ public class FacebookManager:Singleton<FacebookManager>,ISingleTon
 					fd(null);
 				}else{
 					string userId = AccessToken.CurrentAccessToken.UserId;
-					FB.FeedShare(userId, new Uri(data.sLink), data.sLinkName, data.sLinkCaption, data.sLinkDescription,
-						new Uri(data.sPicture), string.Empty, fd);
+					FB.FeedShare(userId, string.IsNullOrEmpty(data.sLink) ? null : new Uri(data.sLink), data.sLinkName, data.sLinkCaption, data.sLinkDescription,
+						string.IsNullOrEmpty(data.sPicture) ? null : new Uri(data.sPicture), string.Empty, fd);
 				}
 			});
 	}
@@ -175,7 +175,7 @@ public class FacebookManager:Singleton<FacebookManager>,ISingleTon
 					fd(null);
 				}else{
 					// Copies data.sTo into a new list for FB.AppRequest.
-					List<string> sTos = new List<string>(data.sTo);
+					List<string> sTos = data.sTo != null ? new List<string>(data.sTo) : null;
 					FB.AppRequest(data.sMessage, sTos, null, null, null,data.sData, data.sTitle,fd);
 				}
 			});
@@ -211,10 +211,12 @@ public class FacebookManager:Singleton<FacebookManager>,ISingleTon
 
 	void getProfileCallBack(IGraphResult result)
 	{
+		bool bFailed = false;
 		try
 		{
 			if (!string.IsNullOrEmpty(result.Error))
 			{
+				bFailed = true;
 				Singleton<LoadObject>.getInstance().noShowLoad();
 				if(profileDel != null){
 					profileDel(FacebookManager.GET_PROFILE_ERROR);
@@ -229,12 +231,13 @@ public class FacebookManager:Singleton<FacebookManager>,ISingleTon
 				userProfile = LitJson.JsonMapper.ToObject<FBPublicProfile>(raw);
 			}
 		}catch(Exception){
+			bFailed = true;
 			Singleton<LoadObject>.getInstance().noShowLoad();
 			if(profileDel != null){
 				profileDel(FacebookManager.GET_PROFILE_ERROR);
 			}
 		}finally{
-			if(profileDel != null){
+			if(!bFailed && profileDel != null){
 				profileDel(FacebookManager.GET_PROFILE_SUCCESS);
 			}
 		}
@@ -311,8 +314,7 @@ public class FacebookManager:Singleton<FacebookManager>,ISingleTon
 	}
 
 	public void validateAccessToken(validateAccessTokenDelegate callBack){
-		// Only one validation callback is kept. A second call before the reply arrives replaces
-		// the first, so the first caller never hears back.
+		// Each request keeps its own callback and restores it when its reply arrives.
 		validateTokenDel = callBack;
 		try{
 			// When logged in but CurrentAccessToken is null, no callback runs at all.
@@ -321,7 +323,10 @@ public class FacebookManager:Singleton<FacebookManager>,ISingleTon
 					// The current token string goes in the query string of the permissions
 					// request.
 					string url = string.Format("/me/permissions?access_token={0}",AccessToken.CurrentAccessToken.TokenString);
-					FB.API(url, HttpMethod.GET, validateTokenCallback);
+					FB.API(url, HttpMethod.GET, (IGraphResult r) => {
+						validateTokenDel = callBack;
+						validateTokenCallback(r);
+					});
 				}
 			}else{
 				DebugUtil.LogWarning("not login");
