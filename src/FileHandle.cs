@@ -168,7 +168,7 @@ public class FileHandle
 
 		if( size == 0 )
 		{
-			size = (int)fileStrm.Length;
+			size = (int)fileStrm.Length - offset;
 		}
 		else if( size < 0 )
 		{
@@ -177,7 +177,8 @@ public class FileHandle
 		}
 
 		byte[] data = new byte[ size ];
-		fileStrm.Read( data, offset, size );
+		if( offset != 0 ) fileStrm.Position = offset;
+		fileStrm.Read( data, 0, size );
 		return data;
 	}
 
@@ -190,7 +191,7 @@ public class FileHandle
 
 		if( size == 0 )
 		{
-			size = data.Length;
+			size = data.Length - offset;
 		}
 		else if( size < 0 )
 		{
