@@ -93,6 +93,10 @@ public class GUIManager : Singleton<GUIManager>,ISingleTon
     public override void update()
     {
         //フェーダーの更新処理
+        if (null == fader)
+        {
+            return;
+        }
         fader.update();
     }
 
