@@ -89,6 +89,7 @@ public class MapWindow
 		, DataGetLevelInfo levelInfo, DataGetFriendLevelStatus friendLevelStatus, MapPosition mapPosition, int nPlatForm )
 	{	
 		bIsLoaded = false;
+		bIsError = false;
 
 		this.stageSelect = stageSelect;
 		vec3MapPos = posionMap;
