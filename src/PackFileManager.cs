@@ -121,7 +121,7 @@ public class PackFileManager :	Singleton<PackFileManager>, ISingleTon
 							ePhase = E_PHASE.ERROR;
 						} else {
 							// 辞書に入れ込んで、ダウンロードファイルの削除
-							dictPack.Add( FILE_LIST[ nIndex ], pfi );
+							dictPack[ FILE_LIST[ nIndex ] ] = pfi;
 							downloader.deleteData( FILE_LIST[ nIndex ] );
 							ePhase = E_PHASE.IDLE;
 						}
