@@ -342,10 +342,10 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
             int nSearch = -1;
             for (int xx = aryPiece.Count - 1; 0 <= xx; xx--)
             {
-                // initPeaceParam runs before the null check, so every cell must hold a piece here.
-                aryPiece[xx][yy].initPeaceParam();
+                // initPeaceParam runs only for cells that hold a piece.
                 if (aryPiece[xx][yy] != null)
                 {
+                    aryPiece[xx][yy].initPeaceParam();
                     if (arySquare[xx][yy].nSquareBase == (int)SquareSet.SQUARE_BASE_STATE.STOP ||
                         arySquare[xx][yy].nSquareState == (int)SquareSet.SQUARE_STATE.OBSTACLE)
                     {
