@@ -939,6 +939,9 @@ public abstract class PlayWindowFunction : PlayWindowSpecial {
 			// so one entry with checkNum 1 walks all eight directions.
 			nRet = checkSamePeace(checkType,checkNum,vec2,bSpecial);
 			if(nRet == 1 && aryHelpSelect.Count > 2){
+				foreach(PeaceObj trimObj in aryHelpSelect.GetRange(1,aryHelpSelect.Count-2)){
+					trimObj.initParamShuffle();
+				}
 				aryHelpSelect.RemoveRange(1,aryHelpSelect.Count-2);
 			}
 		}
