@@ -810,10 +810,10 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
                 }
 
                 // クロスファイア演出
-                if (dataSlotBonus.nChangeColorNum <= 0)
+                if (dataSlotBonus.nChangeColorNum <= 0 && dataSlotBonus.nShakeTimeNum <= 0)
                 {
-                    // The bonus is dropped only when no color change follows. A pending shake
-                    // stays queued and is handled on a later call.
+                    // The bonus is dropped only when neither color change nor shake follows. A
+                    // pending shake stays queued and is handled on a later call.
                     arySlotBonus.RemoveAt(0);
                 }
                 else
