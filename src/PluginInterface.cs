@@ -142,8 +142,14 @@ public class PluginInterface : Singleton<PluginInterface>, ISingleTon
 
 	public override void init()
 	{
-		// The Android backend is always created, whatever the platform.
+		// The backend is chosen by the build platform, with Android as the default.
+#if UNITY_IPHONE
+		plugin = new IOSPluginInterface();
+#elif UNITY_WEBPLAYER
+		plugin = new WebPlayerPluginInterface();
+#else
 		plugin = new AndroidPluginInterface();
+#endif
 		plugin.init();
 	}
 	
