@@ -50,6 +50,7 @@ public class Reel : MonoBehaviour
   private int nBlinkCount;                        // 点滅カウンタ
   private bool bPanelActive;                      // パネルON / OFF
   private float fDelayTime;                       // リール回転時の遅延
+  private float fStopDelayTime;                   // 回転開始中に受けた停止遅延
   
   private E_Phase ePhase;                         // 現在フェーズ
   private int nStopIdx;                           // 止めたい位置
@@ -186,6 +187,8 @@ public class Reel : MonoBehaviour
           if ( fRotTime >= ROTATE_TIME )
           {
             fRotTime    = 0.0f;
+            fDelayTime  = fStopDelayTime;
+            fStopDelayTime = 0.0f;
             ePhase       = E_Phase.REEL_WAIT;
           }
         }
@@ -358,6 +361,7 @@ public class Reel : MonoBehaviour
 
     ePhase              = E_Phase.REEL_ROTATE;
     fDelayTime            = delay;
+    fStopDelayTime        = 0.0f;
     bPuzzleFinish        = stopFlag;
     fPanelChangeTime    = PANEL_MAX_CHANGE_TIME;
   }
@@ -369,7 +373,14 @@ public class Reel : MonoBehaviour
   public void rotateStop( float delay=0.5f )
   {
     bStopFlg = true;
-    fDelayTime = delay;
+    if ( ePhase == E_Phase.REEL_ROTATE )
+    {
+      fStopDelayTime = delay;
+    }
+    else
+    {
+      fDelayTime = delay;
+    }
   }
 
   /// <summary>
