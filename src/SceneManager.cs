@@ -72,7 +72,9 @@ public class SceneManager : MonoBehaviour {
             }
             
             /*シーンの最初に呼び出されるメソッドを呼ぶ*/
-            sb.setFirstScene();
+            if(null != sb){
+                sb.setFirstScene();
+            }
 
             soNextParam = null;
             currentScene = sb;
