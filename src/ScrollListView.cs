@@ -195,10 +195,10 @@ public class ScrollListView : MonoBehaviour {
 		else
 		{
 			Vector3 vEndScrollPos = Vector3.zero;
-			int nListNumMax = itemList.Count;
+			int nListNumMax = nRowNum <= 0 ? itemList.Count : (itemList.Count + nRowNum - 1) / nRowNum;
 			int nCloumnNum = nRowNum;
 			int nRowListNum = nCloumnNum <= 0 ? nViewListMax : nViewListMax / nCloumnNum;
-			// The end offset counts every item as one row and ignores nRowNum.
+			// The end offset counts rows of nRowNum items each.
 			int nScrollRowNum = nListNumMax - nRowListNum;
 
 			switch(eScrollDir)
