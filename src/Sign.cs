@@ -25,7 +25,7 @@ public class Sign : EasingBase {
 		{
 			return c / 2 * Mathf.Sin(t * 2 / d * (Mathf.PI/ 2)) + b;
 		}
-		return -(c / 2) * Mathf.Sin((t * 2 - d) / d * (Mathf.PI/2)) + c / 2 + (b + c / 2);
+		return -(c / 2) * Mathf.Cos((t * 2 - d) / d * (Mathf.PI/2)) + c / 2 + (b + c / 2);
 	}
 
 }
