@@ -718,12 +718,13 @@ public class Slot : MonoBehaviour
             bezieObj.setup(lampPos, scorePos, endCP, startCP, BEZIE_ARRIVAL_TIME, 0.0f);
         }
 
-        nLampCount = 0;
+        nLampCount = cnt;
         nTotalBonusScore = 0;
 
         // The queue is emptied now while lamps are still flying; each score is carried on its
         // BezieObj parameter instead.
         stockDataQueue.Clear();
+        this.nRotStock = 0;
 
         updateLamp();
     }
@@ -1167,12 +1168,12 @@ public class Slot : MonoBehaviour
         GameObject.Destroy(go);
 
         // 到着カウント
-        nLampCount++;
+        nLampCount--;
         // スコア集計
         nTotalBonusScore += SlotSetting.getLampScore(data.nLampColor);
 
         // ランプの移動演出終了
-        if (this.nLampCount >= this.nRotStock)
+        if (this.nLampCount <= 0)
         {
             // スコアのエフェクト開始
             GUIManager guiMng = Singleton<GUIManager>.getInstance();
