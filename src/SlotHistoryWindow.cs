@@ -370,10 +370,11 @@ public class SlotHistoryWindow : MonoBehaviour
     
     protected void updateLizhiCount( bool isClear = false )
     {
-        // The clear path blanks only the label and leaves the count as it is.
+        // The clear path blanks the label and zeroes the count.
         if( isClear )
         {
             lizhiCounter.label.text = string.Empty;
+            lizhiCounter.count = 0;
         }else{
             int count = lizhiCounter.count;
             

@@ -174,6 +174,9 @@ public class DebugToolsTests {
 			Assert.Equal(3, Regex.Matches(game.Do("wait 400", "screen"), "Image \\[ats04_ReelPanel_00\\]").Count);
 			game.Do("click ResetButton", "wait 2");
 			Assert.Contains("Stock\n                Input *\n                  Value \"\"", game.Do("screen"));
+			// The reach count starts again after the reset too.
+			game.Do("set SlotDebugUI SlotDebugMain.bonusType BONUS_BIG", "click Stock/Input", "type 1", "click PlayButton");
+			Assert.Matches("LizhiCount\\s+Value \"1/1\"", game.WaitFor("Big\n                Value \"1/1\"", 300));
 			game.Do("click SlotResultWindow/CloseButton", "wait 2", "click Debug/ConfigButton", "wait 20");
 			Assert.Contains("QUITButton", game.Do("screen"));
 			game.Do("click WindowBase/CloseButton", "wait 20", "click ExitButton", "wait 40");
