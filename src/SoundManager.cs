@@ -277,6 +277,7 @@ public class SoundManager : Singleton<SoundManager> ,ISingleTon
 			nextBgmInfo = newBgmInfo;
 		} else {
 			//MP3再生
+			bgmFader = null;
 			bgmInfo = newBgmInfo;
 			eLastBgmId = bgmInfo.eBgmId;
 			ret = playMP3 (sndInfo,0.0f,isLoop);
@@ -318,10 +319,12 @@ public class SoundManager : Singleton<SoundManager> ,ISingleTon
 			bgmFader = null;
 		} else {//フェードあり
 			float fNowVol = (mp3Src == null) ? 0.0f : mp3Src.volume;
+			nextBgmInfo = null;
 			//フェードアウトによるStop処理登録
 			if(mp3Src != null && bgmInfo != null) {
 				bgmFader = new Fader(fNowVol,0.0f,BGM_FADER_TIME);
 			}
+			bgmInfo = null;
 		}
 	}
 
@@ -476,7 +479,7 @@ public class SoundManager : Singleton<SoundManager> ,ISingleTon
     	}
 
 		//BGM終了時にループさせる //
-        if(bgmInfo != null && systemInfo.bEnabledBGM && (IsBGMPlay == false)) {// ゲームBGM停止中
+        if(bgmInfo != null && bgmInfo.bLoop && systemInfo.bEnabledBGM && (IsBGMPlay == false)) {// ゲームBGM停止中
             mp3Src.Play();
         }
 	}
