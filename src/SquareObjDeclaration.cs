@@ -184,7 +184,7 @@ public abstract class SquareObjDeclaration
 				uiSprSquareAppendGimmick.depth = nSquareAryNum + DEPTH_START_BACKGROUND_GIMMICK2;
 	
 				// 場所を設定
-				uiSprSquareAppendGimmick.transform.position = Vector3.up * posAppend;
+				uiSprSquareAppendGimmick.transform.localPosition = Vector3.up * posAppend;
 			}
 		}
 	}	
