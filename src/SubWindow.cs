@@ -166,9 +166,9 @@ public class SubWindow : MonoBehaviour
             DebugUtil.Break();
             return;
         }
-        // The contents are placed at local zero before being reparented under the frame.
-        contentsGo.transform.localPosition = Vector3.zero;
+        // The contents are reparented under the frame, then placed at local zero.
         contentsGo.transform.parent = prefabGo.transform;
+        contentsGo.transform.localPosition = Vector3.zero;
 
         setting = contentsGo.GetComponent<SubWindowSetting>();
         if (setting == null)
