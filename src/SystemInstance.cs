@@ -417,8 +417,8 @@ public class SystemInstance : MonoBehaviour
     public void loadLevelData(string sFileName)
     {
         clearLevelData();
-        // If parsing returns null, listLevel becomes null and later calls here would throw.
-        listLevel = LevelGameData.parseCsvData(sFileName);
+        // If parsing returns null, listLevel is left empty.
+        listLevel = LevelGameData.parseCsvData(sFileName) ?? new List<LevelGameData>();
     }
 
     /// <summary>
