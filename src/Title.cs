@@ -321,6 +321,9 @@ public class Title : SceneBase {
 		if(returnObj == null)
 		{
 			Singleton<FacebookManager>.getInstance().logoutFB();
+			Singleton<LoadObject>.getInstance().noShowLoad();
+			showErrorWin( 25, nRequestID );
+			return;
 		}
 		
 		// 通信ステップ別処理
