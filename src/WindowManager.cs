@@ -476,7 +476,8 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 			          result.code == BuyCheckWindow.EXIT_BY_NO || 
 			          result.code == BuyCheckWindow.EXIT_BY_PENDING ) {
 				WindowHistory history = getLastHistory();
-				if( history.eType == E_WindowType.BREAK_DOWN_WINDOW ){
+				if( history == null ){
+				}else if( history.eType == E_WindowType.BREAK_DOWN_WINDOW ){
 					WindowHistory chargeHistory = getLatestHistoryOfWindow(E_WindowType.CHARGE_WINDOW);
 
 					if( chargeHistory != null ){
@@ -693,9 +694,9 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 	}
 	
 	private WindowHistory getLastHistory(){
-		//配列が空っぽならnullを返す
+		//ひとつ前の履歴が無ければnullを返す
 		int num = windowCallList.Count;
-		if( num < 1 )
+		if( num < 2 )
 			return null;
 
 		return windowCallList[num-2];
