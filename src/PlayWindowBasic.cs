@@ -60,8 +60,8 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                     // Two special pieces touched one after another form a double. The block always
                     // ends with barea false, so the normal path below is skipped for this pair.
                     if(lSelectPeace[0].nPieceRarity > 0 && thisObj.nPieceRarity > 0){
-                        int nhoge=checkSelectDirection(thisObj);
-                        if(nhoge > 0)
+                        int nDirection=checkSelectDirection(thisObj);
+                        if(nDirection > 0)
                         {
                             if (checkSelectPeace(thisObj))
                             {
@@ -72,7 +72,7 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                                 lSelectPeace.Add(thisObj);
                                 // After Add, the last element is thisObj, so the move is applied
                                 // to the newly added piece.
-                                lSelectPeace[lSelectPeace.Count-1].selectPeaceMove(nhoge);//直前のpeaceObjを次のpieceObjもとに移動させる
+                                lSelectPeace[lSelectPeace.Count-1].selectPeaceMove(nDirection);//直前のpeaceObjを次のpieceObjもとに移動させる
                                 thisObj.selectPeace();
                                 setAllNoActivePeace();
                                 resetDestroyScale();
@@ -91,11 +91,11 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
 						if (checkMultipleSelectPeace(thisObj))
 	                    {
 	                        //リストに追加
-	                        int nhoge=checkSelectDirection(thisObj);
-	                        if(nhoge > 0)
+	                        int nDirection=checkSelectDirection(thisObj);
+	                        if(nDirection > 0)
 	                        {
 	                            lSelectPeace.Add(thisObj);
-	                            lSelectPeace[lSelectPeace.Count-1].selectPeaceMove(nhoge);//直前のpeaceObjを次のpieceObjもとに移動させる
+	                            lSelectPeace[lSelectPeace.Count-1].selectPeaceMove(nDirection);//直前のpeaceObjを次のpieceObjもとに移動させる
 	                            thisObj.selectPeace();
 	
 	                            //SE再生
@@ -130,10 +130,10 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                     if (checkMultipleSelectPeace(thisObj))
                     {
                         //リストに追加
-                        int nhoge=checkSelectDirection(thisObj);
-                        if(nhoge > 0){
+                        int nDirection=checkSelectDirection(thisObj);
+                        if(nDirection > 0){
                             lSelectPeace.Add(thisObj);
-                            lSelectPeace[lSelectPeace.Count-1].selectPeaceMove(nhoge);//直前のpeaceObjを次のpieceObjもとに移動させる
+                            lSelectPeace[lSelectPeace.Count-1].selectPeaceMove(nDirection);//直前のpeaceObjを次のpieceObjもとに移動させる
                             thisObj.selectPeace();
 
                             // Destroy-scale preview begins from three pieces, the minimum chain

@@ -248,9 +248,9 @@ public class Reel : MonoBehaviour
       
       // パズル完了時の強制停止
       case E_Phase.REEL_FORCE_STOP:
-        int[] damePatterns = getReelPattern();
+        int[] patterns = getReelPattern();
         // Jumps straight to the stop symbol without the slowdown.
-        changePanel( damePatterns[ nStopIdx ] );
+        changePanel( patterns[ nStopIdx ] );
         ePhase = E_Phase.REEL_STOP;
 
         if ( delStop != null )
