@@ -194,9 +194,9 @@ public abstract class PlayWindowBasic : PlayWindowFunction {
                         ||nTutorialLevel == PuzzleData.LIST_TUTORIAL_LEVEL[8]
                        ) {
                         
-                        // Keeps the tutorial check list the same length as the chain, less one;
-                        // this assumes aryTutorialCheck holds at least lSelectPeace.Count - 1
-                        // entries.
+                        // Keeps the tutorial check list as long as the chain, whose length is all
+                        // that is read of it; this assumes aryTutorialCheck holds at least
+                        // lSelectPeace.Count entries.
                         aryTutorialCheck.RemoveRange(lSelectPeace.Count-1,aryTutorialCheck.Count-lSelectPeace.Count);
                     }
                 }
