@@ -772,7 +772,7 @@ public abstract class PlayWindowFunction : PlayWindowSpecial {
 			if(bNoChange){
 				// Game state 8 is set when neither the special-pairing nor the frozen-gathering
 				// step could swap anything.
-				nGameState = 8;
+				nGameState = GAME_OVER_NOT_DROW;
 			}
 		}
 

@@ -365,9 +365,9 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
             {
                 // State 8 (set on a no-move game over) is reset to 0 before the bonus runs, so
                 // that after the bonus the board returns to normal play instead of failing.
-                if (nGameState == 8)
+                if (nGameState == GAME_OVER_NOT_DROW)
                 {
-                    nGameState = 0;
+                    nGameState = GAME_PLAY;
                 }
 
                 removalNoActive();
@@ -391,7 +391,7 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
                 }
                 else
                 {
-                    if (nGameState == 0)
+                    if (nGameState == GAME_PLAY)
                     {
                         if (bErosionJelly == true)
                         {
@@ -402,7 +402,7 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
                             initUpdatePlay();
                         }
                     }
-                    else if (nGameState == 1)
+                    else if (nGameState == GAME_CLEAR_POP)
                     {
                         if (cParent.checkAllReelStoped() && !bPieceMove)
                         {
@@ -412,19 +412,19 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
                             nScean = 18;
                         }
                     }
-                    else if (nGameState == 3)
+                    else if (nGameState == GAME_CLEAR_SPECIAL)
                     {
                         nScean = 9;
                     }
-                    else if (nGameState == 4)
+                    else if (nGameState == GAME_CLEAR_BONUS)
                     {
                         nScean = 11;
                     }
-                    else if (nGameState == 5)
+                    else if (nGameState == GAME_CLEAR)
                     {
                         cParent.checkFriendRanking();
                     }
-                    else if (nGameState == 6)
+                    else if (nGameState == GAME_OVER_SLOT)
                     {
                         // スロットが回っている場合は状態を進める
                         if (cParent.isWaiting() == true)
@@ -432,9 +432,9 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
                             // The second nGameState check is already implied by the enclosing
                             // branch. State 7 is entered only when the slot is waiting and no
                             // piece is moving.
-                            if (!bPieceMove && nGameState == 6)
+                            if (!bPieceMove && nGameState == GAME_OVER_SLOT)
                             {
-                                nGameState = 7;
+                                nGameState = GAME_OVER_DROW_OVER;
                             }
                         }
                         else
@@ -442,11 +442,11 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
                             cParent.restartSlot();
                         }
                     }
-                    else if (nGameState == 7)
+                    else if (nGameState == GAME_OVER_DROW_OVER)
                     {
                         cParent.failDrowOver();
                     }
-                    else if (nGameState == 8)
+                    else if (nGameState == GAME_OVER_NOT_DROW)
                     {
                         cParent.failNotOver();
                     }
@@ -500,7 +500,7 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
                     // ゲームオーバーへ
                     nSceanOld = nScean;
                     nScean = 1;
-                    nGameState = 8;
+                    nGameState = GAME_OVER_NOT_DROW;
                     bGameEnd = true;
 
                     break;
@@ -939,7 +939,7 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
             initUpdateClearBonus();
             // The game state is set after initUpdateClearBonus so the end-of-stage flow follows
             // the clear-bonus path from here on.
-            nGameState = 4;
+            nGameState = GAME_CLEAR_BONUS;
         }
     }
 
@@ -1063,7 +1063,7 @@ public abstract class PlayWindowUpdate : PlayWindowBasic
         else
         {
             // すべてのピースを消したので終了処理へ
-            nGameState = 5;
+            nGameState = GAME_CLEAR;
             nSceanOld = nScean;
             nScean = 1;
 		}
