@@ -272,7 +272,7 @@ public class AdmobManager : Singleton<AdmobManager>, ISingleTon
         }
     }
 
-    //広告中断時のwindowポーズの一時処理 No.15 17/11/27
+    //広告中断時のwindowポーズの一時処理
     public static void pauseWindow(MonoBehaviour gui)
     {
         Predicate<MonoBehaviour> b = (obj) =>

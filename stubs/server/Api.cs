@@ -1,5 +1,5 @@
-// Stand-in for the game's server (not rebuilt; a plain stand-in that lets the client run): the API of
-// jobs.md §3.4, chosen by the request's "func" and answered from the request and the users kept in
+// Stand-in for the game's server (not rebuilt; a plain stand-in that lets the client run): the API that
+// ConnectMng calls, chosen by the request's "func" and answered from the request and the users kept in
 // memory. A reply is a JSON array of one object with "response_code" (0 success) and the fields the
 // client's Data* class reads. Error codes are the nErrorCode of the DialogMessage.json rows the client
 // compares them with (MessageData.getErroCode); a missing row gives 9000 + the message id.
