@@ -367,7 +367,7 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 				}else{
 					BuyItemWindow.Param buyParam = new BuyItemWindow.Param();
 					buyParam.nClientItemId = (int)ItemConstants.Item.LIFE;
-					buyParam.dataInfo = sys.UserInfo.stage_item[(int)(uint)buyParam.nClientItemId].storeItemInfo;
+					buyParam.dataInfo = sys.UserInfo.stage_item[buyParam.nClientItemId].storeItemInfo;
 					generateWindow(E_WindowType.BUY_ITEM_WINDOW,buyParam);
 				}
 			}else if (result.code == (int)WindowBase.CloseResult.STATE.E_STATE_BACK ||
@@ -391,7 +391,7 @@ public class WindowManager : Singleton<WindowManager>, ISingleTon {
 				}else{
 					BuyItemWindow.Param buyParam = new BuyItemWindow.Param();
 					buyParam.nClientItemId = (int)ItemConstants.Item.LIFE;
-					buyParam.dataInfo = sys.UserInfo.stage_item[(int)(uint)buyParam.nClientItemId].storeItemInfo;
+					buyParam.dataInfo = sys.UserInfo.stage_item[buyParam.nClientItemId].storeItemInfo;
 					generateWindow(E_WindowType.BUY_ITEM_WINDOW,buyParam);
 				}
 			}
