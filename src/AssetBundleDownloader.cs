@@ -103,10 +103,7 @@ public class AssetBundleDownloader : DownloaderBase
 		}
 		dictInfo.Clear();
 		// Bundles are unloaded here directly, whatever isLoaded and the phase are.
-		foreach( KeyValuePair<string, AssetBundle> pair in dictBundle ) {
-			pair.Value.Unload( false );
-		}
-		dictBundle.Clear();
+		unloadAllAssetBundle( false );
 		Singleton<ResourceManager>.getInstance().unLoadAssets();
 		isLoaded = false;
 		StartCoroutine( connect( sUrl + sFileName, sFileName, new DownloaderBase.ConnectDelegate( listDelegate ), false, 1 ) );
@@ -201,6 +198,10 @@ public class AssetBundleDownloader : DownloaderBase
 			DebugUtil.LogWarning( "busy" );
 			return;
 		}
+		unloadAllAssetBundle( unload );
+	}
+
+	private void unloadAllAssetBundle( bool unload ) {
 		foreach( KeyValuePair<string, AssetBundle> pair in dictBundle ) {
 			pair.Value.Unload( unload );
 		}
