@@ -276,10 +276,10 @@ public class InboxHelpWindow : WindowBase {
 
 			FBConnectWindow.Result connectResult = result as FBConnectWindow.Result;
 
-			// Resetting to -1 makes the changeTabMenu call below pass its same-tab early return,
-			// so a successful connect reloads the current tab.
-			nCurrentMenuNo = -1;
 			if (connectResult.fbResultCode == FBConnectWindow.FB_LOGIN_SUCCESS) {
+				// Resetting to -1 makes the changeTabMenu call below pass its same-tab early return,
+				// so a successful connect reloads the current tab.
+				nCurrentMenuNo = -1;
 
 				switch (currentTab) {
 				case "GameFriend":
