@@ -863,9 +863,7 @@ public class ParamWindow
     /// </param>
     public void addMoveCount(int nMoveCount)
     {
-        // Passes the value straight to setMoveCount, as changeMoveCount does; the argument is not
-        // added to the current count here.
-        moveCountWindow.setMoveCount(nMoveCount);
+        moveCountWindow.addMoveCount(nMoveCount);
     }
 
     /// <summary>
