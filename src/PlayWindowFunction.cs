@@ -44,9 +44,7 @@ public abstract class PlayWindowFunction : PlayWindowSpecial {
 				//処理終了
 				peaceObj.nMoveCourse = 0;
 				changePeace((int)vec2Peace.x,(int)vec2Peace.y,(int)vec2Peace.x,(int)vec2Peace.y + 1);
-				// A straight fall returns 0, whereas a warp move returns 1; callers can tell the
-				// two apart by this value.
-				nRet = 0;
+				nRet = 1;
 			}
 			else if(aryPiece[(int)vec2Peace.y + 1][(int)vec2Peace.x].bFlowPiece){
 				//いったん処理中断
