@@ -355,8 +355,8 @@ public class ScrollListView : MonoBehaviour {
 		this.prefabPath = prefabPath;
 		
 		nCurrentPage = 1;
-		// Ceiling of item count over page size: 25 items with nListLimit 10 gives 3 pages.
-		nMaxPage = (nItemCount % nListLimit == 0) ? (nItemCount / nListLimit) : (nItemCount / nListLimit) + 1;
+		// Ceiling of item count over page size: 25 items with nListLimit 10 gives 3 pages; no limit (0) is one page.
+		nMaxPage = (nListLimit <= 0) ? 1 : (nItemCount % nListLimit == 0) ? (nItemCount / nListLimit) : (nItemCount / nListLimit) + 1;
 
 		T listItem;
 		int nItemDepth = 0;
@@ -413,7 +413,7 @@ public class ScrollListView : MonoBehaviour {
 			dragView.enabled = false;
 		}
 		//制限以下なら、ドラッグ位置を制限数が見えなくなるように調整
-		if(nItemCount > nListLimit)
+		if(nListLimit > 0 && nItemCount > nListLimit)
 		{
 			SetDragColiderSize(nListLimit);
 		}
